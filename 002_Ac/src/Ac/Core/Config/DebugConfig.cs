@@ -1,0 +1,10 @@
+namespace Ac.Core.Config
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class DebugConfig
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galbenia.Web.Common
+{
+	/// <summary>
+	/// Returns a bool for each SqlLogFilterItem.
+	/// </summary>
+	public interface ISqlLogFilter
+	{
+		bool Filter(SqlLogFilterItem item);
+	}
+}

@@ -1,0 +1,12 @@
+namespace Galbenia.Web.Script
+{
+	/// <summary>
+	/// Internal enum. BeginTransaction is 0 and is the default.
+	/// </summary>
+	internal enum DbHelperCommandKind
+	{
+		BeginTransaction,
+		ExecuteSQL,
+		ExecuteProcedure
+	}
+}

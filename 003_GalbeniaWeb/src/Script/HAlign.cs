@@ -1,0 +1,12 @@
+namespace Galbenia.Web.Script
+{
+	public enum HAlign
+	{
+		/// <summary>
+		/// Left is 0, so an unset HAlign is Left.
+		/// </summary>
+		Left,
+		Center,
+		Right,
+	}
+}

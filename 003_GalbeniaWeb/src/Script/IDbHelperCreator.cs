@@ -1,0 +1,10 @@
+namespace Galbenia.Web.Script
+{
+	public interface IDbHelperCreator
+	{
+		/// <summary>
+		/// Each call returns a DbHelper.
+		/// </summary>
+		DbHelper CreateDbHelper();
+	}
+}

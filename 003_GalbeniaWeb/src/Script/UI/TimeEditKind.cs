@@ -1,0 +1,12 @@
+namespace Galbenia.Web.Script.UI
+{
+	/// <summary>
+	/// Normal is 0 and the default kind.
+	/// </summary>
+	public enum TimeEditKind
+	{
+		Normal,
+		HourAndMinute,
+		Hour,
+	}
+}

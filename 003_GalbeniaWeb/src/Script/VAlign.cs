@@ -1,0 +1,12 @@
+namespace Galbenia.Web.Script
+{
+	/// <summary>
+	/// Top is 0 and is the default for an unset field.
+	/// </summary>
+	public enum VAlign
+	{
+		Top,
+		Middle,
+		Bottom
+	}
+}

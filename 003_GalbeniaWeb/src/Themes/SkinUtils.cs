@@ -1,0 +1,6 @@
+namespace Galbenia.Web.Themes
+{
+    internal class SkinUtils
+    {
+    }
+}
