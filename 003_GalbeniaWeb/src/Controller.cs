@@ -1,4 +1,5 @@
 using System.Web;
+using Galbenia.Web.Script;
 
 namespace Galbenia.Web
 {

@@ -70,9 +70,8 @@ namespace System
         private static string GetCharSpellCode(string CnChar)
         {
             long num;
-            // Relies on Encoding.Default being the system ANSI code page. The ranges below only
-            // give meaningful results under the code page they were written for.
-            byte[] bytes = System.Text.Encoding.Default.GetBytes(CnChar);
+            // The ranges below are GB2312 codes, so the character is encoded with code page 936.
+            byte[] bytes = System.Text.Encoding.GetEncoding(936).GetBytes(CnChar);
             // Single-byte characters such as ASCII letters and digits come back upper-cased, not
             // mapped to an initial.
             if ((int)bytes.Length == 1)

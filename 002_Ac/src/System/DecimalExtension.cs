@@ -1,6 +1,7 @@
-using Tallenex.Core.Cache;
-using Tallenex.Core.Constants;
-using Tallenex.Model.System;
+using Ac.Core.Cache;
+using Ac.Core.Cache.Models;
+using Ac.Core.Constants;
+using Ac.Model.System;
 using System.Linq;
 
 namespace System

@@ -1,4 +1,4 @@
-using Tallenex.Model.QueryParams;
+using Ac.Model.QueryParams;
 using SqlSugar;
 using System.Collections.Generic;
 using System.Linq;

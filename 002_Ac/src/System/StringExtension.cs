@@ -1,4 +1,4 @@
-using Tallenex.Core;
+using Ac.Core;
 using System.Numerics;
 using System.Text.RegularExpressions;
 

@@ -31,7 +31,7 @@ namespace Galbenia.Web.ApplicationConfig
                 return;
             foreach (var file in fileInfo)
             {
-                AddJObject(JsonConfigurationProvider.GetJsonToJObject(file.Name, jsonPath));
+                AddJObject(JsonConfigurationProvider.GetJsonToJObject(file.Name, file.DirectoryName));
             }
         }
 
@@ -77,10 +77,7 @@ namespace Galbenia.Web.ApplicationConfig
 
         internal static void AddJObject(JObject jobject)
         {
-            foreach (var prop in jobject)
-            {
-                config[prop.Key] = prop.Value;
-            }
+            config.Merge(jobject, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
         }
     }
 }

@@ -18,11 +18,11 @@ namespace Galbenia.Web.Configuration
         /// The indexer setter replaces whatever element sits at that position before inserting the
         /// new one.
         /// </summary>
-        public AssemblyInfo this[int index]
+        public PanelStyleInfo this[int index]
         {
             get
             {
-                return (AssemblyInfo)BaseGet(index);
+                return (PanelStyleInfo)BaseGet(index);
             }
 
             set

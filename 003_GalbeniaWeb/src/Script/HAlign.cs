@@ -8,5 +8,9 @@ namespace Galbenia.Web.Script
 		Left,
 		Center,
 		Right,
+		/// <summary>
+		/// Last, so Left stays 0; writes no align attribute.
+		/// </summary>
+		None,
 	}
 }

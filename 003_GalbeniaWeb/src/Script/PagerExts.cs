@@ -26,7 +26,7 @@ namespace Galbenia.Web.Script
         {
           throw new NullReferenceException("IMemoryCacheManager未注册实现");
         }
-        return cacheMgr.GetCache(nameof(GalbeniaConstants.GrspxPagerInfoCache));
+        return cacheMgr.GetCache(nameof(GalbeniaCacheNames.GrspxPagerInfoCache));
       }
     }
 

@@ -8,13 +8,14 @@ using Galbenia.Web.Script.Doc;
 namespace Galbenia.Web.Script {
     public static class Platform {
         /// <summary>
-        /// The static constructor registers the three built-in tag libraries once, before any
+        /// The static constructor registers the four built-in tag libraries once, before any
         /// member of Platform is first used.
         /// </summary>
         static Platform() {
             TagLibrary.Register("Galbenia.UI", new UITagLibrary());
             TagLibrary.Register("Galbenia.Content", new ContentTagLibrary());
             TagLibrary.Register("Galbenia.Doc", new DocTagLibrary());
+            TagLibrary.Register("Galbenia.Core", new Core.CoreTagLibrary());
         }
 
         /// <summary>

@@ -187,7 +187,7 @@ namespace Galbenia.Web.Script
         {
             get
             {
-                return pageStage == PageStage.Running || pageStage == PageStage.RunPagePart;
+                return pageStage == PageStage.FullRequest || pageStage == PageStage.RunPagePart;
             }
         }
 

@@ -681,7 +681,7 @@ namespace Galbenia.Web.Script
         if (!string.IsNullOrEmpty(dataSourceName))
         {
           object dataSource = scriptContext[dataSourceName];
-          if (dataSource != null && viewStruct.Pager != PagerPosition.No && dataSource is PagerDataSource)
+          if (dataSource != null && viewStruct.Pager != PagerPosition.None && dataSource is PagerDataSource)
           {
             object firstPageData = DoInitPagerData(pageTag, gridItemCountDatas, viewStruct, dataSource);
             contextData.Remove(dataSourceName); //在替换PagerDataSource之前　　

@@ -7,6 +7,10 @@ namespace Galbenia.Web.Script
 	{
 		Top,
 		Middle,
-		Bottom
+		Bottom,
+		/// <summary>
+		/// Last, so Top stays 0; writes no valign attribute.
+		/// </summary>
+		None
 	}
 }

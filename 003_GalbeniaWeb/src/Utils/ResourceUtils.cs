@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Reflection;
 using System.IO;
-using System.Security.Policy;
 using Galbenia.Web.Common;
 using Galbenia.Web.Script;
 using System.Resources;

@@ -685,7 +685,7 @@ namespace Galbenia.Web.Script.Content
 
             // The ID ends with "_view_" and the row index; BeforeUpdate relies on this form to
             // recover the container and the row.
-            ID = ((WebControl)rowContainer).ID + cViewPostfix + rowContainer.CurRowIndex;
+            ID = ((UI.WebControl)rowContainer).ID + cViewPostfix + rowContainer.CurRowIndex;
 
             // Clears the client ID so it is worked out again from the new per-row ID.
             SetClientID(null);

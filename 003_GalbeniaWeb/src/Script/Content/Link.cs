@@ -18,7 +18,7 @@ namespace Galbenia.Web.Script.Content
     public class MenuLink : CustomLink
     {
         private string activeCssClass = null;
-        private MenuLinkActiveType activeType = MenuLinkActiveType.Default;
+        private MenuLinkActiveType activeType = MenuLinkActiveType.Equals;
         private string activeRegex = null;
         private string name = null;
 
@@ -94,7 +94,7 @@ namespace Galbenia.Web.Script.Content
 
         /// <summary>
         /// StartsWith is ordinal-prefix on the path, so a link to "/a" also matches "/ab". SameDir
-        /// compares everything before the last slash, and Default requires exact equality, query
+        /// compares everything before the last slash, and Equals requires exact equality, query
         /// included.
         /// </summary>
         private bool CompareUrl(string linkUrl, string curUrl)

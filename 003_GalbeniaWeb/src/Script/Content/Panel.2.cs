@@ -143,7 +143,7 @@ namespace Galbenia.Web.Script.Content
 				writer.WriteTableAttribute(true);
 				writer.WriteClassAttribute(cssClass);
 				writer.WriteBeginTr();
-				writer.WriteBeginTd(); writer.WriteVAlignAttribute(Galbenia.Web.Html.VAlign.Top);
+				writer.WriteBeginTd(); writer.WriteVAlignAttribute(VAlign.Top);
 				new Galbenia.Web.Html.Img(context.ConvertUrl(iconSrc), iconWidth, iconHeight, null, PanelStyle.IconCssClass).Render(writer);
 				writer.WriteEndTag();
 				writer.WriteBeginTd();

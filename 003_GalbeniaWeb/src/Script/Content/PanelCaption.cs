@@ -12,7 +12,7 @@ namespace Galbenia.Web.Script.Content
 		/// Attaches itself to the parent panel during tag processing, and rendering happens later
 		/// from the panel.
 		/// </summary>
-		public override void DoTag(Galbenia.Web.Html.HtmlTextWriter writer)
+		public override void DoTag(HtmlTextWriter writer)
 		{
 			if (parent == null || !(parent is Panel))
 			{
@@ -22,7 +22,7 @@ namespace Galbenia.Web.Script.Content
 			panel.AddCaption(this);
 		}
 
-		protected override void DoRender(Galbenia.Web.Html.HtmlTextWriter writer)
+		protected override void DoRender(HtmlTextWriter writer)
 		{
 			// Text is written before the body, so the caption text always comes first.
 			if (!string.IsNullOrEmpty(text))

@@ -22,7 +22,7 @@ namespace Galbenia.Web.Script.DataMulFilterFactory
         /// <returns></returns>
         internal virtual string GetAndOr()
         {
-            if (DataMulFilterItem.AndOr == MulFilterTypeEnum.Null)
+            if (DataMulFilterItem.AndOr == MulFilterTypeEnum.None)
                 return "  ";
             if (DataMulFilterItem.AndOr == MulFilterTypeEnum.Or)
                 return " OR ";

@@ -333,7 +333,7 @@ namespace Galbenia.Web.Script.UI
         {
             return  cImageButton;
         }
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             base.BeginRender(writer);
             writer.WriteBeginInput();
@@ -348,7 +348,7 @@ namespace Galbenia.Web.Script.UI
                 : this.ImageUrl);
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
             writer.WriteEndTag();

@@ -26,7 +26,7 @@ namespace Galbenia.Web.Script.UI
 			this.AddScriptProperty("isValueVisible", this.IsValueVisible);
 		}
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             // 在会话中存储图表参数
             chartParams.Width = Width;
@@ -44,7 +44,7 @@ namespace Galbenia.Web.Script.UI
             writer.WriteSrcAttribute(this.ImageSrc());
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
             writer.WriteEndInlineTag();

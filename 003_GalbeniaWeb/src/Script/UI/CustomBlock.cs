@@ -45,7 +45,7 @@ namespace Galbenia.Web.Script.UI
             }
         }
         private bool forceClear;
-        protected override void Render(System.Web.UI.HtmlTextWriter writer)
+        protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
             // A vertical block starts a new row unless it sits inside an HBlock, and any block
@@ -54,7 +54,7 @@ namespace Galbenia.Web.Script.UI
                 this.Style["clear"] = "both";
             // Left alignment floats only inside an HBlock. Elsewhere left is the normal flow, so
             // no float and no clearing div are needed.
-            if (hAlign == Script.HAlign.Left)
+            if (hAlign == Galbenia.Web.Script.HAlign.Left)
             {
                 if (Parent is HBlock)
                 {
@@ -62,25 +62,25 @@ namespace Galbenia.Web.Script.UI
                     needClear = true;
                 }
             }
-            else if (hAlign == Script.HAlign.Right)
+            else if (hAlign == Galbenia.Web.Script.HAlign.Right)
             {
                 // Right alignment always floats, so a clearing div may be needed after the content
                 // to keep the parent tall enough.
                 this.Style.Float = FloatPosition.Right;
                 needClear = true;
             }
-            else if (hAlign == Script.HAlign.Center)
+            else if (hAlign == Galbenia.Web.Script.HAlign.Center)
             {
                 this.Style.MarginLeft = this.Style.MarginRight = "auto";
                 // Centring sets auto side margins and centres the text. Any HAlign value outside
                 // left, right and center throws while rendering.
-                this.Style.TextAlign = Script.HAlign.Center;
+                this.Style.TextAlign = Galbenia.Web.Script.HAlign.Center;
             }
             else
                 throw new NotImplementedException();
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
             InvokeBody(writer);
@@ -127,7 +127,7 @@ namespace Galbenia.Web.Script.UI
         {
         }
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             // A nested HBlock drops its padding, so the gaps do not add up at each level.
             if (this.parent is HBlock)
@@ -152,7 +152,7 @@ namespace Galbenia.Web.Script.UI
             return "Block";
         }      
         
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             // If the alignment was never set explicitly, a Block inside an HBlock floats left so
             // that sibling Blocks share the row.

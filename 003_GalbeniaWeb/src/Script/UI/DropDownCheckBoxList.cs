@@ -40,7 +40,7 @@ namespace Galbenia.Web.Script.UI
             this.Page.RegisterGalbeniaScriptResourceInclude("js/controlsEx.js");
             AddScriptProperty("itemCssStyle", ItemCssStyle);
             AddScriptProperty("selectedAll", SelectedAll, false);
-            AddScriptProperty("layoutDirection", LayoutDirection, Script.UI.LayoutDirection.Horz);
+            AddScriptProperty("layoutDirection", LayoutDirection, Galbenia.Web.Script.UI.LayoutDirection.Horz);
             AddScriptProperty("columnSplit", ColumnSplit, 2);
             AddScriptEvent("changed", this.OnChanged);
         }

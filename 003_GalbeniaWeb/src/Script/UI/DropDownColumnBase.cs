@@ -29,7 +29,7 @@ namespace Galbenia.Web.Script.UI
                 // Both values match ListItemCollection.ValueField/TextField, the names
                 // GetScriptItems output uses.
                 dataValueField = "value"; dataTextField = "text";
-                AddScriptProperty("items", Script.UI.ListItemCollection.GetScriptItems(items, listItems));
+                AddScriptProperty("items", Galbenia.Web.Script.UI.ListItemCollection.GetScriptItems(items, listItems));
             }
             AddScriptProperty("dataValueField", dataValueField);
             AddScriptProperty("dataTextField", dataTextField);

@@ -10,7 +10,7 @@ namespace Galbenia.Web.Script.UI
         /// </summary>
         public DynamicButtonColumn()
         {
-            LayoutDirection = Script.UI.LayoutDirection.Vert;
+            LayoutDirection = Galbenia.Web.Script.UI.LayoutDirection.Vert;
             ReadOnly = true;
             HeaderAlign = HAlign.Center;
             AllowFilter = false;

@@ -1337,7 +1337,7 @@ namespace Galbenia.Web.Script.UI
 
 			// A div is used when the control has a Label, is a block, or sits in a LayoutGroup.
 			// Otherwise it is an inline span.
-			if (!string.IsNullOrEmpty(this.Label) || this.isBlock || this.parent is Galbenia.Web.UI.LayoutGroup)
+			if (!string.IsNullOrEmpty(this.Label) || this.isBlock || this.parent is LayoutGroup)
 			{
 				writer.WriteBeginDiv();
 			}

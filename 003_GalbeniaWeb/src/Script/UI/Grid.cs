@@ -14,10 +14,10 @@ using Galbenia.Collections;
 
 using Galbenia.Web.Html;
 using Galbenia.Web.Script.Serialization;
-using static Galbenia.PagerInfo;
+using static Galbenia.Web.Script.PagerInfo;
 using Galbenia.Data;
-using static Galbenia.Settings;
-using static Galbenia.PagerInfoExtensions;
+using static Galbenia.Web.Script.Settings;
+using static Galbenia.Web.Caches.PagerInfoExtensions;
 using static Galbenia.ConvertUtils;
 using Galbenia.Collections.Generic;
 using Galbenia.Web.Validation.Validators;
@@ -92,7 +92,7 @@ namespace Galbenia.Web.Script.UI
             }
 
             this.AddScriptProperty("defaultShowEditor", defaultShowEditor, true);
-            this.AddScriptProperty("scrollUsePageSize", scrollUsePageSize, Galbenia.Settings.GridDefaultScrollUsePageSize);
+            this.AddScriptProperty("scrollUsePageSize", scrollUsePageSize, Galbenia.Web.Script.Settings.GridDefaultScrollUsePageSize);
             this.AddScriptProperty("rowNoColumnCaption", rowNoColumnCaption);
 
             this.AddScriptProperty("minHeight", minHeight, 100);
@@ -115,19 +115,19 @@ namespace Galbenia.Web.Script.UI
             this.AddScriptProperty("allowSort", allowSort, false);
             this.AddScriptProperty("clientSort", clientSort, false);
             this.AddScriptProperty("afterCreateRows", AfterCreateRows, false);
-            this.AddScriptProperty("allowConfig", allowConfig, Galbenia.Settings.GridDefaultAllowConfig);
+            this.AddScriptProperty("allowConfig", allowConfig, Galbenia.Web.Script.Settings.GridDefaultAllowConfig);
             this.AddScriptProperty("allowPopup", allowPopup);
             this.AddScriptProperty("allowFrozen", allowFrozen);
-            this.AddScriptProperty("allowCopy", allowCopy, Galbenia.Settings.GridDefaultAllowCopy);
-            this.AddScriptProperty("allowFilter", allowFilter, Galbenia.Settings.GridDefaultAllowFilter);
+            this.AddScriptProperty("allowCopy", allowCopy, Galbenia.Web.Script.Settings.GridDefaultAllowCopy);
+            this.AddScriptProperty("allowFilter", allowFilter, Galbenia.Web.Script.Settings.GridDefaultAllowFilter);
             this.AddScriptProperty("allowDrag", allowDrag);
-            this.AddScriptProperty("allowResize", allowResize, Galbenia.Settings.GridDefaultAllowResize);
+            this.AddScriptProperty("allowResize", allowResize, Galbenia.Web.Script.Settings.GridDefaultAllowResize);
             this.AddScriptProperty("rowNoMaxWidth", RowNoMaxWidth, 0);
-            this.AddScriptProperty("dropDownNumericButton", pagerDropDownNumericButton, Galbenia.Settings.GridPagerDropDownNumericButton);
+            this.AddScriptProperty("dropDownNumericButton", pagerDropDownNumericButton, Galbenia.Web.Script.Settings.GridPagerDropDownNumericButton);
             AddCollectionScript();
 
             // Grid 外观
-            this.AddScriptProperty("showRowIndicator", showRowIndicator, Galbenia.Settings.GridDefaultShowRowIndicator);
+            this.AddScriptProperty("showRowIndicator", showRowIndicator, Galbenia.Web.Script.Settings.GridDefaultShowRowIndicator);
             this.AddScriptProperty("showScrollBar", showScrollBar, true);
             this.AddScriptProperty("showHScrollBar", showHScrollBar, false);
             // GetAllColumnWidth already counted the vertical scroll bar, so it is taken off again
@@ -2153,13 +2153,13 @@ namespace Galbenia.Web.Script.UI
         }
         
         // Static defaults are read from Settings once, when the type is first used.
-        private static int cDefaultPageSize = Galbenia.Settings.DefaultRowCount;
+        private static int cDefaultPageSize = Galbenia.Web.Script.Settings.DefaultRowCount;
         private static int cDefaultMouseHoverTime = 200;
         public string NeedSummary { get; set; }
 
         private string caption = "";
         private int defaultRowCount = Grid.cDefaultPageSize;
-        private int defaultRowHeight = Galbenia.Settings.GridDefaultRowHeight;
+        private int defaultRowHeight = Galbenia.Web.Script.Settings.GridDefaultRowHeight;
 
 		private int minHeight = 100;
         private int maxHeight;
@@ -2169,7 +2169,7 @@ namespace Galbenia.Web.Script.UI
 
 		private int pagerPageSize;
 		private int rowNoColumnWidth = -1;
-        private int maxPageSize = Galbenia.Settings.GridPagerDefaultMaxPageSize;
+        private int maxPageSize = Galbenia.Web.Script.Settings.GridPagerDefaultMaxPageSize;
         private int pagerNumericButtonCount = 10;
         private int mouseHoverTime = Grid.cDefaultMouseHoverTime;
         private int allColumnWidth;
@@ -2193,22 +2193,22 @@ namespace Galbenia.Web.Script.UI
         private bool reportRowNo = true;
         private bool afterCreateRows = Settings.GridAfterCreateRows;
         private bool asyncItemCount = Settings.GridPagerAsyncItemCount;
-        private bool scrollUsePageSize = Galbenia.Settings.GridDefaultScrollUsePageSize;
-        private bool showQueryTips = Galbenia.Settings.GridDefaultShowQueryTips;
-        private bool defaultShowEditor = Galbenia.Settings.GridDefaultShowEditor;
+        private bool scrollUsePageSize = Galbenia.Web.Script.Settings.GridDefaultScrollUsePageSize;
+        private bool showQueryTips = Galbenia.Web.Script.Settings.GridDefaultShowQueryTips;
+        private bool defaultShowEditor = Galbenia.Web.Script.Settings.GridDefaultShowEditor;
         private bool autoHeight;
         private bool showFooter;
         private bool hideSelection;
-        private bool showLines = Galbenia.Settings.GridDefaultShowLines;
-        private bool allowSort = Galbenia.Settings.GridDefaultAllowSort;
-        private bool allowFilter = Galbenia.Settings.GridDefaultAllowFilter;
-        private bool allowPopup = Galbenia.Settings.GridDefaultAllowPopup;
-        private bool allowConfig = Galbenia.Settings.GridDefaultAllowConfig;
+        private bool showLines = Galbenia.Web.Script.Settings.GridDefaultShowLines;
+        private bool allowSort = Galbenia.Web.Script.Settings.GridDefaultAllowSort;
+        private bool allowFilter = Galbenia.Web.Script.Settings.GridDefaultAllowFilter;
+        private bool allowPopup = Galbenia.Web.Script.Settings.GridDefaultAllowPopup;
+        private bool allowConfig = Galbenia.Web.Script.Settings.GridDefaultAllowConfig;
         private bool _saveConfig = true;
-        private bool allowFrozen = Galbenia.Settings.GridDefaultAllowFrozen;
-        private bool allowResize = Galbenia.Settings.GridDefaultAllowResize;
-        private bool showRowIndicator = Galbenia.Settings.GridDefaultShowRowIndicator;
-        private bool allowCopy = Galbenia.Settings.GridDefaultAllowCopy;
+        private bool allowFrozen = Galbenia.Web.Script.Settings.GridDefaultAllowFrozen;
+        private bool allowResize = Galbenia.Web.Script.Settings.GridDefaultAllowResize;
+        private bool showRowIndicator = Galbenia.Web.Script.Settings.GridDefaultShowRowIndicator;
+        private bool allowCopy = Galbenia.Web.Script.Settings.GridDefaultAllowCopy;
         private bool allowDrag;
         private bool showHScrollBar;
         private bool modifyOnly;
@@ -2225,15 +2225,15 @@ namespace Galbenia.Web.Script.UI
         private bool useEvenHeaderColor;
         private bool showScrollBar = true;
         private bool readOnly = true;
-        private bool autoPagerPageSize = Galbenia.Settings.GridDefaultAutoPagerPageSize;
+        private bool autoPagerPageSize = Galbenia.Web.Script.Settings.GridDefaultAutoPagerPageSize;
         private bool pagerHasReportFormula = true;
-        private bool pagerSaveQueryParams = Galbenia.Settings.GridDefaultSavedQueryParams;
+        private bool pagerSaveQueryParams = Galbenia.Web.Script.Settings.GridDefaultSavedQueryParams;
         private bool pagerShowItemCount = true;
-        private bool pagerShowGotoButton = Galbenia.Settings.GridPagerDefaultShowGotoButton;
-        private bool pagerShowRefreshButton = Galbenia.Settings.GridPagerDefaultShowRefreshButton;
-        private bool pagerDropDownNumericButton = Galbenia.Settings.GridPagerDropDownNumericButton;
-        private bool gridUseColumnsDisplayOrder = Galbenia.Settings.GridUseColumnsDisplayOrder;
-        private bool wordWrap = Galbenia.Settings.GridDefaultWordWrap;
+        private bool pagerShowGotoButton = Galbenia.Web.Script.Settings.GridPagerDefaultShowGotoButton;
+        private bool pagerShowRefreshButton = Galbenia.Web.Script.Settings.GridPagerDefaultShowRefreshButton;
+        private bool pagerDropDownNumericButton = Galbenia.Web.Script.Settings.GridPagerDropDownNumericButton;
+        private bool gridUseColumnsDisplayOrder = Galbenia.Web.Script.Settings.GridUseColumnsDisplayOrder;
+        private bool wordWrap = Galbenia.Web.Script.Settings.GridDefaultWordWrap;
         private bool allowCollection;
         private bool pagerAutoFocus = true;
         private bool strongFocus = true;
@@ -2256,7 +2256,7 @@ namespace Galbenia.Web.Script.UI
         private bool IsSetEvenRowColor = false;
         private bool useHoverRowColor = true;
 
-        private string rowNoColumnCaption = Galbenia.Settings.GridRowNoColumnCaption;
+        private string rowNoColumnCaption = Galbenia.Web.Script.Settings.GridRowNoColumnCaption;
         private string hoverRowColor;
         private string onDrop;
         private string textColor;

@@ -18,7 +18,7 @@ namespace Galbenia.Web.Script.UI
         private string onClick;
         private NavGroup parentNavGroup;
 
-        protected abstract void RenderNavItem(System.Web.UI.HtmlTextWriter writer);
+        protected abstract void RenderNavItem(HtmlTextWriter writer);
 
         private ITagWithNavItems GetParentTag()
         {
@@ -34,7 +34,7 @@ namespace Galbenia.Web.Script.UI
         /// Text is required. The item registers with its enclosing collection before rendering, so
         /// Index is valid by the time GetID builds the ID.
         /// </summary>
-        public override void DoTag(System.Web.UI.HtmlTextWriter writer)
+        public override void DoTag(HtmlTextWriter writer)
         {
             if (text == null)
             {
@@ -49,7 +49,7 @@ namespace Galbenia.Web.Script.UI
             return "NavBarItem";
         }
 
-        protected override void Render(System.Web.UI.HtmlTextWriter writer)
+        protected override void Render(HtmlTextWriter writer)
         {
             RenderNavItem(writer);
         }
@@ -67,7 +67,7 @@ namespace Galbenia.Web.Script.UI
             AddScriptEvent("click", onClick);
         }
 
-        public override void RegisterInitScript(System.Web.UI.HtmlTextWriter writer)
+        public override void RegisterInitScript(HtmlTextWriter writer)
         {
             string id = ID;
             RegisterInitScript(id, id);
@@ -148,7 +148,7 @@ namespace Galbenia.Web.Script.UI
         /// Renders one table row, so the enclosing markup must provide the table. The icon sits
         /// inline before the text.
         /// </summary>
-        protected override void RenderNavItem(System.Web.UI.HtmlTextWriter writer)
+        protected override void RenderNavItem(HtmlTextWriter writer)
         {
             writer.WriteBeginTr();
             writer.WriteIdAttribute(ClientID);
@@ -177,7 +177,7 @@ namespace Galbenia.Web.Script.UI
         /// Same row layout as SmallNavItem, but centred, with the caption on its own line under the
         /// icon.
         /// </summary>
-        protected override void RenderNavItem(System.Web.UI.HtmlTextWriter writer)
+        protected override void RenderNavItem(HtmlTextWriter writer)
         {
             writer.WriteBeginTr();
             writer.WriteIdAttribute(ClientID);

@@ -36,7 +36,7 @@ namespace Galbenia.Web.Script.UI
         /// Text is required. The group adds itself to its parent's Items before the body runs, so
         /// Index and GetID can resolve it while the body renders.
         /// </summary>
-        public override void DoTag(System.Web.UI.HtmlTextWriter writer)
+        public override void DoTag(HtmlTextWriter writer)
         {
             if (text == null)
             {
@@ -51,7 +51,7 @@ namespace Galbenia.Web.Script.UI
             return "NavBarGroup";
         }
 
-        protected override void Render(System.Web.UI.HtmlTextWriter writer)
+        protected override void Render(HtmlTextWriter writer)
         {
             writer.WriteBeginDiv();
             writer.WriteIdAttribute(ClientID);
@@ -60,7 +60,7 @@ namespace Galbenia.Web.Script.UI
             writer.WriteEndTag();
         }
 
-        private void RenderNavGroupHeader(System.Web.UI.HtmlTextWriter writer)
+        private void RenderNavGroupHeader(HtmlTextWriter writer)
         {
             writer.WriteBeginDiv();
             writer.WriteClassAttribute("NBGroupHeader");
@@ -84,7 +84,7 @@ namespace Galbenia.Web.Script.UI
             writer.WriteEndTag();
         }
 
-        private void RenderNavGroupContent(System.Web.UI.HtmlTextWriter writer)
+        private void RenderNavGroupContent(HtmlTextWriter writer)
         {
             writer.WriteBeginDiv(); //div
             writer.WriteClassAttribute("NBGroupBody");
@@ -111,7 +111,7 @@ namespace Galbenia.Web.Script.UI
         /// Uses ID for both arguments, so the client object is registered under the same id the
         /// item and group markup is keyed on.
         /// </summary>
-        public override void RegisterInitScript(System.Web.UI.HtmlTextWriter writer)
+        public override void RegisterInitScript(HtmlTextWriter writer)
         {
             string id = ID;
             RegisterInitScript(id, id);

@@ -54,8 +54,8 @@ namespace Galbenia.Web.Script.UI
         /// <summary>
         /// Display defaults are taken from Settings once, when the column is constructed.
         /// </summary>
-        private bool displayThousandSeperator = Galbenia.Web.Script.UI.Settings.DisplayThousandSeperator;
-        private bool displayEmptyForZero = Galbenia.Web.Script.UI.Settings.DisplayEmptyForZero;
+        private bool displayThousandSeperator = Galbenia.Web.Script.Settings.DisplayThousandSeperator;
+        private bool displayEmptyForZero = Galbenia.Web.Script.Settings.DisplayEmptyForZero;
 
         public string TypeName { get { return typeName; } set { typeName = value; } }
         public object DefaultValue { get; set; }

@@ -34,15 +34,15 @@ namespace Galbenia.Web.Script.UI
         {
             string tabPosClass = "";
             // Any position other than Top, Left or Right falls through to TabBottom.
-            if (tabPosition == Script.TabPosition.Top)
+            if (tabPosition == Galbenia.Web.Script.TabPosition.Top)
             {
                 tabPosClass = "TabTop";
             }
-            else if (tabPosition == Script.TabPosition.Left)
+            else if (tabPosition == Galbenia.Web.Script.TabPosition.Left)
             {
                 tabPosClass = "TabLeft";
             }
-            else if (tabPosition == Script.TabPosition.Right)
+            else if (tabPosition == Galbenia.Web.Script.TabPosition.Right)
             {
                 tabPosClass = "TabRight";
             }
@@ -60,7 +60,7 @@ namespace Galbenia.Web.Script.UI
             return result;
         }
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             base.BeginRender(writer);
             writer.WriteBeginDiv();
@@ -70,7 +70,7 @@ namespace Galbenia.Web.Script.UI
         /// The body must run before anything that reads tabs. TabPage.DoTag fills the list, so the
         /// zero-tab check and the header would see an empty list if they came first.
         /// </summary>
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
 
@@ -82,7 +82,7 @@ namespace Galbenia.Web.Script.UI
             }
             // The header is written before the body for every position except Bottom, where it is
             // written after the body.
-            if (tabPosition != Script.TabPosition.Bottom)
+            if (tabPosition != Galbenia.Web.Script.TabPosition.Bottom)
             {
                 RenderHeader(writer);
             }
@@ -125,7 +125,7 @@ namespace Galbenia.Web.Script.UI
             }
             writer.WriteEndTag();
 
-            if (tabPosition == Script.TabPosition.Bottom)
+            if (tabPosition == Galbenia.Web.Script.TabPosition.Bottom)
             {
                 RenderHeader(writer);
             }
@@ -133,7 +133,7 @@ namespace Galbenia.Web.Script.UI
             writer.WriteEndTag();
         }
 
-        public override void RegisterInitScript(System.Web.UI.HtmlTextWriter writer)
+        public override void RegisterInitScript(HtmlTextWriter writer)
         {
             base.RegisterInitScript(writer);
 
@@ -147,7 +147,7 @@ namespace Galbenia.Web.Script.UI
             }
         }
 
-        private void RenderHeader(System.Web.UI.HtmlTextWriter writer)
+        private void RenderHeader(HtmlTextWriter writer)
         {
             string tagClass = "TabHeader dselect";
 
@@ -210,7 +210,7 @@ namespace Galbenia.Web.Script.UI
             AddScriptProperty("showTabHeader", showTabHeader, true);
             // The default is -1, so index 0 is still sent to the client.
             AddScriptProperty("selectedTabIndex", selectedTabIndex, -1);
-            AddScriptProperty("tabPosition", tabPosition, Script.TabPosition.Top);
+            AddScriptProperty("tabPosition", tabPosition, Galbenia.Web.Script.TabPosition.Top);
 
             AddScriptEvent("selected", onSelected);
         }
@@ -313,18 +313,18 @@ namespace Galbenia.Web.Script.UI
         /// Only registers with the owning PageControl. Rendering happens later, when the
         /// PageControl calls RenderTagWithoutScript.
         /// </summary>
-        public override void DoTag(System.Web.UI.HtmlTextWriter writer)
+        public override void DoTag(HtmlTextWriter writer)
         {
             PageControl.AddTab(this);
         }
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             base.BeginRender(writer);
             writer.WriteBeginDiv();
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
 
@@ -446,18 +446,18 @@ namespace Galbenia.Web.Script.UI
         /// <summary>
         /// Renders nothing itself. The PageControl header renders it inside TabSpace.
         /// </summary>
-        public override void DoTag(System.Web.UI.HtmlTextWriter writer)
+        public override void DoTag(HtmlTextWriter writer)
         {
             PageControl.SetTabContainer(this);
         }
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             base.BeginRender(writer);
             writer.WriteBeginDiv();
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
 

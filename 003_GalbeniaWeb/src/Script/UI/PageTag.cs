@@ -26,7 +26,7 @@ using Galbenia.Web.Touch;
 
 namespace Galbenia.Web.Script.UI
 {
-    [ChildType(typeof(WebControl), typeof(Hotkey), typeof(LiteralControl), typeof(WebServiceTag), typeof(RunTag), typeof(Report), typeof(Doc.SimpleHtmlTag),
+    [ChildType(typeof(WebControl), typeof(Hotkey), typeof(LiteralControl), typeof(WebServiceTag), typeof(RunTag), typeof(Report), typeof(Content.SimpleHtmlTag),
         TypeName = "Control")]
     [NotChildType(typeof(TabPage), typeof(Column), typeof(Content.HintMenuItem), typeof(Content.PanelCaption), typeof(Content.PanelTab), typeof(Content.LinkCommandParam), typeof(Content.CustomColumn))]
     public class PageTag : Tag

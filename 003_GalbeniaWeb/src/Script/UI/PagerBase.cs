@@ -112,13 +112,13 @@ namespace Galbenia.Web.Script.UI
             return cPager;
         }
 
-        protected override void BeginRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void BeginRender(HtmlTextWriter writer)
         {
             base.BeginRender(writer);
             writer.WriteBeginDiv();
         }
 
-        protected override void EndRender(System.Web.UI.HtmlTextWriter writer)
+        protected override void EndRender(HtmlTextWriter writer)
         {
             base.EndRender(writer);
             writer.WriteEndTag();

@@ -486,7 +486,7 @@ namespace Galbenia.Web.UI.Chart
             // arrays so each series keeps one colour.
             bool isSingle = (chartSource.ChartItems.Count == 1);
 
-            string type = chartParams.BarStyle == BarStyle.Bar ? "bar" : "bar_glass";
+            string type = chartParams.BarStyle == BarStyle.Normal ? "bar" : "bar_glass";
             
             foreach (var chartEntity in chartSource.ChartItems)
             {

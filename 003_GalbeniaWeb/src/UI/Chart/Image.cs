@@ -34,10 +34,6 @@ namespace Galbenia.Web.UI.Chart
                 {
                     case LegendPos.Top:
                     case LegendPos.Bottom:
-                    case LegendPos.InBottomFlushCenter:
-                    case LegendPos.InCenterCenter:
-                    case LegendPos.InCenterLeft:
-                    case LegendPos.InCenterRight:
                         masterPanel.Legend.IsHStack = false;
                         break;
                     default:
@@ -53,7 +49,7 @@ namespace Galbenia.Web.UI.Chart
 
             this.RenderPanelFromDataSource(masterPanel, chartParams.DataSource);
             masterPanel.Fill = new Fill(Color.White, chartParams.Color, 45);
-            masterPanel.SetLayout(g, PaneLayout.ExIndivAxisLabels);
+            masterPanel.SetLayout(g, PaneLayout.SquareColPreferred);
             masterPanel.AxisChange(g);
 
         }

@@ -28,7 +28,7 @@ namespace Ac.Core.Cache
                     return Container.Value[LoginUserInfo.AccountID];
                 var data1 = GetData();
                 Container.Value.Add(LoginUserInfo.AccountID, data1);
-                return GetData();
+                return data1.Mapping<Models.Ac_Sys_Config>();
             }
         }
 

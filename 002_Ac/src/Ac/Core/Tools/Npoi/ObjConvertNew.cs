@@ -47,10 +47,10 @@ namespace Ac.Core.Tools.Npoi
                 // every generated column name.
                 return ObjResult<MatchPreviewDto>.Error("检测到有标题行标题为空");
             }
-            else if (sheet.LastRowNum < 2)
+            else if (sheet.LastRowNum < 1)
             {
-                // LastRowNum is zero-based, so a value below 2 means fewer than two rows follow
-                // the header and the file is rejected.
+                // LastRowNum is zero-based, so a value below 1 means no row follows the header
+                // and the file is rejected.
                 return ObjResult<MatchPreviewDto>.Error("检测到Excel没有数据");
             }
 

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+using Xunit;
+
+namespace Ac.Tests
+{
+    /// <summary>
+    /// Every test class is in this one collection: they share Ac.Core's static state and run one after another.
+    /// </summary>
+    [CollectionDefinition("Ac")]
+    public class AcCollection : ICollectionFixture<AcCollection.Cleanup>
+    {
+        public class Cleanup : IDisposable
+        {
+            public Cleanup()
+            {
+                AcTestContext.Touch();
+            }
+
+            /// <summary>
+            /// Script\acs.dat lies outside the output folder ("bin" is cut out of its path): remove it afterwards.
+            /// </summary>
+            public void Dispose()
+            {
+                Directory.Delete(AcTestContext.ScriptFolder, true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// What the program has around Ac.Core: a request with session state, and the master database file
+    /// Script\acs.dat that S3DbMasterProvider reads from the application folder with "bin" removed.
+    /// </summary>
+    internal static class AcTestContext
+    {
+        public static readonly string ScriptFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace("bin", ""), "Script");
+
+        static AcTestContext()
+        {
+            // Read the configuration before any HttpContext is current (Mono then routes it through the
+            // web configuration), and write the master database file before DbManger is first touched.
+            var settings = (AppSettings.AcSystemType, AppSettings.AcSqlTxtLogEnable, Ac.Core.Session.S3SessionSettings.SessionUserInfo);
+            WriteAcsDat("<Config><Connection source=\"127.0.0.1\" dbname=\"AcMaster\" username=\"sa\" pwd=\"p@ss\" /></Config>");
+        }
+
+        public static void Touch()
+        {
+        }
+
+        /// <summary>
+        /// The file format: the XML bytes with the high bit flipped, up to a carriage return; the rest is ignored.
+        /// </summary>
+        public static void WriteAcsDat(string xml)
+        {
+            Directory.CreateDirectory(ScriptFolder);
+            var bytes = Encoding.ASCII.GetBytes(xml).Select(b => (byte)(b ^ 128)).Concat(new byte[] { 13, 10, 0x41 });
+            File.WriteAllBytes(Path.Combine(ScriptFolder, "acs.dat"), bytes.ToArray());
+        }
+
+        public static IDisposable Session(IDictionary<string, object> values)
+        {
+            var context = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            foreach (var value in values)
+                context.Session[value.Key] = value.Value;
+            HttpContext.Current = context;
+            return new Reset();
+        }
+
+        /// <summary>
+        /// The session of a logged-in user of tenant (account) 7, whose database is on a closed local port.
+        /// </summary>
+        public static IDisposable UserSession(int userId = 5, object permissions = null)
+        {
+            return Session(new Dictionary<string, object>
+            {
+                ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = 7, SID = 0, ConnectionString = TenantConnection },
+                ["userid"] = userId.ToString(),
+                ["AcUserLimitPermission"] = permissions
+            });
+        }
+
+        public const string TenantConnection = "Data Source=127.0.0.1,9;Initial Catalog=AcTenant;User ID=sa;Password=p;Connect Timeout=1";
+
+        private class Reset : IDisposable
+        {
+            public void Dispose()
+            {
+                HttpContext.Current = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using DBUtility;
+using WELRENIX;
+using Xunit;
+
+namespace Install.Tests
+{
+    /// <summary>SQL Server cannot run here: the jobs are followed up to the SQL they hand to DbHelperSQL.</summary>
+    public class SqlServerTests
+    {
+        public SqlServerTests()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string unreachable = "server=127.0.0.1," + port + ";database={0};uid=sa;pwd=x;Connect Timeout=1";
+            DbHelperSQL.connectionString = string.Format(unreachable, "ZT001");
+            DbHelperSQL.connectionStringtext = string.Format(unreachable, "master");
+            DbHelperSQL.connectionStringtextSqlNew = string.Format(unreachable, "RalmevelSystemData");
+        }
+
+        [Fact]
+        public void MigrationHelpersHandOverTheirSql()
+        {
+            WELRENIX.Install install = new WELRENIX.Install();
+
+            string sql = install.AddColumn("Belrator_Sysdata", "Remark", "VARCHAR(100)", "DEFAULT ''", "HHERPSC_10_6");
+
+            Assert.Contains("a.name='Belrator_Sysdata' And a.xtype='U' and b.name='Remark'", sql);
+            Assert.Contains("ALTER TABLE Belrator_Sysdata ADD Remark VARCHAR(100) DEFAULT ''", sql);
+            Assert.Contains("UPDATE  Belrator_Sysdata SET Remark='' WHERE Remark IS NULL", install.UpdateColumnDefault("Belrator_Sysdata", "Remark", "varchar", "HHERPSC_10_6"));
+            Assert.Contains("ALTER TABLE ZT002.dbo.sysdata ADD Flag INT DEFAULT 0", install.SySAddColumn("sysdata", "Flag", "INT", "DEFAULT 0", "ZT002", "HHERPSC_10_6"));
+            // the failed statement is logged under the edition it was run for
+            string log = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log"));
+            Assert.Contains("HHERPSC_10_6执行SQL失败", log);
+        }
+
+        [Fact]
+        public void UnreachableServerGivesTheFailureValues()
+        {
+            WELRENIX.Install install = new WELRENIX.Install();
+            SetIntercalate store = new SetIntercalate();
+
+            Assert.False(install.IsOpen());
+            Assert.False(install.IsNew());
+            Assert.False(store.AddZTinfo("zt1", "账套1", "1", "HHERPSC_10_6", "华昊", "ZT001", ""));
+            Assert.Equal(-10, DbHelperSQL.ExecuteSql("UPDATE Belrator_Servers SET SqlDbs='ZT001'"));
+            Assert.Equal(0, store.sysdatabases().Rows.Count);
+            Assert.ThrowsAny<Exception>(() => install.SQLServerVersionVerification());
+        }
+    }
+}
