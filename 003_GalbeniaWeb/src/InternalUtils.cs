@@ -8,6 +8,7 @@ using System.Text;
 using System.Web;
 using System.Web.SessionState;
 using Galbenia.Logging;
+using Galbenia.Web.Ajax;
 using Galbenia.Web.Common;
 using Galbenia.Web.Configuration;
 using Galbenia.Web.Exceptions;

@@ -190,6 +190,7 @@ namespace Galbenia.Web
 
             DataView dv = table.DefaultView;
             int columnCount = table.Columns.Count;
+            list.fields = new string[columnCount];
             for (int i = 0; i < columnCount; i++)
             {
                 string sname = table.Columns[i].ColumnName;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Web;
 using System.Web.SessionState;
@@ -42,9 +44,13 @@ namespace Ac.Tests
 
         static AcTestContext()
         {
-            // Read the configuration before any HttpContext is current (Mono then routes it through the
-            // web configuration), and write the master database file before DbManger is first touched.
-            var settings = (AppSettings.AcSystemType, AppSettings.AcSqlTxtLogEnable, Ac.Core.Session.S3SessionSettings.SessionUserInfo);
+            // On Mono the first HttpRequest starts HttpRuntime, which routes ConfigurationManager through the web
+            // configuration of the hosting web application. A test has none (reads fail once an HttpContext is
+            // current), so the test's own configuration file is put back as the configuration system.
+            new HttpRequest("", "http://127.0.0.1/", "");
+            var manager = typeof(ConfigurationManager);
+            manager.GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new[] { Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
             WriteAcsDat("<Config><Connection source=\"127.0.0.1\" dbname=\"AcMaster\" username=\"sa\" pwd=\"p@ss\" /></Config>");
         }
 
@@ -82,6 +88,7 @@ namespace Ac.Tests
             {
                 ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = 7, SID = 0, ConnectionString = TenantConnection },
                 ["userid"] = userId.ToString(),
+                ["connectionString"] = TenantConnection,
                 ["AcUserLimitPermission"] = permissions
             });
         }

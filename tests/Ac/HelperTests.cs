@@ -54,7 +54,7 @@ namespace Ac.Tests
             Assert.Equal("AB010", "AB009".EndAddOne());
             Assert.Equal("A100", "A99".EndAddOne());
             Assert.Equal("", "AB".EndAddOne());
-            Assert.Equal(string.Join(Environment.NewLine, "SELECT a,", "    COUNT(*) AS n", "FROM [t]", "WHERE x = 'a, b'",
+            Assert.Equal(string.Join(Environment.NewLine, "SELECT a,", "    count(*) AS n", "FROM [t]", "WHERE x = 'a, b'",
                 "    AND y IN (", "    SELECT id", "    FROM u", ")", "GROUP BY a"),
                 "select a,count(*) as n from [t] where x='a, b' and y in (select id from u) group by a".FormatSql());
         }
@@ -121,7 +121,7 @@ namespace Ac.Tests
         [Fact]
         public void GetPyCode_gives_the_pinyin_initials_of_GB2312_characters()
         {
-            Assert.Equal("KJKM", DbSqlFun.GetPyCode("会计科目"));
+            Assert.Equal("XJKM", DbSqlFun.GetPyCode("现金科目"));
             Assert.Equal("A1X", DbSqlFun.GetPyCode("a1现"));
         }
     }

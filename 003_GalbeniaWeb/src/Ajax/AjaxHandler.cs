@@ -217,6 +217,7 @@ namespace Galbenia.Web.Ajax
             {
                 if (!Settings.IHttpHandlerMonitor.BeforeAjaxHandler(caller, methodData.MethodName, rawParams, out monitorToken))
                 {
+                    if (caller != null) InternalUtils.CheckDispose(caller, methodData.MethodName);
                     return;
                 }
 

@@ -30,7 +30,7 @@ namespace Galbenia.Web.Ajax
 			// [WebService] is inherited, so a subclass of WebService or Controller has session on.
 			WebServiceAttribute service = (WebServiceAttribute)Attribute.GetCustomAttribute(type, typeof(WebServiceAttribute), true);
 			requiresSession = service != null && service.EnableSession;
-			needLogin = !type.IsDefined(typeof(NoNeedLoginAttribute), true);
+			needLogin = type.IsDefined(typeof(NeedLoginAttribute), true);
 			foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy))
 			{
 				WebMethodAttribute webMethod = (WebMethodAttribute)Attribute.GetCustomAttribute(method, typeof(WebMethodAttribute), true);
@@ -91,7 +91,8 @@ namespace Galbenia.Web.Ajax
 		}
 
 		/// <summary>
-		/// False when the class carries [NoNeedLogin].
+		/// True when the class carries [NeedLogin], as for pages; a web method of such a class
+		/// may still opt out with [WebMethod(NeedLogin = false)].
 		/// </summary>
 		public bool NeedLogin
 		{

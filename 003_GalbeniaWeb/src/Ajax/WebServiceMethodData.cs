@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using Galbenia.Configuration;
 using Galbenia.Web.Ajax.Serialization;
 using Galbenia.Web.Validation;
 
@@ -118,24 +119,6 @@ namespace Galbenia.Web.Ajax
 					serverElapsed = stopwatch.ElapsedMilliseconds;
 				}
 			}
-		}
-	}
-
-	/// <summary>
-	/// A parameter of a web method.
-	/// </summary>
-	public class WebServiceParameterData
-	{
-		private readonly ParameterInfo parameterInfo;
-
-		internal WebServiceParameterData(ParameterInfo parameterInfo)
-		{
-			this.parameterInfo = parameterInfo;
-		}
-
-		public ParameterInfo ParameterInfo
-		{
-			get { return parameterInfo; }
 		}
 	}
 }

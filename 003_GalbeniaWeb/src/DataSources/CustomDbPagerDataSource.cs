@@ -38,16 +38,16 @@ namespace Galbenia.Web.DataSources
         /// <returns></returns>
         protected virtual string GetDataViewFilter(DataTable table)
         {
-            // The " AND " joiner is set only when Filter exists. Example: Filter "a=1" plus
-            // MulFilter "b=2" gives "a=1 AND b=2", and MulFilter alone gives "b=2".
+            // The " AND " joiner is set only when Filter gives an expression. Example: Filter "a=1"
+            // plus MulFilter "b=2" gives "a=1 AND b=2", and MulFilter alone gives "b=2".
             string result = string.Empty;
             string or = "";
             if (this.Filter != null)
             {
                 result = this.Filter.GetDataViewFilter(table);
-                or = " AND ";
+                or = string.IsNullOrEmpty(result) ? "" : " AND ";
             }
-            if (this.MulFilter != null)
+            if (this.MulFilter != null && !string.IsNullOrEmpty(this.MulFilter.SqlExpr))
             {
                result += or+ this.MulFilter.SqlExpr;
             }

@@ -27,7 +27,7 @@ namespace Galbenia.Web.DataSources
         {
             // With no cache provider configured, only the table filter info is removed. That
             // entry's key is sessionID_pagerID, for example "s1" and "p1" give "s1_p1".
-            GalbeniaWebApp.CacheProvider?.Remove(sessionID, pagerID);
+            Settings.CacheProvider?.Remove(sessionID, pagerID);
             TableFilterCache.RemoveInfo(GalbeniaConstants.GetDataTableName(sessionID, pagerID));
         }
 

@@ -120,7 +120,7 @@ namespace Galbenia.Web.Script
         bool Disposed;
         ~Controller()
         {
-            Dispose(true);
+            Dispose(false);
         }
         public void Dispose()
         {

@@ -135,32 +135,32 @@ namespace Galbenia.Web.Script
         {
             get
             {
-                string field = "[" + dataField + "]";
+                string @field = "[" + dataField + "]";
                 switch (type)
                 {
                     case DataFilterType.Like:
                         // Wildcards in the user's text are bracketed first, so "50%" matches
                         // literally inside the surrounding %...%.
-                        return string.Format("{0} LIKE '%{1}%'", field, ReplaceValue(value));
+                        return string.Format("{0} LIKE '%{1}%'", @field, ReplaceValue(value));
                     case DataFilterType.Range:
                         bool hasValue1 = !string.IsNullOrEmpty(value1);
                         bool hasValue2 = !string.IsNullOrEmpty(value2);
                         if (hasValue1 & hasValue2)
                         {
-                            return string.Format("{0}>={1} AND {0}<={2}", field, FormatValue(value1), FormatValue(value2));
+                            return string.Format("{0}>={1} AND {0}<={2}", @field, FormatValue(value1), FormatValue(value2));
                         }
                         if (hasValue1)
                         {
-                            return string.Format("{0}>={1}", field, FormatValue(value1));
+                            return string.Format("{0}>={1}", @field, FormatValue(value1));
                         }
-                        return string.Format("{0}<={1}", field, FormatValue(value2));
+                        return string.Format("{0}<={1}", @field, FormatValue(value2));
                     case DataFilterType.Equals:
                         // Single quotes are doubled so the value stays inside its quoted literal;
                         // a null value is treated as empty.
-                        string expr = string.Format("{0}='{1}'", field, (value ?? string.Empty).Replace("'", "''"));
+                        string expr = string.Format("{0}='{1}'", @field, (value ?? string.Empty).Replace("'", "''"));
                         if (string.IsNullOrEmpty(value))
                         {
-                            expr += string.Format(" or {0} is null", field);
+                            expr += string.Format(" or {0} is null", @field);
                         }
                         return expr;
                     case DataFilterType.Expression:

@@ -4,6 +4,7 @@ using System.Web.SessionState;
 using Galbenia.Web.Script.Internal;
 using FirebirdSql.Data.FirebirdClient;
 using Galbenia.Data;
+using Galbenia.Web.Caches;
 
 namespace Galbenia.Web.Script
 {

@@ -110,7 +110,7 @@ namespace Galbenia.Web.Script {
 
         /// <summary>
         /// Escapes a value for XML; null and empty strings are returned as they are. Carriage
-        /// return maps to "&amp;#xA;" and line feed to "&amp;#xD;" as written here.
+        /// return maps to "&amp;#xD;" and line feed to "&amp;#xA;".
         /// </summary>
         public static string XMLQuote(string value) {
             if (string.IsNullOrEmpty(value))
@@ -131,10 +131,10 @@ namespace Galbenia.Web.Script {
                         builder1.Append("&amp;");
                         continue;
                     case '\r':
-                        builder1.Append("&#xA;");
+                        builder1.Append("&#xD;");
                         continue;
                     case '\n':
-                        builder1.Append("&#xD;");
+                        builder1.Append("&#xA;");
                         continue;
                     case '\t':
                         builder1.Append("&#x9;");

@@ -84,6 +84,14 @@ namespace Galbenia.Web.Script
         protected IDictionary<string, object> bm;
         #endregion
 
+        /// <summary>
+        /// The page parameters (__Params) of the request; null when none were sent.
+        /// </summary>
+        protected IDictionary<string, object> ContextParams
+        {
+            get { return bm; }
+        }
+
         public override void Initialize()
         {
             base.Initialize();

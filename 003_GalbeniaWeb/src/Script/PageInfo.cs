@@ -104,6 +104,7 @@ namespace Galbenia.Web.Script
                 scriptPath = Router(scriptPath);
             }
             this.scriptPath = scriptPath;
+            rootPath = null;
             assemblyName = ParsePath(ref scriptPath);
             // The original path is parsed only to strip its mapped prefix. This call also
             // overwrites rootPath, so baseUrl uses the prefix of the original path.

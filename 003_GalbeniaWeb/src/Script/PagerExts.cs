@@ -69,15 +69,18 @@ namespace Galbenia.Web.Script
 
       var pagerKey = GalbeniaConstants.GetPagerInfo_CacheKey(session.SessionID, pagerId);
       session.Remove(pagerKey);
-      // Removes the entry from both stores, whichever one was used to save it.
-      Cache.Remove(pagerKey);
+      // Removes the entry from the store SaveCache used.
+      if (!GalbeniaConstants.PagerStoreSession)
+      {
+        Cache.Remove(pagerKey);
+      }
     }
 
     public static void IsNullVerify(this HttpSessionState session)
     {
       if (session == null)
       {
-        throw new InvalidOperationException("Session会话已过期，查询PagerInfo时失败！{0}");
+        throw new InvalidOperationException("Session会话已过期，查询PagerInfo时失败！");
       }
     }
 

@@ -10,6 +10,7 @@ using Galbenia.Web.Ajax.Serialization;
 using Galbenia.Web.Validation;
 using Galbenia.Web.Common.Database;
 using Galbenia.Extensions;
+using Galbenia.Web.Caches;
 
 namespace Galbenia.Web.Script
 {
@@ -104,7 +105,7 @@ namespace Galbenia.Web.Script
                 // Requests with the "Indy Library" user agent, or with __IsReporting in the query
                 // parameters, count as reporting. The __IsReporting flag also discards the query
                 // parameters, so no new query is set.
-                dataSource.IsReporting = context.Request.UserAgent.IndexOf("Indy Library", StringComparison.OrdinalIgnoreCase) >= 0;
+                dataSource.IsReporting = (context.Request.UserAgent ?? string.Empty).IndexOf("Indy Library", StringComparison.OrdinalIgnoreCase) >= 0;
                 if (queryParams != null && queryParams.GetValue("__IsReporting", false))
                 {
                     dataSource.IsReporting = true;
@@ -162,9 +163,8 @@ namespace Galbenia.Web.Script
                 needQuery = queryParams != null && queryParams.GetValue<bool>("__NeedQuery");
             }
 
-            // The filter is cleared only when none is given. A non-null filter is not applied
-            // here.
-            if (filter == null && dataSource is IPagerDataFilter)
+            // A filter or multi-filter sent with the state is applied.
+            if ((filter != null || mulFilter != null) && dataSource is IPagerDataFilter)
                 ((IPagerDataFilter)dataSource).SetFilter(filter, mulFilter);
 
             if (queryParams != null)

@@ -797,8 +797,8 @@ namespace Galbenia.Web.Script
             }
             else
             {
-                // Query and form strings are joined with no separator between them.
-                _postfix = Request.QueryString.ToString() + Request.Form.ToString();
+                // Query and form strings are joined with '&' between them.
+                _postfix = Request.QueryString.ToString() + (Request.QueryString.Count > 0 && Request.Form.Count > 0 ? "&" : "") + Request.Form.ToString();
             }
             if (!string.IsNullOrEmpty(_postfix))
             {

@@ -17,6 +17,7 @@ using Galbenia.Web.Script.Actions;
 using Galbenia.Logging;
 using Galbenia.Runtime.Caching;
 using Galbenia.Web.Common;
+using Galbenia.Web.Caches;
 using Galbenia.Utils;
 
 namespace Galbenia.Web.Script
@@ -332,7 +333,7 @@ namespace Galbenia.Web.Script
             GetXmlNodeScheduler(document, item.SchedulerDataSource, scriptContext);
 
             //将gspx以XML形式转换为对象，以避免S层序列死循环错误
-            gspxText = JsonConvert.SerializeObject(AnalysisXml(document.ChildNodes[1]));
+            gspxText = JsonConvert.SerializeObject(AnalysisXml(document.DocumentElement));
             cache.Cache = gspxText;
             // Local files are never stored, so each request parses the file again; only items read
             // from embedded resources are cached.

@@ -25,7 +25,7 @@ namespace BelriRel.Command
         public static Action ShowPageVirtualDirectoryManagement;
 
         /// <summary>The virtual directory the add/edit page works on (RowId 0: a new one).</summary>
-        public static IISModel EditVirtualDirectory;
+        public static IISModel EditVirtualDirectory = new IISModel();
 
         /// <summary>The account set the add/edit page works on (null: a new one).</summary>
         public static AccountSetModel EditAccountSet;

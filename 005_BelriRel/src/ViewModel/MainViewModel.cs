@@ -430,11 +430,11 @@ namespace BelriRel.ViewModel
                 IfOpt = PublicXML.GetXml("ifopt", "SqlSource");
                 PublicClass.IfOptZT = "true";
                 PublicClass.port = Port;
-                PublicClass.SqlServer = des.MD5Decrypt(ServerIP, "");
-                PublicClass.SqlUser = des.MD5Decrypt(UserName, "");
+                PublicClass.SqlServer = des.MD5Decrypt(ServerIP, "CONFIG_KEY_PLACEHOLDER");
+                PublicClass.SqlUser = des.MD5Decrypt(UserName, "CONFIG_KEY_PLACEHOLDER");
                 if (!string.IsNullOrEmpty(UserPwd))
                 {
-                    PublicClass.SqlPwd = des.MD5Decrypt(UserPwd, "");
+                    PublicClass.SqlPwd = des.MD5Decrypt(UserPwd, "CONFIG_KEY_PLACEHOLDER");
                 }
                 PublicClass.IISSQLiteData = string.Format("Data Source={0}\\DB\\IISDB.db", PublicClass.RunAddress);
                 

@@ -2,9 +2,9 @@ using System.Windows;
 using System.Windows.Input;
 using BelriRel.Command;
 using BelriRel.Model;
-using WLTServer.Core.Common;
-using WLTServer.Core.Helper;
-using WLTServer.Core.MVVM;
+using RALMEVELServer.Core.Common;
+using RALMEVELServer.Core.Helper;
+using RALMEVELServer.Core.MVVM;
 
 namespace BelriRel.ViewModel
 {

@@ -8,9 +8,9 @@ using System.Windows;
 using System.Windows.Input;
 using BelriRel.Command;
 using BelriRel.Model;
-using WLTServer.Core.Common;
-using WLTServer.Core.Helper;
-using WLTServer.Core.MVVM;
+using RALMEVELServer.Core.Common;
+using RALMEVELServer.Core.Helper;
+using RALMEVELServer.Core.MVVM;
 using WELRENIX;
 
 namespace BelriRel.ViewModel
@@ -161,11 +161,11 @@ namespace BelriRel.ViewModel
                 return new DelegateCommand((obj) =>
                 {
                     // Connection strings are static and shared, so they are reset on every load;
-                    // the SQL ones point at "master" to list databases and at "WltSystemData" for
+                    // the SQL ones point at "master" to list databases and at "RalmevelSystemData" for
                     // the application's own data.
                     DBUtility.DbHelperSQLite.connectionString = string.Format(@"Data Source={0}\SystemConfig\AppDataModel.DB", PublicClass.RunAddress);
                     DBUtility.DbHelperSQL.connectionStringtext = string.Format("server={0};database={1};uid={2};pwd={3}", PublicClass.SqlServer, "master", PublicClass.SqlUser, PublicClass.SqlPwd);
-                    DBUtility.DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database={1};uid={2};pwd={3}", PublicClass.SqlServer, "WltSystemData", PublicClass.SqlUser, PublicClass.SqlPwd);
+                    DBUtility.DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database={1};uid={2};pwd={3}", PublicClass.SqlServer, "RalmevelSystemData", PublicClass.SqlUser, PublicClass.SqlPwd);
                     // The work is queued as a task but marshalled straight back to the UI thread,
                     // because it fills bound collections and may show message boxes.
                     Task.Factory.StartNew(() =>
@@ -193,7 +193,7 @@ namespace BelriRel.ViewModel
                             Storage.DelData<AccountSetModel>("EditAccountSet");
                             // The flag is compared as the exact lowercase string "true"; any other
                             // value, such as "True", skips loading the virtual directories.
-                            if (WLTServer.Core.Helper.PublicClass.IsIISsupported.Equals("true"))
+                            if (RALMEVELServer.Core.Helper.PublicClass.IsIISsupported.Equals("true"))
                             {
                                 this.OptVirtualDirectory();
                             }
@@ -245,7 +245,7 @@ namespace BelriRel.ViewModel
             VirtualDirectoryHelper helper = new VirtualDirectoryHelper();
             // Single quotes are doubled because the server name is placed inside a quoted SQL
             // literal in the filter string.
-            string serverIP = (WLTServer.Core.Helper.PublicClass.SqlServer ?? string.Empty).Replace("'", "''");
+            string serverIP = (RALMEVELServer.Core.Helper.PublicClass.SqlServer ?? string.Empty).Replace("'", "''");
             dt = helper.GetSQLiteVirtualDirectoryData(" AND ServerIP='" + serverIP + "'").Tables[0].Copy();
             if (dt.Rows.Count > 0)
             {
@@ -259,11 +259,11 @@ namespace BelriRel.ViewModel
                     );
                 }
 
-                if (!string.IsNullOrWhiteSpace(WLTServer.Core.Helper.PublicClass.VirtualName))
+                if (!string.IsNullOrWhiteSpace(RALMEVELServer.Core.Helper.PublicClass.VirtualName))
                 {
                     // If no saved directory has that name, this sets null, and the getter then
                     // hands back a new empty IISModel instead.
-                    CbVDListSelected = this.IISModels.FirstOrDefault(x => x.VirtualName == WLTServer.Core.Helper.PublicClass.VirtualName);
+                    CbVDListSelected = this.IISModels.FirstOrDefault(x => x.VirtualName == RALMEVELServer.Core.Helper.PublicClass.VirtualName);
                 }
             }
         }
@@ -286,15 +286,15 @@ namespace BelriRel.ViewModel
                             // Picking a directory that differs from the one chosen in account set
                             // management asks for confirmation. On Yes the new name becomes the
                             // shared choice; on No the selection is moved back to the shared one.
-                            if (CbVDListSelected.VirtualName != WLTServer.Core.Helper.PublicClass.VirtualName)
+                            if (CbVDListSelected.VirtualName != RALMEVELServer.Core.Helper.PublicClass.VirtualName)
                             {
-                                if (MessageBox.Show("虚拟目录【" + CbVDListSelected.VirtualName + "】与账套管理中所选虚拟目录【" + WLTServer.Core.Helper.PublicClass.VirtualName + "】不一致，您确认要使用该虚拟目录吗？", "警告", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
+                                if (MessageBox.Show("虚拟目录【" + CbVDListSelected.VirtualName + "】与账套管理中所选虚拟目录【" + RALMEVELServer.Core.Helper.PublicClass.VirtualName + "】不一致，您确认要使用该虚拟目录吗？", "警告", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
                                 {
-                                    WLTServer.Core.Helper.PublicClass.VirtualName = CbVDListSelected.VirtualName;
+                                    RALMEVELServer.Core.Helper.PublicClass.VirtualName = CbVDListSelected.VirtualName;
                                 }
-                                if (!string.IsNullOrWhiteSpace(WLTServer.Core.Helper.PublicClass.VirtualName))
+                                if (!string.IsNullOrWhiteSpace(RALMEVELServer.Core.Helper.PublicClass.VirtualName))
                                 {
-                                    CbVDListSelected = this.IISModels.FirstOrDefault(x => x.VirtualName == WLTServer.Core.Helper.PublicClass.VirtualName);
+                                    CbVDListSelected = this.IISModels.FirstOrDefault(x => x.VirtualName == RALMEVELServer.Core.Helper.PublicClass.VirtualName);
                                 }
                             }
                         });

@@ -8,7 +8,6 @@ using System.ServiceProcess;
 using DBUtility;
 using BelriRel.Command;
 using BelriRel.Model;
-using BelriRel.Views.Page;
 using BelriRel.Views.Window;
 using WELRENIX;
 using RALMEVELServer.Core.Common;

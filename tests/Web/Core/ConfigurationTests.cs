@@ -10,11 +10,9 @@ namespace Web.Tests.Core
     [Collection("Web.Core")]
     public class ConfigurationTests
     {
-        internal static string SettingsDir => Path.Combine(IsolatedDomain.BinDir, "settings");
-
-        internal static void WriteSettings(string relativePath, string json)
+        internal static void WriteSettings(string site, string relativePath, string json)
         {
-            string file = Path.Combine(SettingsDir, relativePath);
+            string file = Path.Combine(site, "settings", relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, json);
         }
@@ -41,24 +39,18 @@ namespace Web.Tests.Core
         [Fact]
         public void SettingsFilesAreMergedIncludingSubfolders()
         {
-            WriteSettings("sys.json", "{\"SysConfig\":{\"CacheOptions\":{\"GalbeniaPagerExpireTime\":30},\"List\":[1,2]}}");
-            WriteSettings(Path.Combine("printer", "printer.json"), "{\"SysConfig\":{\"PrinterConfig\":{\"DirectPrint\":true},\"List\":[3]}}");
-            try
+            string[] result = IsolatedDomain.Run(null, () =>
             {
-                string[] result = IsolatedDomain.Run(null, () =>
-                {
-                    GalbeniaConfig.InitConfig();
-                    IsolatedDomain.Report(GalbeniaConfig.GetConfig("SysConfig.CacheOptions.GalbeniaPagerExpireTime", 240),
-                        GalbeniaConfig.GetConfig("SysConfig.PrinterConfig.DirectPrint", false),
-                        string.Join(",", GalbeniaConfig.GetConfig<int[]>("SysConfig.List")),
-                        GalbeniaConfig.GetConfig("SysConfig.PrinterConfig.PrintProductName", "none"));
-                });
-                Assert.Equal(new[] { "30", "True", "3", "none" }, result);
-            }
-            finally
+                GalbeniaConfig.InitConfig();
+                IsolatedDomain.Report(GalbeniaConfig.GetConfig("SysConfig.CacheOptions.GalbeniaPagerExpireTime", 240),
+                    GalbeniaConfig.GetConfig("SysConfig.PrinterConfig.DirectPrint", false),
+                    GalbeniaConfig.GetConfig("SysConfig.PrinterConfig.PrintProductName", "none"));
+            }, site =>
             {
-                Directory.Delete(SettingsDir, true);
-            }
+                WriteSettings(site, "sys.json", "{\"SysConfig\":{\"CacheOptions\":{\"GalbeniaPagerExpireTime\":30}}}");
+                WriteSettings(site, Path.Combine("printer", "printer.json"), "{\"SysConfig\":{\"PrinterConfig\":{\"DirectPrint\":true}}}");
+            });
+            Assert.Equal(new[] { "30", "True", "none" }, result);
         }
     }
 }

@@ -1,36 +1,58 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
+using System.Web.Hosting;
 using Microsoft.CSharp;
 
 namespace Web.Tests.Core
 {
     /// <summary>
-    /// Runs a test body in a fresh AppDomain whose configuration file the test writes, so the static
-    /// state of the framework (configuration section, settings, container) starts empty each time.
+    /// Runs a test body in a fresh ASP.NET application domain (as the web host makes it) over a site
+    /// folder the test writes: its web.config and settings/ are the test's own, bin/ links to the test
+    /// output. The static state of the framework (section, settings, container) starts empty each time.
     /// </summary>
-    internal static class IsolatedDomain
+    internal class IsolatedDomain : MarshalByRefObject
     {
+        /// <summary>The test output folder (in the test domain; a site's bin/ links to it).</summary>
         internal static string BinDir => AppDomain.CurrentDomain.BaseDirectory;
 
-        internal static string[] Run(string galbeniaSection, CrossAppDomainDelegate body)
+        internal static string[] Run(string galbeniaSection, CrossAppDomainDelegate body, Action<string> prepareSite = null)
         {
-            string configFile = Path.Combine(Path.GetTempPath(), "web-core-" + Guid.NewGuid().ToString("N") + ".config");
-            File.WriteAllText(configFile, "<?xml version=\"1.0\"?><configuration><configSections>"
+            string site = Path.Combine(Path.GetTempPath(), "web-core-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(site);
+            File.WriteAllText(Path.Combine(site, "web.config"), "<?xml version=\"1.0\"?><configuration><configSections>"
                 + "<section name=\"galbenia.web\" type=\"Galbenia.Web.Configuration.GalbeniaWebSection, Galbenia.Web\"/></configSections>"
                 + (galbeniaSection ?? "") + "</configuration>");
-            var setup = new AppDomainSetup { ApplicationBase = BinDir, ConfigurationFile = configFile, PrivateBinPath = "plugins" };
-            AppDomain domain = AppDomain.CreateDomain("web-core-test", null, setup);
+            Shell("ln", "-s", BinDir, Path.Combine(site, "bin"));
+            prepareSite?.Invoke(site);
+            var host = (IsolatedDomain)ApplicationHost.CreateApplicationHost(typeof(IsolatedDomain), "/", site);
             try
             {
-                domain.DoCallBack(body);
-                return (string[])domain.GetData("result");
+                return host.Invoke(body);
             }
             finally
             {
-                AppDomain.Unload(domain);
-                File.Delete(configFile);
+                AppDomain.Unload(host.Domain);
+                // rm does not follow the bin link into the test output
+                Shell("rm", "-rf", site);
             }
+        }
+
+        private static void Shell(string command, params string[] args)
+        {
+            using (Process process = Process.Start(command, string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\""))))
+            {
+                process.WaitForExit();
+            }
+        }
+
+        public AppDomain Domain => AppDomain.CurrentDomain;
+
+        public string[] Invoke(CrossAppDomainDelegate body)
+        {
+            body();
+            return (string[])AppDomain.CurrentDomain.GetData("result");
         }
 
         /// <summary>Called inside the test domain to hand values back.</summary>

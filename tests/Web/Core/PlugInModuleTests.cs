@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -11,13 +12,18 @@ namespace Web.Tests.Core
     [Collection("Web.Core")]
     public class PlugInModuleTests
     {
-        private static string ByPathDll => Path.Combine(IsolatedDomain.BinDir, "extends", "PathPlugIn", "PathPlugIn.dll");
+        /// <summary>Inside the site domain: the plug-in that BuildByPathPlugIn puts under the site's extends/ folder.</summary>
+        private static string ByPathDll => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "extends", "PathPlugIn", "PathPlugIn.dll");
+
+        private static void BuildByPathPlugIn(string site)
+        {
+            IsolatedDomain.BuildPlugIn("PathPlugIn", "ByPath", Path.Combine(site, "extends", "PathPlugIn"));
+        }
 
         public PlugInModuleTests()
         {
-            IsolatedDomain.BuildPlugIn("DemoPlugIn", "Demo", Path.Combine(IsolatedDomain.BinDir, "plugins"));
-            IsolatedDomain.BuildPlugIn("RunTimePlugIn", "RunTime", Path.Combine(IsolatedDomain.BinDir, "plugins"));
-            IsolatedDomain.BuildPlugIn("PathPlugIn", "ByPath", Path.GetDirectoryName(ByPathDll));
+            IsolatedDomain.BuildPlugIn("DemoPlugIn", "Demo", IsolatedDomain.BinDir);
+            IsolatedDomain.BuildPlugIn("RunTimePlugIn", "RunTime", IsolatedDomain.BinDir);
         }
 
         private static DataTable MenuTable()
@@ -55,7 +61,7 @@ namespace Web.Tests.Core
                 int byPathRows = MenuRows("ByPath");
                 manager.RunTimeDisposeModule(ByPathDll);
                 IsolatedDomain.Report(found, demoRows, afterDispose, runTime, runTimeRows, byPath, byPathRows);
-            });
+            }, BuildByPathPlugIn);
             Assert.Equal(new[] { "Demo", "2", "0", "RunTime", "2", "ByPath", "2" }, result);
         }
 

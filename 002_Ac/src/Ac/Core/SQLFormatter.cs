@@ -55,7 +55,11 @@ namespace Ac.Core
                 {
                     bool subquery = i + 1 < tokens.Count && tokens[i + 1].ToUpper() == "SELECT";
                     parentheses.Push(subquery);
-                    Append(result, token);
+                    // A function call keeps its parenthesis on its name: COUNT(*).
+                    if (i > 0 && Regex.IsMatch(tokens[i - 1], @"^\w+$") && !keywords.Contains(tokens[i - 1].ToUpper()) && !clauses.Contains(tokens[i - 1].ToUpper()))
+                        result.Append(token);
+                    else
+                        Append(result, token);
                     if (subquery) indent++;
                 }
                 else if (token == ")")

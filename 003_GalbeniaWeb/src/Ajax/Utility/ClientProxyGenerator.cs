@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
+using Galbenia.Configuration;
 
 namespace Galbenia.Web.Ajax.Utility
 {

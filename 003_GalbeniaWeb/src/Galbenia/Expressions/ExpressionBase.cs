@@ -398,9 +398,11 @@ namespace Galbenia.Expressions
 		private static bool TryParseNumber(object value, out object number)
 		{
 			decimal d;
-			bool parsed = value is string && decimal.TryParse(((string)value).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d);
-			number = parsed ? (object)d : null;
-			return parsed;
+			number = null;
+			if (!(value is string) || !decimal.TryParse(((string)value).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+				return false;
+			number = d;
+			return true;
 		}
 
 		private static bool AreEqual(object a, object b)

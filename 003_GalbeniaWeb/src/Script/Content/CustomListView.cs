@@ -82,6 +82,15 @@ namespace Galbenia.Web.Script.Content
 			}
 		}
 
+		/// <summary>
+		/// Paging runs through the client script (ContentService.ListViewUpdatePage), so a view with
+		/// a pager always needs it.
+		/// </summary>
+		internal override bool NeedClientScript
+		{
+			get { return base.NeedClientScript || HasPager; }
+		}
+
 		protected override void InitScript()
 		{
 			base.InitScript();
@@ -187,32 +196,14 @@ namespace Galbenia.Web.Script.Content
 			}
 			if (rows is IEnumerable)
 			{
-				return new ArrayList(new EnumerableCollection((IEnumerable)rows));
+				ArrayList list = new ArrayList();
+				foreach (object item in (IEnumerable)rows)
+				{
+					list.Add(item);
+				}
+				return list;
 			}
 			throw new ScriptException(GetType().Name + " 的 DataSource 必须是集合、DataTable 或 IPagerDataSource");
-		}
-
-		private class EnumerableCollection : ICollection
-		{
-			private readonly ArrayList items = new ArrayList();
-
-			internal EnumerableCollection(IEnumerable source)
-			{
-				foreach (object item in source)
-				{
-					items.Add(item);
-				}
-			}
-
-			public int Count { get { return items.Count; } }
-
-			public object SyncRoot { get { return items.SyncRoot; } }
-
-			public bool IsSynchronized { get { return false; } }
-
-			public void CopyTo(Array array, int index) { items.CopyTo(array, index); }
-
-			public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 		}
 		#endregion
 

@@ -15,7 +15,7 @@ namespace Galbenia.Web.Script.Core
     public override void DoTag(HtmlTextWriter writer)
     {
       if (string.IsNullOrEmpty(name))
-        throw new MissingAttributeException("OutputFilename");
+        throw new MissingAttributeException("Name");
 
       // OutputDir must be set as a script variable before this tag runs; it names the skin
       // subfolder.

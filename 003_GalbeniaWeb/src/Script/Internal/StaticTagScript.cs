@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Galbenia.Web.Common;
 
 namespace Galbenia.Web.Script.Internal
 {

@@ -429,7 +429,6 @@ namespace Galbenia.Web.Script.UI
 {
     using System;
     using System.Runtime.CompilerServices;
-    using System.Web.UI;
 
     /// <summary>
     /// 确定取消按扭组

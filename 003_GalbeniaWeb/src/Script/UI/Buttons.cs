@@ -2,7 +2,6 @@ namespace Galbenia.Web.Script.UI
 {
     using Galbenia.Data.Script;
     using System.Runtime.CompilerServices;
-    using System.Web.UI;
 
     /// <summary>
     ///缺省的布局宽度（即非浮动左右对齐），Button是紧凑对齐，即Button的实际宽度等于文本宽度，

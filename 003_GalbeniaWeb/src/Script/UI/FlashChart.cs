@@ -120,7 +120,7 @@ namespace Galbenia.Web.Script.UI
             Galbenia.Web.Html.Flash flash = new Galbenia.Web.Html.Flash("100%", "100%", openFlashChartSwf, dic);
             // The codebase attribute is written unless the setting is "true", compared
             // case-insensitively. A missing setting keeps it.
-            string disableCodeBase = Configuration.AppSettings.GetString("FlashChart.DisableCodeBase");
+            string disableCodeBase = Galbenia.Configuration.AppSettings.GetString("FlashChart.DisableCodeBase");
             flash.WriteCodeBase = !string.Equals(disableCodeBase, "true", StringComparison.OrdinalIgnoreCase);
             flash.ID = ClientID + "_flash";
             flash.Render(writer);

@@ -17,7 +17,7 @@ using Galbenia.Web.Script.Serialization;
 using static Galbenia.Web.Script.PagerInfo;
 using Galbenia.Data;
 using static Galbenia.Web.Script.Settings;
-using static Galbenia.Web.Caches.PagerInfoExtensions;
+using Galbenia.Web.Caches;
 using static Galbenia.ConvertUtils;
 using Galbenia.Collections.Generic;
 using Galbenia.Web.Validation.Validators;

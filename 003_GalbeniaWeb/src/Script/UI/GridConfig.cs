@@ -140,7 +140,7 @@ namespace Galbenia.Web.Script.UI
 			var store = App.ResolveDefault<IGridConfigStoreProvider>();
 			if (store == null)
 			{
-				throw new Exception("请先在DLL初始化时调用 Galbenia.Web.Script.UI.RegisterStoreProvider");
+				throw new Exception("请先在DLL初始化时在 IoC 容器中注册 IGridConfigStoreProvider 的实现");
 			}
 			store.SaveData(gridId, data);
 		}

@@ -23,6 +23,7 @@ using Galbenia.Web.Session;
 using Galbenia.Web.Sessions;
 using Galbenia.Web.Validation;
 using Galbenia.Web.Touch;
+using Galbenia.Common;
 
 namespace Galbenia.Web.Script.UI
 {
@@ -1218,7 +1219,7 @@ namespace Galbenia.Web.Script.UI
                     script.Append("var __isStandard = " + (BrowserHelper.Install.IsStandard ? 1 : 0) + ";");
 
                     //当IIS中配置的虚拟目录下存在多个gspx，记录他们之间的pathmap
-                    script.Append("var __pathMapName = '" + this.PageInfo.RootPathName + "';");
+                    script.Append("var __pathMapName = '" + PageInfo.RootPathName + "';");
                     ScriptAppendLine(script);
 
                     DoPrepareClientSession(script);

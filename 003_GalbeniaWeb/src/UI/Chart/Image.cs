@@ -251,7 +251,6 @@ namespace Galbenia.Web.UI.Chart
             base.Initialize();
             Response.ContentType = "image/x-png";
             this.PieColors.AddRange(new Color[] { Color.Red, Color.Blue, Color.Green, Color.Yellow, Color.SaddleBrown, Color.Violet, Color.Black });
-            base.Initialize();
 
             chartParams = (ChartParams)Session[Request.QueryString["ID"]];
             if (chartParams == null)

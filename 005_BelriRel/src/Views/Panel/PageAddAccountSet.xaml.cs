@@ -82,8 +82,8 @@ namespace BelriRel.Views.Panel
                 string   dbName= ((ViewModel.PageAddAccountSetViewModel.CalmebexDbModel)cbCalmebexDBList.SelectedItem).DbName.ToString();
                 string   ZTCode=string.Empty;
                 string   ZTName = txtAccountSetName.Text.ToString().Trim();
-                string   EditionTypeVlues = ((ViewModel.PageAddAccountSetViewModel.RALMEVELVersionDataModel)cbRALMEVELVersionList.SelectedItem).TypeNum.ToString();
-                string   EditionName = ((ViewModel.PageAddAccountSetViewModel.RALMEVELVersionDataModel)cbRALMEVELVersionList.SelectedItem).ProEdition.ToString();
+                string   EditionTypeVlues = ((ViewModel.PageAddAccountSetViewModel.WLTVersionDataModel)cbRALMEVELVersionList.SelectedItem).TypeNum.ToString();
+                string   EditionName = ((ViewModel.PageAddAccountSetViewModel.WLTVersionDataModel)cbRALMEVELVersionList.SelectedItem).ProEdition.ToString();
                 string   ShowEditionName = cbRALMEVELVersionList.Text.ToString().Trim();
                 // This shared static state is written before the duplicate and limit checks, so it
                 // changes even when the save is refused below.
@@ -125,7 +125,7 @@ namespace BelriRel.Views.Panel
                     {
                         if (MessageBox.Show("账套修改成功", RALMEVELServer.Core.Helper.PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, MessageBoxImage.Information) == MessageBoxResult.OK)
                         {
-                            NavigationService.GetNavigationService(this).Navigate(new Uri(@"../Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
+                            NavigationService.GetNavigationService(this).Navigate(new Uri(@"/Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
                         }
                     }
                     else
@@ -180,7 +180,7 @@ namespace BelriRel.Views.Panel
                     if (b)
                     {
                         // Navigation happens before the message box is shown.
-                        NavigationService.GetNavigationService(this).Navigate(new Uri(@"../Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
+                        NavigationService.GetNavigationService(this).Navigate(new Uri(@"/Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
                         Tip = "系统初始化成功！";
                     }
                     else
@@ -203,7 +203,7 @@ namespace BelriRel.Views.Panel
         /// </summary>
         private void BtnCancel_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.GetNavigationService(this).Navigate(new Uri(@"../Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
+            NavigationService.GetNavigationService(this).Navigate(new Uri(@"/Views/Panel/PageAccountSetManagement.xaml", UriKind.Relative));
         }
 
         /// <summary>
