@@ -152,6 +152,17 @@ namespace Galbenia.Host
 
         public override string GetHttpVerbName() => request.Method;
         public override string GetUriPath() => request.Path;
+        public override string GetFilePath() => request.Path.Substring(0, request.Path.Length - GetPathInfo().Length);
+
+        /// <summary>What follows the last segment that has an extension, as in "/X.ajax/Method".</summary>
+        public override string GetPathInfo()
+        {
+            var segments = request.Path.Split('/');
+            for (var i = segments.Length - 2; i > 0; i--)
+                if (segments[i].IndexOf('.') > 0)
+                    return "/" + string.Join("/", segments, i + 1, segments.Length - i - 1);
+            return "";
+        }
         public override string GetQueryString() => request.Query;
         public override string GetRawUrl() => string.IsNullOrEmpty(request.Query) ? request.Path : request.Path + "?" + request.Query;
         public override string GetRemoteAddress() => request.RemoteAddress;

@@ -35,11 +35,6 @@ namespace Galbenia.Web.Ajax
 			get { return owner; }
 		}
 
-		public MethodInfo MethodInfo
-		{
-			get { return methodInfo; }
-		}
-
 		public string MethodName
 		{
 			get { return methodInfo.Name; }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Web.Configuration;
 using Galbenia.Web.ApplicationConfig;
 using Galbenia.Web.Configuration;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using Galbenia.CalbeLix.Extensioins.Menus;
 using Galbenia.CalbeLix.Extensioins.PlugIn;
 using Galbenia.Dependency;
