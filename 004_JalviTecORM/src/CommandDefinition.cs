@@ -42,6 +42,7 @@ namespace JalviTec.ORM
             // Parameters from the previous call are cleared first so they cannot leak into the new
             // SQL.
             this.Parameters.Clear();
+            foreach (var parameter in this.Ado.ToSugarParameters(parameters)) this.Parameters.Add(parameter);
             this.Sql = sql;
             // Returning the same instance lets callers chain this call.
             return this;

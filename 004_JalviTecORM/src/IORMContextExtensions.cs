@@ -147,7 +147,7 @@ namespace JalviTec.ORM
             var para = param ?? new SqlParameters();
             // A ReturnValue parameter captures the procedure's RETURN code, not a result set or a
             // row count.
-            para.Add("@exec_returnValue", null, DbType.Int32, ParameterDirection.ReturnValue);
+            para.Add("@exec_returnValue", null, System.Data.DbType.Int32, ParameterDirection.ReturnValue);
             var ado = dbContext.Ado(CommandType.StoredProcedure, dbTransaction, timeout);
             ado.ExecuteCommand(procedureName, para.GetSugarParameters());
             // Read only after the command has run, because the return value is filled in when

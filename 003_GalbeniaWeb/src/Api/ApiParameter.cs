@@ -68,7 +68,7 @@ namespace Galbenia.Web.Api
         private string getMethodName(NameValueCollection apiParameter)
         {
             return (apiParameter["methodname"] ??
-                   apiParameter["method"]).ToLower();
+                   apiParameter["method"])?.ToLower();
         }
 
         private T GetValue<T>(NameValueCollection items, string key, T defaultValue)

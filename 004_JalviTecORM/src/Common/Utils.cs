@@ -154,7 +154,7 @@ namespace JalviTec.ORM.Common
         /// </summary>
         /// <param name="name">名称（如：@TEST_NAME，过滤掉名称中的@符号）</param>
         /// <returns></returns>
-        internal static string CleanKeyWord(string name)
+        internal static string CleanKeyWord(this string name)
         {
             // Strips at most one leading ':', '?' or '@', so "@@x" becomes "@x". Null and empty
             // are returned unchanged.
@@ -172,7 +172,7 @@ namespace JalviTec.ORM.Common
             return name;
         }
 
-        internal static string AttKeyWord(string name)
+        internal static string AttKeyWord(this string name)
         {
             if (!string.IsNullOrEmpty(name))
             {

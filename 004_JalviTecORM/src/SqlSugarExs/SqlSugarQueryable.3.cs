@@ -20,10 +20,10 @@ public class SqlSugarQueryable<T, T2, T3, T4, T5> : SqlSugarQueryable<T>, IQuery
     internal SqlSugarQueryable(IORMContext dbContext, Expression<Func<T, T2, T3, T4, T5, SqlJoinInfos>> joinExpression) : base(dbContext)
     {
         // Both fields must point at the same library object. The base class works through
-        // baseSugarQueryable, while this class's filters and sorts mutate sugarQueryable, so they
+        // ab, while this class's filters and sorts mutate sugarQueryable, so they
         // only take effect for base-class operations because the two share one object.
         sugarQueryable = dbContext.Client().Queryable(ConvertExpression(joinExpression));
-        baseSugarQueryable = sugarQueryable;
+        ab = sugarQueryable;
     }
 
 
@@ -36,7 +36,7 @@ public class SqlSugarQueryable<T, T2, T3, T4, T5> : SqlSugarQueryable<T>, IQuery
         this.sugarQueryable = sugarQueryable;
         
         // Keeps the base-class view and this view on the same instance; see the other constructor.
-        baseSugarQueryable = this.sugarQueryable;
+        ab = this.sugarQueryable;
     }
 
     /// <summary>

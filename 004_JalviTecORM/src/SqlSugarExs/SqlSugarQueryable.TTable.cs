@@ -23,26 +23,26 @@ namespace JalviTec.ORM.SqlSugarExs
         }
 
         /// <summary>
-        /// Starts a new four-table query from a join description. sugarMapper is also set so that
+        /// Starts a new four-table query from a join description. ab is also set so that
         /// members inherited from the single-table base operate on the same underlying query.
         /// </summary>
         internal SqlSugarQueryable(IORMContext dbContext,
             Expression<Func<T, T2, T3, T4, SqlJoinInfos>> joinExpression) : base(dbContext)
         {
             sugarQueryable = dbContext.Client().Queryable(ConvertExpression(joinExpression));
-            sugarMapper = sugarQueryable;
+            ab = sugarQueryable;
         }
 
         /// <summary>
         /// Wraps an existing SqlSugar query, for example one produced by a join or select on
-        /// another wrapper. The base class must see the same instance through sugarMapper, or
+        /// another wrapper. The base class must see the same instance through ab, or
         /// inherited members would act on a different query.
         /// </summary>
         internal SqlSugarQueryable(IORMContext dbContext,
             ISugarQueryable<T, T2, T3, T4> sugarQueryable) : base(dbContext)
         {
             this.sugarQueryable = sugarQueryable;
-            sugarMapper = sugarQueryable;
+            ab = sugarQueryable;
         }
 
         /// <summary>
