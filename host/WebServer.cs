@@ -18,6 +18,7 @@ namespace Galbenia.Host
         private readonly int port;
         private HttpListener listener;
         private RequestProcessor processor;
+        private readonly object restartLock = new object();
 
         public WebServer(string physicalPath, int port)
         {
@@ -34,7 +35,7 @@ namespace Galbenia.Host
             var target = Path.Combine(bin, Path.GetFileName(self));
             if (!string.Equals(Path.GetFullPath(self), Path.GetFullPath(target), StringComparison.Ordinal))
                 File.Copy(self, target, true);
-            processor = (RequestProcessor)ApplicationHost.CreateApplicationHost(typeof(RequestProcessor), "/", physicalPath);
+            processor = CreateProcessor();
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -47,6 +48,27 @@ namespace Galbenia.Host
             listener = null;
             if (l != null) l.Close();
             if (processor != null) processor.Shutdown();
+        }
+
+        private RequestProcessor CreateProcessor() =>
+            (RequestProcessor)ApplicationHost.CreateApplicationHost(typeof(RequestProcessor), "/", physicalPath);
+
+        /// <summary>
+        /// ASP.NET unloads the application domain when web.config or bin/ changes (or the application asks for it);
+        /// the next request then starts a new one, as any ASP.NET host does.
+        /// </summary>
+        private ResponseData Process(RequestData data)
+        {
+            var current = processor;
+            try { return current.Process(data); }
+            catch (AppDomainUnloadedException)
+            {
+                lock (restartLock)
+                {
+                    if (processor == current) processor = CreateProcessor();
+                }
+                return processor.Process(data);
+            }
         }
 
         private void Listen()
@@ -81,7 +103,7 @@ namespace Galbenia.Host
                     request.InputStream.CopyTo(body);
                     data.Body = body.ToArray();
                 }
-                var result = processor.Process(data);
+                var result = Process(data);
                 var response = context.Response;
                 response.StatusCode = result.Status;
                 response.StatusDescription = result.StatusDescription ?? "";
@@ -158,9 +180,9 @@ namespace Galbenia.Host
         public override string GetPathInfo()
         {
             var segments = request.Path.Split('/');
-            for (var i = segments.Length - 2; i > 0; i--)
+            for (var i = segments.Length - 1; i > 0; i--)
                 if (segments[i].IndexOf('.') > 0)
-                    return "/" + string.Join("/", segments, i + 1, segments.Length - i - 1);
+                    return i == segments.Length - 1 ? "" : "/" + string.Join("/", segments, i + 1, segments.Length - i - 1);
             return "";
         }
         public override string GetQueryString() => request.Query;

@@ -47,10 +47,13 @@ namespace Ac.Tests
             // On Mono the first HttpRequest starts HttpRuntime, which routes ConfigurationManager through the web
             // configuration of the hosting web application. A test has none (reads fail once an HttpContext is
             // current), so the test's own configuration file is put back as the configuration system.
-            new HttpRequest("", "http://127.0.0.1/", "");
-            var manager = typeof(ConfigurationManager);
-            manager.GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new[] { Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                new HttpRequest("", "http://127.0.0.1/", "");
+                var manager = typeof(ConfigurationManager);
+                manager.GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new[] { Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
+            }
             WriteAcsDat("<Config><Connection source=\"127.0.0.1\" dbname=\"AcMaster\" username=\"sa\" pwd=\"p@ss\" /></Config>");
         }
 
@@ -80,20 +83,23 @@ namespace Ac.Tests
         }
 
         /// <summary>
-        /// The session of a logged-in user of tenant (account) 7, whose database is on a closed local port.
+        /// The session of a logged-in user of a tenant (account), whose database is on a closed local port.
         /// </summary>
-        public static IDisposable UserSession(int userId = 5, object permissions = null)
+        public static IDisposable UserSession(int userId = 5, object permissions = null, int accountId = 7)
         {
             return Session(new Dictionary<string, object>
             {
-                ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = 7, SID = 0, ConnectionString = TenantConnection },
+                ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = accountId, SID = 0, ConnectionString = TenantConnection(accountId) },
                 ["userid"] = userId.ToString(),
-                ["connectionString"] = TenantConnection,
+                ["connectionString"] = TenantConnection(accountId),
                 ["AcUserLimitPermission"] = permissions
             });
         }
 
-        public const string TenantConnection = "Data Source=127.0.0.1,9;Initial Catalog=AcTenant;User ID=sa;Password=p;Connect Timeout=1";
+        public static string TenantConnection(int accountId)
+        {
+            return "Data Source=127.0.0.1,9;Initial Catalog=AcTenant" + accountId + ";User ID=sa;Password=p;Connect Timeout=1";
+        }
 
         private class Reset : IDisposable
         {

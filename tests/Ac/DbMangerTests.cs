@@ -4,6 +4,7 @@ using Ac.Model.System;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -11,24 +12,32 @@ namespace Ac.Tests
 {
     /// <summary>
     /// SQL Server cannot run here: each statement is followed up to where it leaves Ac.Core, the SqlSugar
-    /// Aop hooks that DbManger sets on the tenant connection, which write it (parameters inlined) to the SQL
-    /// text log (AcSqlTxtLogEnable). The statement then fails on the closed port of the tenant connection.
+    /// Aop hooks that DbManger sets on the tenant connection, which hand it (parameters inlined) to
+    /// DbSqlLogProvider's text log (AcSqlTxtLogEnable). The statement then fails on the closed port of the
+    /// tenant connection.
     /// </summary>
     [Collection("Ac")]
     public class DbMangerTests
     {
+        /// <summary>
+        /// Runs each statement (it fails: no server) and gives what the SQL text logs got meanwhile: the
+        /// executing hook writes to SqlInfo, the error hook to SqlError.
+        /// </summary>
         static string SqlLog(params Action[] actions)
         {
-            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "SqlInfo", DateTime.Now.ToString("yyyyMMdd") + ".log");
-            long start = File.Exists(file) ? new FileInfo(file).Length : 0;
+            var files = new[] { "SqlInfo", "SqlError" }.Select(kind => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", kind, DateTime.Now.ToString("yyyyMMdd") + ".log")).ToArray();
+            var starts = files.Select(file => File.Exists(file) ? new FileInfo(file).Length : 0).ToArray();
             foreach (var action in actions)
                 Assert.ThrowsAny<Exception>(action);
-            using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var reader = new StreamReader(stream))
+            return string.Concat(files.Select((file, i) =>
             {
-                stream.Position = start;
-                return reader.ReadToEnd();
-            }
+                using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (var reader = new StreamReader(stream))
+                {
+                    stream.Position = starts[i];
+                    return reader.ReadToEnd();
+                }
+            }));
         }
 
         static void Cached<T>(Type cache, T data)
@@ -40,27 +49,36 @@ namespace Ac.Tests
         [Fact]
         public void DbManger_hands_the_statements_of_the_session_tenant_to_SqlSugar()
         {
+            using (AcTestContext.UserSession(5, null, 8))
+                Assert.Equal(AcTestContext.TenantConnection(8), DbManger.BizDb.CurrentConnectionConfig.ConnectionString);
             using (AcTestContext.UserSession())
             {
-                Assert.Equal(AcTestContext.TenantConnection, DbManger.BizDb.CurrentConnectionConfig.ConnectionString);
-                Assert.Contains("FROM [Ac_Bas_Period]", DbManger.Queryable<Ac_Bas_Period_Db>().Where(p => p.FYear == 2024).ToSqlString());
+                Assert.Equal(AcTestContext.TenantConnection(7), DbManger.BizDb.CurrentConnectionConfig.ConnectionString);
+                Assert.Equal("SELECT [Sid],[FYear],[FMonth],[FbeginData],[FEndData],[IsCurrent],[IsCurrentCashier],[Id] FROM [Ac_Bas_Period] WHERE ( [FYear] = 2024 )",
+                    DbManger.Queryable<Ac_Bas_Period_Db>().Where(p => p.FYear == 2024).ToSqlString());
 
-                var period = new Ac_Bas_Period_Db { Id = 11, Sid = 2, FYear = 2024, FMonth = 1 };
+                var config = new Ac_Sys_Config_Db { Id = 1, ConfigKey = "k" };
                 var log = SqlLog(
-                    () => DbManger.Insertable(period),
-                    () => DbManger.Updateable(period),
+                    () => DbManger.Insertable(config),
+                    () => DbManger.InsertableList(new List<Ac_Sys_Config_Db> { config }),
+                    () => DbManger.Updateable(config),
+                    () => DbManger.Updateable<Ac_Bas_Period_Db>(p => new Ac_Bas_Period_Db { IsCurrent = false }, p => p.Sid == 2),
                     () => DbManger.GetList<Ac_Bas_Period_Db>(11L, 12L),
                     () => DbManger.Deleteable<Ac_Bas_Period_Db>(11L),
                     () => DbManger.Deleteable("Ac]Log", "Sid = @Sid", new { Sid = 2 }),
                     () => DbManger.TruncateTable<Ac_Bas_Period_Db>(),
                     () => DbSqlFun.CreateAccountTypeId(1, "1001"));
                 Assert.Contains("TenantId：7,User: 5,", log);
-                Assert.Contains("INSERT INTO [Ac_Bas_Period]", log);
-                Assert.Contains("UPDATE [Ac_Bas_Period]", log);
-                Assert.Contains("IN (11,12)", log);
-                Assert.Contains("DELETE FROM [Ac_Bas_Period]", log);
+                Assert.Contains("TenantId：7,User:5,Message：", log);
+                // Null properties are left out of a single insert but written in a list insert.
+                Assert.Contains("INSERT INTO [Ac_Sys_Config] ([ConfigKey],[Id]) VALUES(N'k',1)", log);
+                Assert.Contains("INSERT INTO [Ac_Sys_Config] ([ConfigKey],[ConfigValue],[Id]) VALUES(N'k',NULL,1)", log);
+                Assert.Contains("UPDATE [Ac_Sys_Config] SET [ConfigKey]=N'k',[ConfigValue]=NULL WHERE [Id]=1", log);
+                Assert.Contains("UPDATE [Ac_Bas_Period] SET [IsCurrent]=0 WHERE ( [Sid] = 2 )", log);
+                Assert.Contains("FROM [Ac_Bas_Period] WHERE ( [Id] IN (11,12) )", log);
+                Assert.Contains("DELETE FROM [Ac_Bas_Period] WHERE ( [Id] IN (11) )", log);
                 Assert.Contains("DELETE FROM [Ac]]Log] WHERE Sid = 2", log);
-                Assert.Contains("TRUNCATE TABLE", log);
+                Assert.Contains("TRUNCATE TABLE [Ac_Bas_Period]", log);
                 Assert.Contains("WHERE  Sid= 2 AND TypeId = N'1001' AND AcType = 1", log);
             }
         }

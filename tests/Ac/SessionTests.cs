@@ -21,7 +21,7 @@ namespace Ac.Tests
                 // SID 0 in the session means system 2.
                 Assert.Equal(2, LoginUserInfo.Sid);
                 Assert.Equal("5", new S3SessionProvider().GetUserID());
-                Assert.Equal(AcTestContext.TenantConnection, new S3SessionProvider().GetUserConnectionString());
+                Assert.Equal(AcTestContext.TenantConnection(7), new S3SessionProvider().GetUserConnectionString());
 
                 SessionTools.SetValue("HasPeriod", true);
                 Assert.True(SessionTools.GetValue<bool>("HasPeriod"));

@@ -13,5 +13,11 @@ namespace Galbenia.Web.Script
 		internal ChartDataSourceBase DataSource;
 
 		public string DataSourceField;
+
+		/// <summary>A shallow copy, so each session gets its own params to attach a source to.</summary>
+		internal ChartDataSourceParams Copy()
+		{
+			return (ChartDataSourceParams)MemberwiseClone();
+		}
 	}
 }

@@ -170,7 +170,7 @@ namespace Galbenia.Web.Script
 
                 pageTag.AddInitScript(string.Format(@"
                             var pageEx = new Sys.Net.PageRequestEx(true);
-                            var gspxString = '{0}';
+                            var gspxString = {0};
                             var delta = pageEx._parseReply(gspxString, true);",
                                   JavaScriptSerializer.SerializeInternal(sb.ToString())));
 

@@ -220,7 +220,7 @@ namespace Galbenia.Web.Script
     {
       foreach (string key in items.Keys)
       {
-        var item = (ChartDataSourceParams)items[key];
+        var item = ((ChartDataSourceParams)items[key]).Copy();
         var dataSourceField = item.DataSourceField;
         // Length above 3 requires at least one name character after "${" and before "}".
         if (!String.IsNullOrEmpty(dataSourceField) && dataSourceField.Trim().StartsWith("$") && dataSourceField.Length > 3) //必需满足数据格式 ${x}
@@ -233,8 +233,8 @@ namespace Galbenia.Web.Script
             item.DataSource = (ChartDataSourceBase)variablesHashObject[variableKey];
           }
         }
-        // The same params object from the cached GspxItem is stored in every session, and
-        // DataSource is overwritten on that shared object on each request.
+        // Each session gets its own copy of the cached GspxItem's params, so DataSource is set per
+        // request, not on the shared object.
         scriptContext.Session[key] = item;
       }
     }

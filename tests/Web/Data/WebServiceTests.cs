@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Ajax.Utility;
+using Galbenia.Web.Api;
 using Galbenia.Web.Script;
 using Galbenia.Web.Validation.Validators;
 using Xunit;
@@ -107,6 +108,13 @@ namespace Web.Tests.Data
             Assert.Contains("Describe:function(order,ids,note,succeededCallback, failedCallback, userContext) {\nreturn this._invoke(this._get_path(), 'Describe',false,{order:order,ids:ids,note:note}", script);
             Assert.Contains("Web.Tests.Data.OrderService.Add= function(a,b,onSuccess,onFailed,userContext)", script);
             Assert.DoesNotContain("NotAWebMethod", script);
+        }
+
+        [Fact]
+        public void ApiGatewayRefusesAGetAsNotPost()
+        {
+            var parameter = new ApiParameter(new HttpRequest("ApiGateway.gspx", "http://127.0.0.1/_Sys/Api/ApiGateway.gspx", ""));
+            Assert.Equal("MethodType", Assert.Throws<ApiException>(() => new ApiGateway().Validator(parameter)).Code_Str);
         }
     }
 }

@@ -70,8 +70,8 @@ namespace Galbenia.Web.Script.UI
         string onActive; // attribute: OnActive
         string onDeactive; // attribute: OnDeactive
         string closeButton; // attribute: CloseButton
-        HAlign hAlign;
-        VAlign vAlign;
+        HAlign hAlign = HAlign.None;
+        VAlign vAlign = VAlign.None;
         string activeControl;
 
         //设置使用的ActionType

@@ -1,0 +1,9 @@
+namespace JalviTec.ORM
+{
+    /// <summary>
+    /// Imported with using static by SqlSugarQueryable.4.cs, which uses none of its members.
+    /// </summary>
+    public static class SqlService
+    {
+    }
+}
