@@ -239,8 +239,7 @@ namespace SqlSugar
         public int ExecuteCommandWithGo(string sql, params SugarParameter[] parameters)
         {
             var batches = Regex.Split(sql, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase).Where(b => !string.IsNullOrWhiteSpace(b)).ToList();
-            if (batches.Count <= 1) return ExecuteCommand(sql, parameters);
-            return KeepingOpen(() => batches.Sum(batch => ExecuteCommand(batch, parameters)));
+            return batches.Count <= 1 ? ExecuteCommand(sql, parameters) : batches.Sum(batch => ExecuteCommand(batch, parameters));
         }
 
         internal object Scalar(string sql, SugarParameter[] parameters) => Run(sql, parameters, command => command.ExecuteScalar());

@@ -105,7 +105,7 @@ namespace SqlSugar
                 var batch = items.Skip(start).Take(size).ToList();
                 var columns = Columns(batch[0]);
                 var parameters = new List<SugarParameter>();
-                var values = batch.Select(row => "(" + string.Join(",", columns.Select(c => UtilMethods.AddParameter(parameters, c.PropertyName, c.PropertyInfo.GetValue(row)))) + ")").ToList();
+                var values = batch.Select((row, index) => "(" + string.Join(",", columns.Select(c => UtilMethods.AddParameter(parameters, c.PropertyName + (batch.Count > 1 ? index.ToString() : ""), c.PropertyInfo.GetValue(row)))) + ")").ToList();
                 var sql = "INSERT INTO " + UtilMethods.Quote(entity.DbTableName) + " (" + string.Join(",", columns.Select(c => UtilMethods.Quote(c.DbColumnName))) + ") VALUES" + string.Join(",", values);
                 yield return new KeyValuePair<string, SugarParameter[]>(sql, parameters.ToArray());
             }
@@ -164,12 +164,13 @@ namespace SqlSugar
             var columns = entity.Columns.Where(c => !c.IsIgnore && !c.IsOnlyIgnoreUpdate && !c.IsIdentity && !c.IsPrimarykey && !keys.Contains(c.PropertyName)
                 && (updateColumns == null || updateColumns.Contains(c.PropertyName)) && !ignoreColumns.Contains(c.PropertyName)).ToList();
             var keyColumns = keys.Select(k => entity.Columns.First(c => c.PropertyName == k)).ToList();
-            return string.Join(";", rows.Select(row => "UPDATE " + table + " SET " + string.Join(",", columns.Select(c => Assign(parameters, c, row)))
-                + (where != "" ? where : " WHERE " + string.Join(" AND ", keyColumns.Select(c => Assign(parameters, c, row))))));
+            var suffix = rows.Count > 1;
+            return string.Join(";", rows.Select((row, index) => "UPDATE " + table + " SET " + string.Join(",", columns.Select(c => Assign(parameters, c, row, suffix ? index.ToString() : "")))
+                + (where != "" ? where : " WHERE " + string.Join(" AND ", keyColumns.Select(c => Assign(parameters, c, row, suffix ? index.ToString() : ""))))));
         }
 
-        static string Assign(List<SugarParameter> parameters, EntityColumnInfo column, T row)
-            => UtilMethods.Quote(column.DbColumnName) + "=" + UtilMethods.AddParameter(parameters, column.PropertyName, column.PropertyInfo.GetValue(row));
+        static string Assign(List<SugarParameter> parameters, EntityColumnInfo column, T row, string suffix)
+            => UtilMethods.Quote(column.DbColumnName) + "=" + UtilMethods.AddParameter(parameters, column.PropertyName + suffix, column.PropertyInfo.GetValue(row));
     }
 
     class DeleteableProvider<T> : IDeleteable<T> where T : class, new()

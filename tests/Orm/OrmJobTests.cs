@@ -176,7 +176,7 @@ namespace Orm.Tests
 
             Assert.Equal("INSERT INTO [Ac_Voucher] ([voucher_no],[Amount],[Sid]) VALUES(@No,@Amount,@Sid);SELECT SCOPE_IDENTITY();", sent[0].Key);
             Assert.Equal("@No=JZ-1;@Amount=12.5;@Sid=7", Values(sent[0].Value));
-            Assert.Equal("INSERT INTO [Ac_Voucher] ([voucher_no],[Amount],[Sid],[AuditDate]) VALUES(@No,@Amount,@Sid,@AuditDate),(@No4,@Amount5,@Sid6,@AuditDate7)", sent[1].Key);
+            Assert.Equal("INSERT INTO [Ac_Voucher] ([voucher_no],[Amount],[Sid],[AuditDate]) VALUES(@No0,@Amount0,@Sid0,@AuditDate0),(@No1,@Amount1,@Sid1,@AuditDate1)", sent[1].Key);
             Assert.Equal("UPDATE [Ac_Voucher] SET [Amount]=@Amount,[AuditDate]=@AuditDate WHERE [Id]=@Id", sent[2].Key);
             Assert.Equal("@Amount=12.5;@AuditDate=;@Id=5", Values(sent[2].Value));
             Assert.Equal("UPDATE [Ac_Voucher] SET [Amount]=@Amount1 WHERE ( [Sid] = @Sid0 )", sent[3].Key);
@@ -214,7 +214,7 @@ namespace Orm.Tests
             var context = NewContext();
             var parameters = new SqlParameters();
             parameters.AddInt("@Sid", 7);
-            parameters.AddOutParams("@Total", null, DbType.Decimal);
+            parameters.AddOutParams("@Total", null, System.Data.DbType.Decimal);
 
             Assert.Throws<SqlException>(() => context.Query<Voucher>("SELECT * FROM Ac_Voucher WHERE Sid=@Sid", parameters));
             Assert.Throws<SqlException>(() => context.Query<Voucher, VoucherLine, Voucher>("SELECT * FROM Ac_Voucher v JOIN Ac_Voucher_Line l ON l.VoucherId=v.Id",
