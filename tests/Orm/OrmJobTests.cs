@@ -230,7 +230,7 @@ namespace Orm.Tests
             sent.AddRange(Sent(context, () => context.ExecuteCommandWithGo("DELETE FROM Ac_Voucher WHERE Sid=@Sid\nGO\nDELETE FROM Ac_Voucher_Line", parameters)));
 
             Assert.Equal("SELECT COUNT(1) FROM Ac_Voucher WHERE Sid=@Sid", sent[0].Key);
-            Assert.Equal(new[] { ParameterDirection.Input, ParameterDirection.Output }, sent[0].Value.Select(p => p.Direction));
+            Assert.Equal("Input,Output", string.Join(",", sent[0].Value.Select(p => p.Direction)));
             Assert.Equal("Sid=7;Total=", Values(sent[0].Value));
             Assert.Equal("@Sid=7", Values(sent[1].Value));
             Assert.Equal("@Id=5", Values(sent[2].Value));
