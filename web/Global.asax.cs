@@ -3,6 +3,7 @@ using Galbenia.CalbeLix.Extensioins.PlugIn;
 using Galbenia.Dependency;
 using Galbenia.Web;
 using Galbenia.Web.ApplicationConfig;
+using Galbenia.Web.Common;
 using Galbenia.Web.Script;
 using Galbenia.Web.WebForms;
 
@@ -24,6 +25,11 @@ namespace Galbenia.WebHost
             plugInModuleManager = new PlugInModuleManager(IocManager.Instance);
             plugInModuleManager.Initialize();
             plugInModuleManager.Install();
+        }
+
+        protected override void Application_Error(object sender, EventArgs e)
+        {
+            WebUtils.LogApplicationError();
         }
 
         protected override void Application_End(object sender, EventArgs e)

@@ -3,8 +3,8 @@ using System.Linq.Expressions;
 namespace JalviTec.ORM
 {
     /// <summary>
-    /// 2表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query; the others act on its first table.
+    /// 2表连接查询. The chaining members of IQueryable&lt;T&gt; are declared again to return this query;
+    /// the others take all the tables.
     /// </summary>
     public interface IQueryable<T, T2> : IQueryable<T>
     {
@@ -52,8 +52,8 @@ namespace JalviTec.ORM
     }
 
     /// <summary>
-    /// 3表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query; the others act on its first table.
+    /// 3表连接查询. The chaining members of IQueryable&lt;T&gt; are declared again to return this query;
+    /// the others take all the tables.
     /// </summary>
     public interface IQueryable<T, T2, T3> : IQueryable<T>
     {
@@ -76,17 +76,6 @@ namespace JalviTec.ORM
         new IQueryable<T, T2, T3> AS(string tableName);
         new IQueryable<T, T2, T3> Distinct();
         new IQueryable<T, T2, T3> Take(int num);
-        IQueryable<T, T2, T3> Where(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3> WhereIF(bool isWhere, Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3> OrderBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> OrderByDescending(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> OrderByIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> GroupBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> GroupByIF(bool isGroupBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3> Having(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3> HavingIF(bool isHaving, Expression<Func<T, T2, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression);
         IQueryable<T, T2, T3> Where(Expression<Func<T, T2, T3, bool>> expression);
         IQueryable<T, T2, T3> WhereIF(bool isWhere, Expression<Func<T, T2, T3, bool>> expression);
         IQueryable<T, T2, T3> OrderBy(Expression<Func<T, T2, T3, object>> expression);
@@ -112,8 +101,8 @@ namespace JalviTec.ORM
     }
 
     /// <summary>
-    /// 4表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query; the others act on its first table.
+    /// 4表连接查询. The chaining members of IQueryable&lt;T&gt; are declared again to return this query;
+    /// the others take all the tables.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4> : IQueryable<T>
     {
@@ -136,28 +125,6 @@ namespace JalviTec.ORM
         new IQueryable<T, T2, T3, T4> AS(string tableName);
         new IQueryable<T, T2, T3, T4> Distinct();
         new IQueryable<T, T2, T3, T4> Take(int num);
-        IQueryable<T, T2, T3, T4> Where(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4> WhereIF(bool isWhere, Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4> OrderBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByDescending(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> GroupBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> GroupByIF(bool isGroupBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4> Having(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4> HavingIF(bool isHaving, Expression<Func<T, T2, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression);
-        IQueryable<T, T2, T3, T4> Where(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4> WhereIF(bool isWhere, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4> OrderBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByDescending(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> GroupBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4> Having(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4> HavingIF(bool isHaving, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, TResult>> expression);
         IQueryable<T, T2, T3, T4> Where(Expression<Func<T, T2, T3, T4, bool>> expression);
         IQueryable<T, T2, T3, T4> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, bool>> expression);
         IQueryable<T, T2, T3, T4> OrderBy(Expression<Func<T, T2, T3, T4, object>> expression);
@@ -183,8 +150,8 @@ namespace JalviTec.ORM
     }
 
     /// <summary>
-    /// 5表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query; the others act on its first table.
+    /// 5表连接查询. The chaining members of IQueryable&lt;T&gt; are declared again to return this query;
+    /// the others take all the tables.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5> : IQueryable<T>
     {
@@ -207,39 +174,6 @@ namespace JalviTec.ORM
         new IQueryable<T, T2, T3, T4, T5> AS(string tableName);
         new IQueryable<T, T2, T3, T4, T5> Distinct();
         new IQueryable<T, T2, T3, T4, T5> Take(int num);
-        IQueryable<T, T2, T3, T4, T5> Where(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> WhereIF(bool isWhere, Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescending(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupByIF(bool isGroupBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> Having(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> HavingIF(bool isHaving, Expression<Func<T, T2, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression);
-        IQueryable<T, T2, T3, T4, T5> Where(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> WhereIF(bool isWhere, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescending(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> Having(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> HavingIF(bool isHaving, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, TResult>> expression);
-        IQueryable<T, T2, T3, T4, T5> Where(Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderBy(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescending(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupBy(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5> Having(Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5> HavingIF(bool isHaving, Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, T4, TResult>> expression);
         IQueryable<T, T2, T3, T4, T5> Where(Expression<Func<T, T2, T3, T4, T5, bool>> expression);
         IQueryable<T, T2, T3, T4, T5> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, T5, bool>> expression);
         IQueryable<T, T2, T3, T4, T5> OrderBy(Expression<Func<T, T2, T3, T4, T5, object>> expression);
@@ -265,8 +199,8 @@ namespace JalviTec.ORM
     }
 
     /// <summary>
-    /// 6表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query; the others act on its first table.
+    /// 6表连接查询. The chaining members of IQueryable&lt;T&gt; are declared again to return this query;
+    /// the others take all the tables.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6> : IQueryable<T>
     {
@@ -289,50 +223,6 @@ namespace JalviTec.ORM
         new IQueryable<T, T2, T3, T4, T5, T6> AS(string tableName);
         new IQueryable<T, T2, T3, T4, T5, T6> Distinct();
         new IQueryable<T, T2, T3, T4, T5, T6> Take(int num);
-        IQueryable<T, T2, T3, T4, T5, T6> Where(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> WhereIF(bool isWhere, Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescending(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupBy(Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupByIF(bool isGroupBy, Expression<Func<T, T2, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Having(Expression<Func<T, T2, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> HavingIF(bool isHaving, Expression<Func<T, T2, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, TResult>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Where(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> WhereIF(bool isWhere, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescending(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupBy(Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Having(Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> HavingIF(bool isHaving, Expression<Func<T, T2, T3, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, TResult>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Where(Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderBy(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescending(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupBy(Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, T4, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Having(Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> HavingIF(bool isHaving, Expression<Func<T, T2, T3, T4, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, T4, TResult>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Where(Expression<Func<T, T2, T3, T4, T5, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, T5, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderBy(Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescending(Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> OrderByDescendingIF(bool isOrderBy, Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupBy(Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> GroupByIF(bool isGroupBy, Expression<Func<T, T2, T3, T4, T5, object>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> Having(Expression<Func<T, T2, T3, T4, T5, bool>> expression);
-        IQueryable<T, T2, T3, T4, T5, T6> HavingIF(bool isHaving, Expression<Func<T, T2, T3, T4, T5, bool>> expression);
-        IQueryable<TResult> Select<TResult>(Expression<Func<T, T2, T3, T4, T5, TResult>> expression);
         IQueryable<T, T2, T3, T4, T5, T6> Where(Expression<Func<T, T2, T3, T4, T5, T6, bool>> expression);
         IQueryable<T, T2, T3, T4, T5, T6> WhereIF(bool isWhere, Expression<Func<T, T2, T3, T4, T5, T6, bool>> expression);
         IQueryable<T, T2, T3, T4, T5, T6> OrderBy(Expression<Func<T, T2, T3, T4, T5, T6, object>> expression);
@@ -358,40 +248,35 @@ namespace JalviTec.ORM
     }
 
     /// <summary>
-    /// 7表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query, whose single-table members act on the joined query.
+    /// 7表连接查询; the members of IQueryable&lt;T&gt; act on the joined query.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6, T7> : IQueryable<T>
     {
     }
 
     /// <summary>
-    /// 8表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query, whose single-table members act on the joined query.
+    /// 8表连接查询; the members of IQueryable&lt;T&gt; act on the joined query.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6, T7, T8> : IQueryable<T>
     {
     }
 
     /// <summary>
-    /// 9表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query, whose single-table members act on the joined query.
+    /// 9表连接查询; the members of IQueryable&lt;T&gt; act on the joined query.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6, T7, T8, T9> : IQueryable<T>
     {
     }
 
     /// <summary>
-    /// 10表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query, whose single-table members act on the joined query.
+    /// 10表连接查询; the members of IQueryable&lt;T&gt; act on the joined query.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6, T7, T8, T9, T10> : IQueryable<T>
     {
     }
 
     /// <summary>
-    /// 11表连接查询. The members of IQueryable&lt;T&gt; that chain are declared again to return this
-    /// query, whose single-table members act on the joined query.
+    /// 11表连接查询; the members of IQueryable&lt;T&gt; act on the joined query.
     /// </summary>
     public interface IQueryable<T, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11> : IQueryable<T>
     {

@@ -2,7 +2,6 @@
 // output and return values, the Aop hooks around each command, the caller's stack, and the helpers that
 // print SQL with its values and read rows into objects. Runs on System.Data.SqlClient (SQL Server).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -217,7 +216,7 @@ namespace SqlSugar
                 case IEnumerable<SugarParameter> list: return list.ToArray();
                 case SugarParameter one: return new[] { one };
                 case IDictionary<string, object> dictionary: return dictionary.Select(pair => new SugarParameter(ParameterName(pair.Key), pair.Value)).ToArray();
-                default: return parameters.GetType().GetProperties().Select(p => new SugarParameter("@" + p.Name, p.GetValue(parameters))).ToArray();
+                default: return parameters.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p => new SugarParameter("@" + p.Name, p.GetValue(parameters))).ToArray();
             }
         }
 

@@ -207,7 +207,7 @@ namespace SqlSugar
         {
             var member = Strip(e) as MemberExpression;
             if (member?.Expression is MemberExpression inner && inner.Member.Name != "Value" && member.Member.Name == "Value") member = inner;
-            return member?.Expression is ParameterExpression parameter && bound.ContainsKey(parameter) ? member : null;
+            return member?.Expression != null && Strip(member.Expression) is ParameterExpression parameter && bound.ContainsKey(parameter) ? member : null;
         }
 
         string ColumnName(Expression e) => AsColumn(e)?.Member.Name;
@@ -217,10 +217,16 @@ namespace SqlSugar
             var column = AsColumn(e);
             if (column != null)
             {
-                var sql = Column(bound[(ParameterExpression)column.Expression], column.Member.Name);
+                var sql = Column(bound[(ParameterExpression)Strip(column.Expression)], column.Member.Name);
                 return predicate ? "( " + sql + " = 1 )" : sql;
             }
             e = Strip(e);
+            if (!HasParameter(e))
+            {
+                var value = Evaluate(e);
+                if (predicate) return value is bool flag && flag ? "( 1 = 1 )" : "( 1 = 2 )";
+                return UtilMethods.AddParameter(parameters, (name ?? "Const") + parameters.Count, value);
+            }
             switch (e)
             {
                 case BinaryExpression binary:
@@ -231,18 +237,15 @@ namespace SqlSugar
                     return "-" + Visit(negate.Operand, false, name);
                 case MemberExpression hasValue when hasValue.Member.Name == "HasValue" && AsColumn(hasValue.Expression) != null:
                     return "( " + Visit(hasValue.Expression, false) + " IS NOT NULL )";
-                case InvocationExpression invoke when HasParameter(invoke):
+                case InvocationExpression invoke:
                     return Visit(Inline((LambdaExpression)(invoke.Expression as LambdaExpression ?? Evaluate(invoke.Expression)), invoke.Arguments), predicate, name);
-                case ConditionalExpression choice when HasParameter(choice):
+                case ConditionalExpression choice:
                     return "( CASE WHEN " + Visit(choice.Test, true) + " THEN " + Visit(choice.IfTrue, false, name) + " ELSE " + Visit(choice.IfFalse, false, name) + " END )";
-                case MethodCallExpression call when HasParameter(call):
+                case MethodCallExpression call:
                     return Method(call);
-                case Expression other when HasParameter(other):
-                    throw new NotSupportedException("SqlSugar cannot turn " + other + " into SQL");
+                default:
+                    throw new NotSupportedException("SqlSugar cannot turn " + e + " into SQL");
             }
-            var value = Evaluate(e);
-            if (predicate) return value is bool flag && flag ? "( 1 = 1 )" : "( 1 = 2 )";
-            return UtilMethods.AddParameter(parameters, (name ?? "Const") + parameters.Count, value);
         }
 
         string Binary(BinaryExpression binary)
@@ -459,7 +462,7 @@ namespace SqlSugar
             var order = OrderBys.Count == 0 ? null : string.Join(",", OrderBys.SelectMany(translator.Orders));
             if (Skip > 0)
                 return "SELECT * FROM (SELECT " + select + ",ROW_NUMBER() OVER(ORDER BY " + (order ?? "GETDATE()") + ") AS RowIndex FROM " + body
-                    + ") [RowIndexTable] WHERE RowIndex BETWEEN " + (Skip + 1) + " AND " + (Take.HasValue ? Skip + Take : int.MaxValue) + (ordered ? " ORDER BY RowIndex" : "");
+                    + ") [RowIndexTable] WHERE RowIndex " + (Take.HasValue ? "BETWEEN " + (Skip + 1) + " AND " + (Skip + Take) : "> " + Skip) + (ordered ? " ORDER BY RowIndex" : "");
             return "SELECT " + (Take.HasValue ? "TOP " + Take + " " : "") + select + " FROM " + body + (ordered && order != null ? " ORDER BY " + order : "");
         }
 

@@ -38,6 +38,7 @@ namespace Orm.Tests
         public int Id { get; set; }
         public string Code { get; set; }
         public int CurrencyId { get; set; }
+        public bool IsEnabled { get; set; }
     }
 
     [TableMapper("Ac_Currency")]

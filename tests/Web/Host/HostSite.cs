@@ -150,7 +150,14 @@ namespace HostPages {
         public void Dispose()
         {
             server.Stop();
-            Directory.Delete(root, true);
+            try
+            {
+                Directory.Delete(root, true);
+            }
+            catch (IOException)
+            {
+                // the unloading application may still be writing its log
+            }
         }
     }
 

@@ -397,13 +397,14 @@ namespace Galbenia.Web.UI.Report {
         private void SaveXlsx(XSSFWorkbook workbook) {
             HttpResponse response = this.Context.Response;
             response.Clear();
-            response.ContentType = "application/openxmlformats-officedocument.spreadsheetml.sheet";
+            response.ContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
             string datetimenow = DateTime.Now.ToString("yyyy_MM_dd-HH_mm_ss");
             string fileName = datetimenow + ".xlsx";
             response.AppendHeader("Content-Disposition", WebUtils.EncodeAttachmentFileName(fileName));
             //建议使用response.OutputStream.write()进行输出，但是会有内存缓冲，故酌情使用
             var fileId = Guid.NewGuid().ToString();
-            var serverPath = AppDomain.CurrentDomain.BaseDirectory + "data\\" + fileId;
+            var serverPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", fileId);
+            Directory.CreateDirectory(Path.GetDirectoryName(serverPath));
             using (FileStream fs = File.Create(serverPath)) {
                 workbook.Write(fs);
             }
@@ -768,7 +769,7 @@ namespace Galbenia.Web.UI.Report {
             object[] rowValues = new object[colCount];
             for (int i = 0; i < colCount; i++) {
                 CellDataFormatter dataFormatter;
-                if (dictionary.TryGetValue(dataFields[i], out dataFormatter)) {
+                if (dataFields[i] != null && dictionary.TryGetValue(dataFields[i], out dataFormatter)) {
                     var valueTemp = rowData[dataFormatter.ColumnIndex];
                     rowValues[i] = dataFormatter.Formatter != null
                         ? dataFormatter.Formatter.Format(valueTemp)
@@ -831,7 +832,7 @@ namespace Galbenia.Web.UI.Report {
                                ? 500
                                : 256;
             IRow row = sheet.CreateRow(rowIndex);
-            if (values.Count == 1) {
+            if (values.Count == 1 && Math.Min(columnCount, colLimit) > 1) {
                 CellRangeAddress region = new CellRangeAddress(rowIndex, rowIndex, 0, Math.Min(columnCount, colLimit) - 1);
                 sheet.AddMergedRegion(region);
             }
@@ -883,7 +884,7 @@ namespace Galbenia.Web.UI.Report {
                 cellStyle = cell.Sheet.Workbook.CreateCellStyle();
                 IFont font = cell.Sheet.Workbook.CreateFont();
                 font.FontName = "宋体";
-                font.FontHeight = Settings.WebExportMode == WebExportMode.NPOI ? fontSize * 20 : fontSize;
+                font.FontHeight = fontSize * 20;
                 font.Boldweight = isBold ? (Settings.WebExportMode == WebExportMode.NPOI ? (short)1000 : (short)FontBoldWeight.Bold) : (short)240;
                 cellStyle.SetFont(font);
                 styleDictionary.Add(kind, cellStyle);
