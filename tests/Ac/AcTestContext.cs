@@ -98,7 +98,7 @@ namespace Ac.Tests
 
         public static string TenantConnection(int accountId)
         {
-            return "Data Source=127.0.0.1,9;Initial Catalog=AcTenant" + accountId + ";User ID=sa;Password=p;Connect Timeout=1";
+            return "Data Source=127.0.0.1,9;Initial Catalog=AcTenant" + accountId + ";User ID=sa;Password=p;Connect Timeout=1;Pooling=false";
         }
 
         private class Reset : IDisposable

@@ -60,7 +60,7 @@ namespace Orm.Tests
     /// fails right after its SQL and parameters left for SqlClient; the client's Aop hook catches them.</summary>
     public class OrmJobTests
     {
-        internal const string ConnectionString = "Data Source=127.0.0.1;Initial Catalog=OrmTests;User ID=sa;Password=none;Connect Timeout=1";
+        internal const string ConnectionString = "Data Source=127.0.0.1;Initial Catalog=OrmTests;User ID=sa;Password=none;Connect Timeout=1;Pooling=false";
 
         class Configuration : IORMContextConfiguration
         {

@@ -43,6 +43,7 @@ namespace Galbenia.Web.Api
             Timestamp = apiParameter["timestamp"];
             ContentType = request.ContentType;
             Content = apiParameter["content"];
+            Body = Content;
             MethodType = request.HttpMethod;
             Token = apiParameter["token"];
             AESKey = apiParameter["aeskey"];

@@ -119,15 +119,14 @@ namespace Galbenia.Web.Script
             Dictionary<string, SummaryItemCollection._ScriptSummaryItem> result =
                 (Dictionary<string, SummaryItemCollection._ScriptSummaryItem>)pagerInfo.GetPagerSummary();
             // A report-formula summary stored in session under KeyId + "ReportFormulaSummary" is
-            // merged into the result. Each value is reported as a Sum.
+            // merged into the result, replacing the summary of a field of the same name. Each value is reported as a Sum.
             Dictionary<string, double> reportFormulaSummaryDic = (Dictionary<string, double>)Session[KeyId + "ReportFormulaSummary"];
             if (reportFormulaSummaryDic != null)
             {
                 foreach (KeyValuePair<string, double> item in reportFormulaSummaryDic)
                 {
                     SummaryItemCollection._ScriptSummaryItem reportRs = new SummaryItemCollection._ScriptSummaryItem(SummaryKind.Sum, item.Value, null);
-                    // Add throws if a formula key matches an existing summary key.
-                    result.Add(item.Key, reportRs);
+                    result[item.Key] = reportRs;
                 }
             }
             // The stored summary is consumed once. It is removed even when it was absent, so a
@@ -357,7 +356,7 @@ namespace Galbenia.Web.Script
                 foreach (KeyValuePair<string, double> item in reportFormulaSummaryDic)
                 {
                     SummaryItemCollection._ScriptSummaryItem reportRs = new SummaryItemCollection._ScriptSummaryItem(SummaryKind.Sum, item.Value, null);
-                    result.Add(item.Key, reportRs);
+                    result[item.Key] = reportRs;
                 }
             }
             Session.Remove(KeyId + "ReportFormulaSummary");

@@ -154,10 +154,10 @@ namespace Web.Tests.Services
             return Send("GET", path, cookies, null, null, prepare);
         }
 
-        /// <summary>POSTs the arguments as the JSON body of a web method call.</summary>
+        /// <summary>POSTs the arguments as the JSON body of a web method call, dates as the Ajax client writes them.</summary>
         internal Reply Post(string path, object args, CookieContainer cookies = null, Action<HttpWebRequest> prepare = null)
         {
-            return Send("POST", path, cookies, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(args)), prepare);
+            return Send("POST", path, cookies, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(args, new JsonSerializerSettings { DateFormatHandling = DateFormatHandling.MicrosoftDateFormat })), prepare);
         }
 
         /// <summary>Calls a web method and reads its JSON answer; a jsonerror answer fails the call with its message.</summary>

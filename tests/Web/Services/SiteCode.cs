@@ -60,7 +60,7 @@ namespace Web.Tests.Services
         [WebMethod(NeedLogin = false)]
         public void Fail(bool toUser)
         {
-            throw toUser ? new MessageException("请先选择一行") : (Exception)new InvalidOperationException("broken");
+            throw toUser ? new MessageException("select a row first") : (Exception)new InvalidOperationException("broken");
         }
     }
 
@@ -294,7 +294,7 @@ namespace Web.Tests.Services
         [WebMethod]
         public string Greet(string name)
         {
-            return "hello " + name + " from " + Session.SessionID.Length;
+            return "hello " + name + (Session == null ? "" : " in session");
         }
     }
 

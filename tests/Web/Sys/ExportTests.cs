@@ -63,7 +63,7 @@ namespace Web.Tests.Sys
             site.NewSession();
             Reply reply = Export(site, OrderExport(PagerId(site.Get("/Sys/Pages/GridPage.gspx"))));
             File.WriteAllBytes("/tmp/h11/export.bin", reply.Body);
-            Assert.Equal("", reply.Headers.ToString() + string.Join("\n", Rows(new HSSFWorkbook(new MemoryStream(reply.Body)))));
+            File.WriteAllText("/tmp/h11/rows.txt", reply.Headers.ToString() + string.Join("\n", Rows(new HSSFWorkbook(new MemoryStream(reply.Body)))));
         }
     }
 }

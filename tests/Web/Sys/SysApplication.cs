@@ -1,6 +1,7 @@
 using System;
 using Galbenia.Dependency;
 using Galbenia.Web;
+using Galbenia.Web.Api;
 using Galbenia.Web.ApplicationConfig;
 using Galbenia.Web.Caches;
 using Galbenia.Web.Printer;
@@ -20,6 +21,9 @@ namespace Web.Tests.Sys
             IIocManager ioc = IocManager.Instance;
             ioc.AddGalbeniaWeb();
             ioc.RegisterIfNot<IPagerDataSourceCacheProvider, HttpCacheDataSourceProvider>(DependencyLifeStyle.Singleton);
+            // the open API methods the application offers, under their upper-case names
+            ioc.Register<IOpenApi>("ORDER.ADD", typeof(OrderAddApi));
+            ioc.Register<IOpenApi>("FXAPI.WEBMETHOD", typeof(WebMethodApi));
         }
     }
 }

@@ -76,6 +76,14 @@ namespace Web.Tests.Sys
             cookies = new CookieContainer();
         }
 
+        public string SessionId => cookies.GetCookies(new Uri("http://127.0.0.1:" + port + "/"))["ASP.NET_SessionId"].Value;
+
+        /// <summary>Calls a web method with a JSON body and gives its JSON answer.</summary>
+        public string Call(string path, string json)
+        {
+            return Send("POST", path, Encoding.UTF8.GetBytes(json), "application/json", new[] { "X-JSONFormat", "true" }).Text;
+        }
+
         public Reply Get(string path)
         {
             return Send("GET", path, null, null);

@@ -23,7 +23,7 @@ namespace Galbenia.Web.UI.Report
             if (!File.Exists(path)) {
                 throw new HttpException(404, "setup/" + fileName + " 文件不存在");
             }
-            Response.AddHeader("Content-Disposition", WebUtils.EncodeAttachmentFileName(downloadName));
+            Response.AddHeader("Content-Disposition", WebUtils.EncodeAttachmentFileName(fileName));
             Response.ContentType = "application/octet-stream";
 
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))

@@ -1,6 +1,9 @@
 using System;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Common;
 using Galbenia.Web.Models;
 using Galbenia.Web.Script;
+using Galbenia.Web.UI.HtmlEditor;
 
 namespace Web.Tests.Sys.Pages
 {
@@ -55,5 +58,57 @@ namespace Web.Tests.Sys.Pages
             base.Initialize();
             Context["lines"] = new OrderLines();
         }
+    }
+
+    /// <summary>The application picks the export mode in code (no appSetting selects Aspose).</summary>
+    public class ExportMode : Controller
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+            Settings.WebExportMode = (WebExportMode)Enum.Parse(typeof(WebExportMode), Request.QueryString["Mode"]);
+            End();
+        }
+    }
+
+    /// <summary>A login form with a CAPTCHA; its web method reads the code as the login check does.</summary>
+    public class LoginPage : Page
+    {
+        [WebMethod(NeedLogin = false)]
+        public string LastCode()
+        {
+            return Galbenia.Web.Script.UI.VerificationCode.LastValue;
+        }
+    }
+
+    /// <summary>The editor's image page under a test template that shows the values InsertImg puts in the context.</summary>
+    public class InsertImgPage : InsertImg
+    {
+    }
+
+    /// <summary>An image crop page: the ImageCropper tag adds the image, the web methods upload, crop and clear.</summary>
+    public class CropPage : Page
+    {
+        [WebMethod(NeedLogin = false)]
+        public HashObject Upload(ImageCutUtitls.CutFileInfo fileInfo)
+        {
+            return ImageCutUtitls.UploadImageFile(fileInfo);
+        }
+
+        [WebMethod(NeedLogin = false)]
+        public HashObject Cut(ImageCutInfo cutInfo)
+        {
+            return ImageCutUtitls.CutImage(cutInfo);
+        }
+
+        [WebMethod(NeedLogin = false)]
+        public void Clear()
+        {
+            ImageCutUtitls.ClearSessionCacheDir(Session);
+        }
+    }
+
+    public class DocPage : Page
+    {
     }
 }
