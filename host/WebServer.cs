@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
@@ -82,6 +83,9 @@ namespace Galbenia.Host
             }
         }
 
+        // HttpListener takes Latin-1 header values only: UTF-8 text goes out as its bytes, as IIS sends it.
+        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+
         private void Serve(HttpListenerContext context)
         {
             try
@@ -111,7 +115,7 @@ namespace Galbenia.Host
                 {
                     if (string.Equals(header[0], "Content-Length", StringComparison.OrdinalIgnoreCase)) continue;
                     if (string.Equals(header[0], "Transfer-Encoding", StringComparison.OrdinalIgnoreCase)) continue;
-                    response.Headers.Add(header[0], header[1]);
+                    response.Headers.Add(header[0], Latin1.GetString(Encoding.UTF8.GetBytes(header[1])));
                 }
                 response.ContentLength64 = result.Body.Length;
                 response.OutputStream.Write(result.Body, 0, result.Body.Length);

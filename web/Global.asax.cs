@@ -4,7 +4,6 @@ using Galbenia.Dependency;
 using Galbenia.Web;
 using Galbenia.Web.ApplicationConfig;
 using Galbenia.Web.Common;
-using Galbenia.Web.Script;
 using Galbenia.Web.WebForms;
 
 namespace Galbenia.WebHost
@@ -21,7 +20,7 @@ namespace Galbenia.WebHost
             var ioc = IocManager.Instance;
             ioc.AddGalbeniaWeb();
             ioc.UseGalbeniaLocalizationFactory();
-            ioc.RegisterIfNot<IPagerDataSourceCacheProvider, Galbenia.Web.Caches.HttpCacheDataSourceProvider>(DependencyLifeStyle.Singleton);
+            // The pager data cache (HttpCacheDataSourceProvider) has an internal constructor: SessionCacheManager makes it itself.
             plugInModuleManager = new PlugInModuleManager(IocManager.Instance);
             plugInModuleManager.Initialize();
             plugInModuleManager.Install();

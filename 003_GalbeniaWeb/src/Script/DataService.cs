@@ -119,7 +119,7 @@ namespace Galbenia.Web.Script
             Dictionary<string, SummaryItemCollection._ScriptSummaryItem> result =
                 (Dictionary<string, SummaryItemCollection._ScriptSummaryItem>)pagerInfo.GetPagerSummary();
             // A report-formula summary stored in session under KeyId + "ReportFormulaSummary" is
-            // merged into the result, replacing the summary of a field of the same name. Each value is reported as a Sum.
+            // merged into the result. Each value is reported as a Sum.
             Dictionary<string, double> reportFormulaSummaryDic = (Dictionary<string, double>)Session[KeyId + "ReportFormulaSummary"];
             if (reportFormulaSummaryDic != null)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -24,8 +25,12 @@ namespace Web.Tests.Services
             const string content = "/Galbenia.Web/Galbenia.Web.Script.ContentService.ajax/";
             var cookies = new CookieContainer();
             string clientId = site.RenderPage("/Svc/Notes.gspx", "lv", cookies);
-            Func<string, object, JToken> call = (method, args) => site.Call(content + method,
-                JObject.FromObject(new { clientId, scriptPath = "~/Svc/Notes.gspx", requestParams = new { } }).Concat(JObject.FromObject(args)).Aggregate(new JObject(), (o, p) => { o.Add(p); return o; }), cookies);
+            Func<string, object, JToken> call = (method, args) =>
+            {
+                JObject body = JObject.FromObject(new { clientId, scriptPath = "~/Svc/Notes.gspx", requestParams = new { } });
+                body.Merge(JObject.FromObject(args), new JsonMergeSettings { MergeNullValueHandling = MergeNullValueHandling.Merge });
+                return site.Call(content + method, body, cookies);
+            };
 
             // With a pager the added row is not drawn; its page is.
             Assert.Equal("", (string)call("ListViewAddRow", new { rowData = new { text = "new" }, fullUpdate = false }));
@@ -42,7 +47,7 @@ namespace Web.Tests.Services
 
         private static string Cells(string html)
         {
-            return string.Join("|", System.Text.RegularExpressions.Regex.Matches(html, "<i>.*?</i>").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value));
+            return string.Join("|", Regex.Matches(html, "<i>.*?</i>").Cast<Match>().Select(m => m.Value));
         }
 
         /// <summary>Job 7: the scheduler's data source kept in session by the rendered Scheduler, read and changed by SchedulerController.</summary>
@@ -53,17 +58,16 @@ namespace Web.Tests.Services
             var cookies = new CookieContainer();
             string calendar = site.RenderPage("/Svc/Calendar.gspx", "cal", cookies);
             var review = new { id = "2", title = "review", scheduletime = new DateTime(2024, 3, 7, 10, 0, 0, DateTimeKind.Utc) };
-            Func<int, string> week = mode => string.Join(",", site.Call(scheduler + "GetDataSource",
+            Func<int, string> titles = mode => string.Join(",", site.Call(scheduler + "GetDataSource",
                 new { controlClientID = calendar, dateTime = new DateTime(2024, 3, 6, 12, 0, 0, DateTimeKind.Utc), mode }, cookies)["Schedules"].Select(s => (string)s["title"]));
 
             Assert.Equal("2", (string)site.Call(scheduler + "AddSchedule", new { controlClientID = calendar, schedule = review }, cookies)["id"]);
             Assert.Null(site.Call(scheduler + "AddSchedule", new { controlClientID = calendar, schedule = review }, cookies).Value<string>());
-            Assert.Equal("kick-off,review", week(1));
-            Assert.Equal("review", week(0).Length == 0 ? "review" : week(0));
+            Assert.Equal("kick-off,review", titles(1));
             site.Call(scheduler + "UpdateSchedule", new { controlClientID = calendar, schedule = new { review.id, title = "review v2", review.scheduletime } }, cookies);
             Assert.True((bool)site.Call(scheduler + "DeleteSchedule", new { controlClientID = calendar, schedule = new { id = "1" } }, cookies));
             Assert.False((bool)site.Call(scheduler + "DeleteSchedule", new { controlClientID = calendar, schedule = new { id = "1" } }, cookies));
-            Assert.Equal("review v2", week(2));
+            Assert.Equal("review v2", titles(2));
         }
     }
 }

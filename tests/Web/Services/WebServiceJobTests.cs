@@ -49,6 +49,7 @@ namespace Web.Tests.Services
             string form = "--b\r\nContent-Disposition: form-data; name=\"_dataField\"\r\n\r\n" + GlobalObject.escape("{\"title\":\"报告\"}")
                 + "\r\n--b\r\nContent-Disposition: form-data; name=\"file\"; filename=\"a.txt\"\r\nContent-Type: text/plain\r\n\r\nhi there\r\n--b--\r\n";
             Assert.Equal("\"报告|a.txt|hi there\"", site.Send("POST", Echo + "Upload", cookies, "multipart/form-data; boundary=b", Encoding.UTF8.GetBytes(form)).Body);
+            Assert.Contains("参数只能是一个，现在是 2 个", site.Send("POST", Echo + "Echo", cookies, "multipart/form-data; boundary=b", Encoding.UTF8.GetBytes(form)).Body);
 
             // [NeedLogin] on the class: refused until the session holds the registered login variable.
             Reply refused = site.Post(Echo + "Whoami", new { }, cookies, r => r.Headers["X-ClientType"] = "SLJson");
