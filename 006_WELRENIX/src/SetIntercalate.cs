@@ -109,7 +109,7 @@ namespace WELRENIX
             strSql.AppendLine(" End ");
 
             int id = DbHelperSQL.ExecuteSql(strSql.ToString());
-            if (id <= 1)
+            if (id < 1)
             {
                 return false;
             }

@@ -36,11 +36,11 @@ namespace Ac.Tests
 
     /// <summary>
     /// What the program has around Ac.Core: a request with session state, and the master database file
-    /// Script\acs.dat that S3DbMasterProvider reads from the application folder with "bin" removed.
+    /// Script\acs.dat that S3DbMasterProvider reads from the application folder with the "bin" folder removed.
     /// </summary>
     internal static class AcTestContext
     {
-        public static readonly string ScriptFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace("bin", ""), "Script");
+        public static readonly string ScriptFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar.ToString()), "Script");
 
         static AcTestContext()
         {

@@ -66,11 +66,11 @@ namespace System
             string time = string.Empty;
             if (ts.TotalSeconds < 1)
             { return ts.Milliseconds + "毫秒"; }
-            if (ts.Hours > 0)
-            { time = ts.Hours.ToString() + "小时 " + ts.Minutes.ToString() + "分钟 " + ts.Seconds + "秒"; }
-            if (ts.Hours == 0 && ts.Minutes > 0)
+            if (ts.TotalHours >= 1)
+            { time = ((int)ts.TotalHours).ToString() + "小时 " + ts.Minutes.ToString() + "分钟 " + ts.Seconds + "秒"; }
+            if (ts.TotalHours < 1 && ts.Minutes > 0)
             { time = ts.Minutes.ToString() + "分钟 " + ts.Seconds + "秒"; }
-            if (ts.Hours == 0 && ts.Minutes == 0)
+            if (ts.TotalHours < 1 && ts.Minutes == 0)
             { time = ts.Seconds + "." + ts.Milliseconds.ToString("000") + "秒"; }
             return time;
         }

@@ -68,9 +68,8 @@ namespace System
                     // hour.
                     currentDb.Ado.CommandTimeOut = 3600;//sql操作执行时间
 
-                    // The user captured here is whoever triggered the registration. Later log rows
-                    // from this connection keep that user's CreatorId, even when another user runs
-                    // the SQL.
+                    // The user captured here is whoever triggered the registration; the log rows
+                    // take CreatorId from the user who runs the SQL.
                     currentDb.Aop.OnLogExecuting = (sql, pars) => // SQL执行前事件
                     {
                         // Skips all logging unless database logging or text logging is switched
@@ -90,7 +89,7 @@ namespace System
                         {
                             ConnectionString = user.ConnectionString,
                             TenantId = user.AccountID,
-                            CreatorId = user.UserID,
+                            CreatorId = LoginUserInfo.UserID,
                             Timer = currentDb.Ado.SqlExecutionTime.TotalMilliseconds,
                             SqlStatement = UtilMethods.GetSqlString(DbType.SqlServer, sql, pars as SugarParameter[])//toSql
                         };
@@ -139,7 +138,7 @@ namespace System
                         {
                             ConnectionString = user.ConnectionString,
                             TenantId = user.AccountID,
-                            CreatorId = user.UserID,
+                            CreatorId = LoginUserInfo.UserID,
                             ErrorMessage = sqlException.Message,
                             SqlStatement = UtilMethods.GetSqlString(DbType.SqlServer, sqlException.Sql, sqlException.Parametres as SugarParameter[])//toSql
                         };

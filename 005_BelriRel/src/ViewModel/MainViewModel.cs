@@ -212,7 +212,7 @@ namespace BelriRel.ViewModel
                     /*2.获取服务器设置配置信息*/
                     GetServerConfig();
 
-                    if (!new string[] { "3","4","5","6"}.Contains(RetValue))
+                    if (!new string[] { "0","3","4","5","6"}.Contains(RetValue))
                     {
                         PublicClass.DatabaseConnectionStatus = true;
                         Continue = true;
@@ -586,7 +586,8 @@ namespace BelriRel.ViewModel
             {
                 return new DelegateCommand(obj =>
                 {
-                    System.Windows.MessageBox.Show("您确认要退出程序吗？", "警告", System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Asterisk);
+                    if (System.Windows.MessageBox.Show("您确认要退出程序吗？", "警告", System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Asterisk) == System.Windows.MessageBoxResult.Yes)
+                        System.Windows.Application.Current.Shutdown();
                 });
             }
         }

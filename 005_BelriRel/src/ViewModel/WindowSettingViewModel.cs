@@ -280,7 +280,6 @@ namespace BelriRel.ViewModel
 
                             Result = true;
                             MessageBox.Show("端口号修改成功！", PublicClass.SystemName + "提示您", MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                            return;
                         }
                         else
                         {

@@ -12,12 +12,12 @@ namespace Ac.Core.Db.DbMasterProvider
     public class S3DbMasterProvider : IDbMasterProvider
     {
         /// <summary>
-        /// Reads Script\acs.dat under the application folder; "bin" is removed from the base path
-        /// so that a bin output folder resolves to its parent.
+        /// Reads Script\acs.dat under the application folder; the "bin" folder is removed from the
+        /// base path so that a bin output folder resolves to its parent.
         /// </summary>
         public DbConnectionModel GetDbConnectionInfo()
         {
-            string appDir = AppDomain.CurrentDomain.BaseDirectory.Replace("bin", "");
+            string appDir = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar.ToString());
             // The file is read from this fixed relative path; moving it breaks startup.
             var dataFile = Path.Combine(appDir, "Script\\acs.dat");
             if (File.Exists(dataFile) == false)
