@@ -4,6 +4,7 @@ using Galbenia.Dependency;
 using Galbenia.Web;
 using Galbenia.Web.ApplicationConfig;
 using Galbenia.Web.Common;
+using Galbenia.Web.Printer;
 using Galbenia.Web.WebForms;
 
 namespace Galbenia.WebHost
@@ -17,6 +18,7 @@ namespace Galbenia.WebHost
         {
             base.Application_Start(sender, e);
             GalbeniaConfig.InitConfig();
+            PrinterSettings.RereshPrinterConfig();
             var ioc = IocManager.Instance;
             ioc.AddGalbeniaWeb();
             ioc.UseGalbeniaLocalizationFactory();

@@ -30,17 +30,17 @@ namespace Web.Tests.Sys
                 + "{\"name\":\"Note\"}],\"detailData\":{\"itemList\":[{\"Name\":\"Total\",\"Price\":15.35}]},\"detailPagerId\":\"" + pagerId + "\"}";
         }
 
-        internal static Reply Export(SysSite site, string json)
+        private static Reply Export(SysSite site, string json)
         {
             return site.PostForm("/_Sys/UI/Report/Export.gspx", new Dictionary<string, string> { { "data", GlobalObject.escape(json) } });
         }
 
-        internal static string PagerId(Reply page)
+        private static string PagerId(Reply page)
         {
             return Regex.Match(page.Text, "id=\"([^\"]*_pager1)\"").Groups[1].Value;
         }
 
-        internal static List<string> Rows(IWorkbook book)
+        private static List<string> Rows(IWorkbook book)
         {
             List<string> rows = new List<string>();
             ISheet sheet = book.GetSheetAt(0);
@@ -57,13 +57,69 @@ namespace Web.Tests.Sys
             return rows;
         }
 
+        private static void AssertOrderSheet(IWorkbook book)
+        {
+            Assert.Equal(new[] { "Orders", "Customer|ACME", "", "No|Product|Price|Rate|Due|Kind|Note", "1|Total|15.35||||",
+                "1|Tea|12.35|0.125|2024-03-01|Urgent|", "2|Cup|3|1|2024-03-02|Normal|" }, Rows(book));
+            ISheet sheet = book.GetSheetAt(0);
+            Assert.Equal("A1:G1", sheet.GetMergedRegion(0).FormatAsString());
+            ICell title = sheet.GetRow(0).GetCell(0);
+            Assert.Equal(10, book.GetFontAt(title.CellStyle.FontIndex).FontHeightInPoints);
+        }
+
+        /// <summary>Job 1: the grid's export as .xls: title, master fields, captions, the summary row and the pager's rows in their column formats.</summary>
         [Fact]
         public void GridExportsToXls()
         {
             site.NewSession();
             Reply reply = Export(site, OrderExport(PagerId(site.Get("/Sys/Pages/GridPage.gspx"))));
-            File.WriteAllBytes("/tmp/h11/export.bin", reply.Body);
-            File.WriteAllText("/tmp/h11/rows.txt", reply.Headers.ToString() + string.Join("\n", Rows(new HSSFWorkbook(new MemoryStream(reply.Body)))));
+
+            Assert.Equal("application/vnd.ms-excel", reply.Headers["Content-Type"]);
+            Assert.Matches("^attachment;filename=[0-9]{4}_[0-9]{2}_[0-9]{2}-[0-9]{2}_[0-9]{2}_[0-9]{2}\\.xls$", reply.Headers["content-disposition"]);
+            AssertOrderSheet(new HSSFWorkbook(new MemoryStream(reply.Body)));
+        }
+
+        /// <summary>With Galbenia.WebExportMode npoi2007 the same export is an .xlsx in 10 pt, sent with its content type through a data/ file that is then removed.</summary>
+        [Fact]
+        public void GridExportsToXlsxInNpoi2007Mode()
+        {
+            using (SysSite xlsxSite = new SysSite("npoi2007"))
+            {
+                Reply reply = Export(xlsxSite, OrderExport(PagerId(xlsxSite.Get("/Sys/Pages/GridPage.gspx"))));
+
+                Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", reply.Headers["Content-Type"]);
+                Assert.EndsWith(".xlsx", reply.Headers["Content-Disposition"]);
+                AssertOrderSheet(new XSSFWorkbook(new MemoryStream(reply.Body)));
+                Assert.Empty(Directory.GetFiles(Path.Combine(xlsxSite.Root, "data")));
+            }
+        }
+
+        /// <summary>A one-column export has nothing to merge: its title and rows are single cells.</summary>
+        [Fact]
+        public void OneColumnExportIsNotMerged()
+        {
+            Reply reply = Export(site, "{\"reportName\":\"Names\",\"detailFields\":[{\"name\":\"Name\",\"dataField\":\"n\"}],"
+                + "\"detailData\":{\"itemList\":[{\"n\":\"Tea\"},{\"n\":7}]}}");
+
+            HSSFWorkbook book = new HSSFWorkbook(new MemoryStream(reply.Body));
+            Assert.Equal(new[] { "Names", "Name", "Tea", "7" }, Rows(book));
+            Assert.Equal(0, book.GetSheetAt(0).NumMergedRegions);
+        }
+
+        /// <summary>The Aspose mode, chosen in code, is refused by its licence; an export without data is refused before any mode.</summary>
+        [Fact]
+        public void AsposeModeStaysBehindItsLicence()
+        {
+            site.Get("/Sys/Pages/ExportMode.gspx?Mode=Aspose");
+            try
+            {
+                Assert.Contains("Aspose.Excel.lic", Export(site, "{\"reportName\":\"Orders\"}").Text);
+            }
+            finally
+            {
+                site.Get("/Sys/Pages/ExportMode.gspx?Mode=NPOI");
+            }
+            Assert.Contains("可能是网络问题导致没有取到数据，请重试！", site.PostForm("/_Sys/UI/Report/Export.gspx", new Dictionary<string, string>()).Text);
         }
     }
 }

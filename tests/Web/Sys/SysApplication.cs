@@ -3,9 +3,7 @@ using Galbenia.Dependency;
 using Galbenia.Web;
 using Galbenia.Web.Api;
 using Galbenia.Web.ApplicationConfig;
-using Galbenia.Web.Caches;
 using Galbenia.Web.Printer;
-using Galbenia.Web.Script;
 using Galbenia.Web.WebForms;
 
 namespace Web.Tests.Sys
@@ -20,7 +18,7 @@ namespace Web.Tests.Sys
             PrinterSettings.RereshPrinterConfig();
             IIocManager ioc = IocManager.Instance;
             ioc.AddGalbeniaWeb();
-            ioc.RegisterIfNot<IPagerDataSourceCacheProvider, HttpCacheDataSourceProvider>(DependencyLifeStyle.Singleton);
+            ioc.UseGalbeniaLocalizationFactory();
             // the open API methods the application offers, under their upper-case names
             ioc.Register<IOpenApi>("ORDER.ADD", typeof(OrderAddApi));
             ioc.Register<IOpenApi>("FXAPI.WEBMETHOD", typeof(WebMethodApi));

@@ -34,10 +34,9 @@ namespace Web.Tests.Sys
         public void DocTemplateRendersThroughTheDocTags()
         {
             string html = site.Get("/Sys/Pages/DocPage.gspx").Text;
-            File.WriteAllText("/tmp/h11/doc.html", html);
 
-            Assert.Contains("<head><title>Guide</title><meta name=\"Content-Type\" content=\"text/html; charset=gb2312\" /></head><body>", html);
-            Assert.Contains("<div class=\"Question\"><a name=\"q1\"></a><img class=\"DotImg\" src=\"/R.axd?", html);
+            Assert.Contains("<head><title>Guide</title><meta name=\"Content-Type\" content=\"text/html; charset=gb2312\" />", html);
+            Assert.Contains("/skins/doc/doc.css\" /></head><body><div class=\"Question\"><a name=\"q1\"></a><img class=\"DotImg\" src=\"/R.axd?", html);
             Assert.Contains("/skins/doc/dotOk.gif\" align=\"left\" />How is a grid exported?</div>"
                 + "<div class=\"Answer\">Through the <a href=\"#export\">export</a> page.</div>"
                 + "<table border=\"0\" cellspacing=\"1\" cellpadding=\"3\" bgcolor=\"#b0c7ec\">"
@@ -53,6 +52,21 @@ namespace Web.Tests.Sys
 
             Assert.Contains("\"ReportPrintType\":0,\"RequiredCPrintVersion\":\"12.0.0.112\",\"CPrintDataDirName\":\"\","
                 + "\"PrintProductName\":\"SitePrint\",\"CPrintExecuteDirectPrint\":true});", html);
+        }
+    
+        /// <summary>Jobs 6 and 8: the framework's own templates render the values their controllers set.</summary>
+        [Fact]
+        public void SysTemplatesRenderTheirControllersValues()
+        {
+            string frame = site.Get("/_Sys/UI/IFrame.gspx?Title=Start&Id=f1&Url=/a/b.gspx").Text;
+            Assert.Contains("<title>Start</title>", frame);
+            Assert.Contains("src=\"/a/b.gspx\"", frame);
+
+            string upload = site.Get("/_Sys/UI/HtmlEditor/InsertImg.gspx").Text;
+            Assert.Contains("Galbenia.Web.UI.HtmlEditor.InsertImg.ajax/SaveData?MultiFileUpload=1", upload);
+            Assert.Contains("clientMaxSize=5", upload);
+
+            Assert.Equal(200, site.Get("/_Sys/UI/Print/PrintStyle.gspx").Status);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Web.Tests.Sys
         private readonly WebServer server;
         private CookieContainer cookies = new CookieContainer();
 
-        public SysSite() : this("npoi")
+        public SysSite() : this(null)
         {
         }
 
@@ -51,7 +51,7 @@ namespace Web.Tests.Sys
             File.WriteAllText(Path.Combine(Root, "web.config"), "<?xml version=\"1.0\"?><configuration><configSections>"
                 + "<section name=\"galbenia.web\" type=\"Galbenia.Web.Configuration.GalbeniaWebSection, Galbenia.Web\"/></configSections>"
                 + "<galbenia.web><pages assembly=\"Web.Tests\"/></galbenia.web><appSettings><add key=\"Cuid.DataPath\" value=\"data\"/>"
-                + "<add key=\"Galbenia.WebExportMode\" value=\"" + exportMode + "\"/>"
+                + (exportMode == null ? "" : "<add key=\"Galbenia.WebExportMode\" value=\"" + exportMode + "\"/>")
                 + "<add key=\"Galbenia.GalbeniaReportSetupName\" value=\"" + SetupName + "\"/></appSettings>"
                 + "<system.web><compilation debug=\"false\" targetFramework=\"4.8\"/><sessionState mode=\"InProc\"/><httpHandlers>"
                 + "<add verb=\"*\" path=\"*.gspx\" type=\"Galbenia.Web.Script.ScriptHandler, Galbenia.Web\"/>"

@@ -8,7 +8,7 @@ using Galbenia.Web.UI.HtmlEditor;
 namespace Web.Tests.Sys.Pages
 {
     /// <summary>Sales by month as the application's chart data source gives them.</summary>
-    [System.Serializable]
+    [Serializable]
     public class SalesChartSource : ChartDataSource
     {
         public SalesChartSource()
