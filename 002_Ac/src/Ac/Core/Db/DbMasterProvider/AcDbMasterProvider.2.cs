@@ -10,9 +10,14 @@ namespace Ac.Core.Db.DbMasterProvider
         /// <summary>
         /// Reads the master database from the connectionStrings entry "AcMaster" of the configuration.
         /// </summary>
-        public DbConnectionModel GetDbConnectionInfo()
+        public DbConnectionModel GetDbConnectionInfo() => FromConnectionStrings("AcMaster");
+
+        /// <summary>
+        /// The master database of a connectionStrings entry, in the model the providers hand out.
+        /// </summary>
+        internal static DbConnectionModel FromConnectionStrings(string name)
         {
-            var setting = ConfigurationManager.ConnectionStrings["AcMaster"];
+            var setting = ConfigurationManager.ConnectionStrings[name];
             if (setting == null)
                 throw new Exception("未找到主库配置");
             var builder = new SqlConnectionStringBuilder(setting.ConnectionString);
