@@ -88,6 +88,9 @@ namespace Ac.Tests
         {
             using (AcTestContext.UserSession())
             {
+                // Another test may have filled these two caches for the same account.
+                CacheManager.InvalidCurrency();
+                CacheManager.InvalidDigitDigitConfiguration();
                 var log = SqlLog(
                     () => CachePeriod.GetData(3),
                     () => CacheCashierPeriod.GetData(3),
