@@ -72,15 +72,26 @@ namespace HostPages {
 
         public HostSite()
         {
-            // The test output holds web/'s build: this project references web/Web.csproj (and so host/ and 003, 001).
+            root = CopyWeb("Host", "HostPages");
+            BuildPages(Path.Combine(root, "bin"));
+            server = Serve(root, out port);
+        }
+
+        /// <summary>
+        /// A temp copy of web/: its Global.asax, its web.config with the pages assembly mapped under /name, and the
+        /// built bin (the test output holds web/'s build: this project references web/Web.csproj, and so host/, 003, 001).
+        /// </summary>
+        internal static string CopyWeb(string name, string assembly, Action<XDocument> configure = null)
+        {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             string web = Path.GetFullPath(Path.Combine(SourceFolder(), "..", "..", "..", "web"));
-            root = Path.Combine(Path.GetTempPath(), "web-host-" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "web-" + name + "-" + Guid.NewGuid().ToString("N"));
             string siteBin = Path.Combine(root, "bin");
             Directory.CreateDirectory(siteBin);
             File.Copy(Path.Combine(web, "Global.asax"), Path.Combine(root, "Global.asax"));
             XDocument config = XDocument.Load(Path.Combine(web, "web.config"));
-            config.Root.Element("galbenia.web").Element("pathMap").Add(new XElement("add", new XAttribute("name", "/Host"), new XAttribute("assembly", "HostPages")));
+            config.Root.Element("galbenia.web").Element("pathMap").Add(new XElement("add", new XAttribute("name", "/" + name), new XAttribute("assembly", assembly)));
+            configure?.Invoke(config);
             config.Save(Path.Combine(root, "web.config"));
             foreach (string file in Directory.GetFiles(bin))
             {
@@ -89,14 +100,19 @@ namespace HostPages {
                     File.Copy(file, Path.Combine(siteBin, Path.GetFileName(file)));
                 }
             }
-            BuildPages(siteBin);
+            return root;
+        }
 
+        /// <summary>Serves the site folder with host/'s WebServer on a free 127.0.0.1 port.</summary>
+        internal static WebServer Serve(string root, out int port)
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            server = new WebServer(root, port);
+            var server = new WebServer(root, port);
             server.Start();
+            return server;
         }
 
         private static string SourceFolder([CallerFilePath] string file = null)

@@ -61,37 +61,10 @@ namespace Web.Tests.Services
         public ServiceSite()
         {
             PrintServer = new CloudPrintServiceHost("app-1", "secret-1");
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            string web = WebFolder();
-            root = Path.Combine(Path.GetTempPath(), "web-services-" + Guid.NewGuid().ToString("N"));
-            string siteBin = Path.Combine(root, "bin");
-            Directory.CreateDirectory(siteBin);
-            File.Copy(Path.Combine(web, "Global.asax"), Path.Combine(root, "Global.asax"));
-            XDocument config = XDocument.Load(Path.Combine(web, "web.config"));
-            config.Root.Element("galbenia.web").Element("pathMap").Add(new XElement("add", new XAttribute("name", "/Svc"), new XAttribute("assembly", "SvcPages")));
-            config.Root.Element("appSettings").Add(new XElement("add", new XAttribute("key", "PrintServer"), new XAttribute("value", PrintServer.Url)));
-            config.Save(Path.Combine(root, "web.config"));
-            foreach (string file in Directory.GetFiles(bin))
-            {
-                if (file.EndsWith(".dll") || file.EndsWith(".exe"))
-                {
-                    File.Copy(file, Path.Combine(siteBin, Path.GetFileName(file)));
-                }
-            }
-            BuildPages(siteBin);
-
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new WebServer(root, port);
-            server.Start();
-        }
-
-        /// <summary>web/ of the source tree this file is built from.</summary>
-        private static string WebFolder([CallerFilePath] string sourceFile = null)
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(sourceFile), "..", "..", "..", "web"));
+            root = HostSite.CopyWeb("Svc", "SvcPages", config => config.Root.Element("appSettings").Add(
+                new XElement("add", new XAttribute("key", "PrintServer"), new XAttribute("value", PrintServer.Url))));
+            BuildPages(Path.Combine(root, "bin"));
+            server = HostSite.Serve(root, out port);
         }
 
         internal CloudPrintServiceHost PrintServer { get; private set; }
