@@ -27,6 +27,7 @@ namespace Web.Tests.Data
         string Name { get; set; }
     }
 
+    [Collection("ServiceSite")]
     public class DbHelperTests
     {
         private const string Schema = "create table item (id int primary key, name varchar(40), amount decimal(10,2));"
