@@ -143,10 +143,29 @@ namespace HostPages {
         /// <summary>Sends a GET to the site; redirects are not followed, and error statuses come back as replies.</summary>
         public Reply Get(string path, CookieContainer cookies = null, Action<HttpWebRequest> prepare = null)
         {
+            return Send(port, "GET", path, cookies, null, null, null, prepare);
+        }
+
+        /// <summary>Sends a request to 127.0.0.1:port; redirects are not followed, and error statuses come back as replies.</summary>
+        internal static Reply Send(int port, string method, string path, CookieContainer cookies, string userAgent, string contentType, byte[] body, Action<HttpWebRequest> prepare)
+        {
             var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + port + path);
+            request.Method = method;
             request.AllowAutoRedirect = false;
             request.CookieContainer = cookies ?? new CookieContainer();
+            if (userAgent != null)
+            {
+                request.UserAgent = userAgent;
+            }
             prepare?.Invoke(request);
+            if (body != null)
+            {
+                request.ContentType = contentType;
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(body, 0, body.Length);
+                }
+            }
             HttpWebResponse response;
             try
             {

@@ -92,34 +92,7 @@ namespace Web.Tests.Services
 
         internal Reply Send(string method, string path, CookieContainer cookies, string contentType, byte[] body, Action<HttpWebRequest> prepare = null)
         {
-            var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + port + path);
-            request.Method = method;
-            request.AllowAutoRedirect = false;
-            request.CookieContainer = cookies ?? new CookieContainer();
-            request.UserAgent = "ServiceTests";
-            prepare?.Invoke(request);
-            if (body != null)
-            {
-                request.ContentType = contentType;
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(body, 0, body.Length);
-                }
-            }
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e) when (e.Response != null)
-            {
-                response = (HttpWebResponse)e.Response;
-            }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                return new Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
-            }
+            return HostSite.Send(port, method, path, cookies, "ServiceTests", contentType, body, prepare);
         }
 
         internal Reply Get(string path, CookieContainer cookies = null, Action<HttpWebRequest> prepare = null)
