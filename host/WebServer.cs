@@ -94,7 +94,7 @@ namespace Galbenia.Host
                 var data = new RequestData
                 {
                     Method = request.HttpMethod,
-                    Path = request.Url.AbsolutePath,
+                    Path = Uri.UnescapeDataString(request.Url.AbsolutePath),
                     Query = request.Url.Query.TrimStart('?'),
                     RemoteAddress = request.RemoteEndPoint.Address.ToString(),
                     Port = port,

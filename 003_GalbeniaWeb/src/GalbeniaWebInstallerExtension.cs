@@ -1,8 +1,10 @@
 using Galbenia.Dependency;
+using Galbenia.Web.Api;
 using Galbenia.Web.Caches;
 using Galbenia.Web.Caches.Configuration;
 using Galbenia.Web.Localization;
 using Galbenia.Web.MVC;
+using Galbenia.Web.Script.UI;
 using Galbenia.Web.UI.HtmlEditor;
 using System.Web;
 
@@ -29,6 +31,12 @@ namespace Galbenia.Web
         {
             ioc.RegisterIfNot<IHtmlEditorUploader, HtmlEditorUploader>(DependencyLifeStyle.Singleton);
             ioc.RegisterIfNot<ILoginValidation, GalbeniaLoginChecker>(DependencyLifeStyle.Singleton);
+            ioc.RegisterIfNot<IPanelConfigStoreProvider, PanelConfigJsonFileStore>(DependencyLifeStyle.Singleton);
+            // ApiGateway's default for method names that no IOpenApi is registered under
+            if (!ioc.IsRegistered("FXAPI.WEBMETHOD"))
+            {
+                ioc.Register<IOpenApi>("FXAPI.WEBMETHOD", typeof(WebMethodApi));
+            }
             return ioc;
         }
         public static IIocManager UseGalbeniaLocalizationFactory(this IIocManager ioc)

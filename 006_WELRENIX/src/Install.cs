@@ -499,10 +499,10 @@ namespace WELRENIX
                 try
                 {
                     // The procedure name is the file name with the editName prefix and the last
-                    // three characters removed. For example, editName "CM" and file "CMPR_Foo.sql"
-                    // give "PR_Foo". A name shorter than editName plus three throws, and the catch
+                    // four characters (".sql") removed. For example, editName "CM" and file "CMPR_Foo.sql"
+                    // give "PR_Foo". A name shorter than editName plus four throws, and the catch
                     // records that file as failed.
-                    string ProcedureName = fsinfo.Name.Substring(editName.Length, fsinfo.Name.Length - 3 - editName.Length);
+                    string ProcedureName = fsinfo.Name.Substring(editName.Length, fsinfo.Name.Length - 4 - editName.Length);
                     // When editName contains "CM" or "GM", these two trigger scripts are skipped
                     // entirely. They are never added to the failed list, so they do not count
                     // against the retry.

@@ -41,6 +41,40 @@ namespace Install.Tests
         }
 
         [Fact]
+        public void ProcedureScriptsAreNamedWithoutTheirExtension()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "install-scripts-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "CMPR_Foo.sql"), "CREATE PROCEDURE PR_Foo @a VARCHAR(8000) AS SELECT @a");
+            File.WriteAllText(Path.Combine(folder, "CMPR_BelratorActionServerDeviceList.sql"), "CREATE PROCEDURE PR_BelratorActionServerDeviceList AS SELECT 1");
+            File.WriteAllText(Path.Combine(folder, "CMTRG_Belrator_ForCalmebexBillPosting.sql"), "-- trigger marker\r\nCREATE TRIGGER TRG_Belrator_ForCalmebexBillPosting ON T AFTER INSERT AS SELECT 1");
+            try
+            {
+                using (TdsRecorder server = new TdsRecorder())
+                {
+                    DbHelperSQL.connectionString = server.ConnectionString("ZT001");
+                    DbHelperSQL.connectionStringtextSqlNew = server.ConnectionString("RalmevelSystemData");
+                    FileSystemInfo[] scripts = new DirectoryInfo(folder).GetFiles("CM*.sql");
+
+                    Assert.True(new WELRENIX.Install().CreateSqlProcedure(scripts, scripts.Length, "CM", "CM"));
+                    string[] sent = server.Batches;
+                    Assert.Contains(sent, b => b.StartsWith("ZT001: IF EXISTS") && b.Contains("OBJECT_ID(N'[PR_Foo]')"));
+                    Assert.DoesNotContain(sent, b => b.Contains("[PR_Foo.]"));
+                    // the version query's row chose VARCHAR(MAX)
+                    Assert.Contains("ZT001: CREATE PROCEDURE PR_Foo @a VARCHAR(MAX) AS SELECT @a\r\n", sent);
+                    // this one goes to the system database
+                    Assert.Contains(sent, b => b.StartsWith("RalmevelSystemData: IF EXISTS") && b.Contains("Drop procedure[dbo].[PR_BelratorActionServerDeviceList];"));
+                    Assert.Contains("RalmevelSystemData: CREATE PROCEDURE PR_BelratorActionServerDeviceList AS SELECT 1\r\n", sent);
+                    Assert.DoesNotContain(sent, b => b.Contains("trigger marker"));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void UnreachableServerGivesTheFailureValues()
         {
             WELRENIX.Install install = new WELRENIX.Install();

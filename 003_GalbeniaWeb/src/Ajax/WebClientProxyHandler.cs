@@ -16,7 +16,7 @@ namespace Galbenia.Web.Ajax {
         /// <summary>
         /// Keyed by app-relative path with the leading "~/" removed. Synchronized allows the
         /// unlocked read in GetItem. Entries are never removed, so a path's script lives for the
-        /// app domain's lifetime.
+        /// app domain's lifetime. The V5 proxy is kept under the path plus "?v5".
         /// </summary>
         static readonly Hashtable itemCache = Hashtable.Synchronized(new Hashtable());
 
@@ -68,13 +68,14 @@ namespace Galbenia.Web.Ajax {
         /// stores the script for a given path.
         /// </summary>
         internal static ResourceItem GetItem(HttpContext context, string path) {
-            ResourceItem item = (ResourceItem)itemCache[path];
+            string key = string.IsNullOrEmpty(context.Request.QueryString["v5"]) ? path : path + "?v5";
+            ResourceItem item = (ResourceItem)itemCache[key];
             if (item == null) {
                 lock (itemCache) {
-                    item = (ResourceItem)itemCache[path];
+                    item = (ResourceItem)itemCache[key];
                     if (item == null) {
                         item = DoGetItem(context, path);
-                        itemCache[path] = item;
+                        itemCache[key] = item;
                     }
                 }
             }

@@ -430,17 +430,21 @@ namespace Galbenia.Web.Script {
             int serNum;
             int fileLength;
             int flag;
-            bool isSuccess = GetVolumeInformation("C:\\", VolName, 50,out serNum, out fileLength, out flag, sysName, 50);
+            try {
+                bool isSuccess = GetVolumeInformation("C:\\", VolName, 50,out serNum, out fileLength, out flag, sysName, 50);
 
-            if (isSuccess) {
-                return serNum;
-            }
+                if (isSuccess) {
+                    return serNum;
+                }
 
-            // 未知的文件分区
-            // 为 Azure 云准备的解决方案
-            ManagementClass sss = new ManagementClass("WIN32_BaseBoard");
-            foreach (ManagementObject o in sss.GetInstances()) {
-                return o["SerialNumber"].GetHashCode();
+                // 未知的文件分区
+                // 为 Azure 云准备的解决方案
+                ManagementClass sss = new ManagementClass("WIN32_BaseBoard");
+                foreach (ManagementObject o in sss.GetInstances()) {
+                    return o["SerialNumber"].GetHashCode();
+                }
+            } catch (Exception) {
+                // Off Windows neither call is available: the random value below is used.
             }
 
             if (!Directory.Exists(DataPath)) {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -170,6 +171,28 @@ namespace Web.Tests.Host
         public void PlugInModulesOfThePathMapAreInstalledAtStart()
         {
             Assert.Equal("host menus", site.Get("/Host/PlugIns.gspx").Body);
+        }
+
+        /// <summary>Each request gets a new Cuid as its id, and the application's IApplicationContext is initialised with it.</summary>
+        [Fact]
+        public void EachRequestGetsItsIdAndTheApplicationContext()
+        {
+            string first = site.Get("/Host/Hello.gspx").Headers["X-Request"];
+            Assert.NotNull(first);
+            Assert.NotEqual(first, site.Get("/Host/Hello.gspx").Headers["X-Request"]);
+        }
+
+        /// <summary>The host hands ASP.NET the decoded path: an editor image with a non-ASCII name is fetched back by its escaped URL.</summary>
+        [Fact]
+        public void EscapedPathsReachTheirFiles()
+        {
+            var cookies = new CookieContainer();
+            byte[] form = Encoding.UTF8.GetBytes("--b\r\nContent-Disposition: form-data; name=\"Filedata\"; filename=\"茶.png\"\r\nContent-Type: image/png\r\n\r\nPNG\r\n--b--\r\n");
+            string url = (string)JToken.Parse(site.Post("/Galbenia.Web/Galbenia.Web.UI.HtmlEditor.InsertImg.ajax/SaveData", "multipart/form-data; boundary=b", form, cookies).Body);
+            Assert.EndsWith("/%e8%8c%b6.png", url);
+            Reply image = site.Get(url, cookies);
+            Assert.Equal(200, image.Status);
+            Assert.Equal("PNG", image.Body);
         }
     }
 }

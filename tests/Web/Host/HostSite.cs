@@ -47,7 +47,12 @@ namespace HostPages {
   public class Module : PlugInModule {
     protected override void Initialize(IPlugInModuleConfiguration configuration) { }
     protected override Type Menu() { return typeof(Menus); }
-    public override void Install(IPlugInModuleConfiguration configuration) { base.Install(configuration); Page.RegisterLoginPage(""~/Login.gspx"", ""user""); }
+    public override void Install(IPlugInModuleConfiguration configuration) {
+      base.Install(configuration); Page.RegisterLoginPage(""~/Login.gspx"", ""user""); Galbenia.Web.Common.ApplicationContext.RegisterContextManager(new RequestIds());
+    }
+  }
+  public class RequestIds : Galbenia.Web.Common.IApplicationContext {
+    public void Initialize(System.Web.HttpContext context) { context.Response.AddHeader(""X-Request"", Galbenia.Web.Common.ApplicationContext.GetValue(""_RequestID"").ToString()); }
   }
   public class Menus : IPlugInMenus {
     public DataTable GetData(DataTable dt, int rootID, IDictionary<string, object> settings) { return dt; }
@@ -144,6 +149,11 @@ namespace HostPages {
         public Reply Get(string path, CookieContainer cookies = null, Action<HttpWebRequest> prepare = null)
         {
             return Send(port, "GET", path, cookies, null, null, null, prepare);
+        }
+
+        public Reply Post(string path, string contentType, byte[] body, CookieContainer cookies)
+        {
+            return Send(port, "POST", path, cookies, "HostTests", contentType, body, null);
         }
 
         /// <summary>Sends a request to 127.0.0.1:port; redirects are not followed, and error statuses come back as replies.</summary>

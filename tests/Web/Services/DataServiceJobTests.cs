@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Galbenia.Web.Script;
 using Newtonsoft.Json.Linq;
 using Web.Tests.Data;
@@ -135,6 +136,15 @@ namespace Web.Tests.Services
             Assert.Contains("\"PageSize\":20", File.ReadAllText(Path.Combine(data, "panel/u7/p1.config")));
             site.Call(Data + "RemoveSelectorConfig", new { elementId = "sel" }, cookies);
             Assert.DoesNotContain(selector, files());
+        }
+
+        /// <summary>A panel's settings saved through DataService come back into its page from the framework's store.</summary>
+        [Fact]
+        public void PanelSettingsAreSavedAndLoaded()
+        {
+            string guid = Regex.Match(site.Get("/Svc/Panel.gspx").Body, "\"guid\":\"([^\"]+)\"").Groups[1].Value;
+            site.Call(Data + "SavePanelConfig", new { panelId = guid + "_0", data = new { Design = new[] { "a" }, PageSize = 20 } });
+            Assert.Matches("\"configData\":\\{\"Design\":\\[\"a\"\\],[^}]*\"PageSize\":20\\}", site.Get("/Svc/Panel.gspx").Body);
         }
     }
 }

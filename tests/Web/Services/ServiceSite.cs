@@ -51,7 +51,8 @@ namespace Web.Tests.Services
             { "Notes", "<ListView ID=\"lv\" DataSource=\"${notes}\" DataKeyField=\"id\" PagerPageSize=\"2\" OnServerAddRow=\"AddNote\" OnServerModifyRow=\"ModifyNote\""
                 + " OnServerDeleteRow=\"DeleteNote\" OnServerRowCommand=\"NoteCommand\"><ListTemplate><i>${rowData.text}</i></ListTemplate></ListView>" },
             { "Calendar", "<Scheduler ID=\"cal\" DataSource=\"${calendar}\" Mode=\"Week\" SelectedDate=\"2024-03-06\"/>" },
-            { "Rpc", "<WebService ID=\"echo\" TypeName=\"SvcPages.Echo\"/>" }
+            { "Rpc", "<WebService ID=\"echo\" TypeName=\"SvcPages.Echo\"/>" },
+            { "Panel", "<FlowPanel ID=\"fp\" AllowConfig=\"true\"/>" }
         };
 
         private readonly string root;

@@ -336,19 +336,6 @@ namespace Web.Tests.Services
         }
     }
 
-    public class PanelStore : IPanelConfigStoreProvider
-    {
-        public void SaveData(string elementId, PanelConfigStoreDto data)
-        {
-            new PanelConfigJsonFileStore().SaveData(elementId, data);
-        }
-
-        public HashObject LoadData(string elementId)
-        {
-            return new PanelConfigJsonFileStore().LoadData<HashObject>(elementId);
-        }
-    }
-
     /// <summary>Installed by web/'s Global.asax as the site's plug-in: registers what the application hands in.</summary>
     public abstract class SiteModule : PlugInModule
     {
@@ -368,7 +355,6 @@ namespace Web.Tests.Services
             IIocManager ioc = IocManager.Instance;
             ioc.Register<IPagerDataSource>("goods", typeof(Goods), DependencyLifeStyle.Transient);
             ioc.RegisterIfNot<IPrinterWebHandler, PrinterHandler>();
-            ioc.RegisterIfNot<IPanelConfigStoreProvider, PanelStore>();
             ioc.IocContainer.Register(Component.For<IGridConfigStoreProvider>().Instance(GridConfig.CreateDefaultStore("user")));
         }
     }

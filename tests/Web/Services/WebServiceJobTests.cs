@@ -67,7 +67,7 @@ namespace Web.Tests.Services
             Assert.Equal(new object[] { 200, "true", "select a row first" }, new object[] { message.Status, message.Headers["jsonerror"], message.Headers["jsonmessage"] });
         }
 
-        /// <summary>Job 2: GET .ajax/js gives the proxy with Last-Modified (then 304); ?v5=1 the V5 proxy.</summary>
+        /// <summary>Job 2: GET .ajax/js gives the proxy with Last-Modified (then 304); ?v5=1 the V5 proxy, each cached apart.</summary>
         [Fact]
         public void ProxyScriptsAreServedWithLastModified()
         {
@@ -77,6 +77,8 @@ namespace Web.Tests.Services
             Assert.Contains("Echo:function(text,numbers,succeededCallback, failedCallback, userContext) {", proxy.Body);
             DateTime modified = DateTime.Parse(proxy.Headers["Last-Modified"]);
             Assert.Equal(304, site.Get(Echo + "js", null, r => r.IfModifiedSince = modified).Status);
+            Assert.Contains("SvcPages.Echo.set_path(\"SvcPages/SvcPages.Echo.ajax\");", site.Get(Echo + "js?v5=1").Body);
+            Assert.Contains("SvcPages.Echo.set_path(\"/SvcPages/SvcPages.Echo.ajax\");", site.Get(Echo + "js").Body);
 
             Reply v5 = site.Get("/Web.Tests/Web.Tests.Services.PlainService.ajax/js?v5=1");
             Assert.Contains("Web.Tests.Services.PlainService.set_path(\"Web.Tests/Web.Tests.Services.PlainService.ajax\");", v5.Body);

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Text;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Api;
 using Newtonsoft.Json.Linq;
+using Web.Tests.Services;
 using Xunit;
 
 namespace Web.Tests.Sys
@@ -24,23 +27,6 @@ namespace Web.Tests.Sys
                 ApiCode.ApiMethodParameterError.ThrowExcption("a is missing");
             }
             return new ApiResultInfo(ApiCode.SUCCESS.ToString(), before, ((int)content["a"] + (int)content["b"]).ToString());
-        }
-
-        public void Invoke_After(ApiParameter apiParameter)
-        {
-        }
-    }
-
-    /// <summary>The default open API: any other method name is a web-service path whose method takes the body.</summary>
-    public class WebMethodApi : IOpenApi
-    {
-        public void Invoke_Before(ApiParameter apiParameter)
-        {
-        }
-
-        public ApiResultInfo Invoke(ApiParameter apiParameter)
-        {
-            return new ApiResultInfo(ApiCode.SUCCESS.ToString(), "web method", new ApiGateway().InvokeApi(apiParameter));
         }
 
         public void Invoke_After(ApiParameter apiParameter)
@@ -89,17 +75,6 @@ namespace Web.Tests.Sys
             Assert.Equal("RSA2", (string)result["SignType"]);
         }
 
-        /// <summary>An unregistered name goes to FXAPI.WEBMETHOD, which calls the web method the name points at with the content as its body.</summary>
-        [Fact]
-        public void OtherMethodsReachTheWebMethodWithTheContentAsBody()
-        {
-            JObject result = Call(new Dictionary<string, string> { { "methodname", "Web.Tests/Web.Tests.Sys.StockService.ajax/Reserve" },
-                { "content", "{\"product\":\"tea\",\"quantity\":3}" } });
-
-            Assert.Equal("SUCCESS", (string)result["Code"]);
-            Assert.Equal("\"3 x tea\"", (string)result["Content"]);
-        }
-
         /// <summary>A GET is refused before any method is looked up; an ApiException and any other fault become their codes.</summary>
         [Fact]
         public void RefusalsAndFaultsBecomeResultCodes()
@@ -115,6 +90,29 @@ namespace Web.Tests.Sys
             result = Call(new Dictionary<string, string> { { "method", "order.add" }, { "content", "not json" } });
             Assert.Equal("ExceptionError", (string)result["Code"]);
             Assert.Equal("请求异常，请确认后重试！", (string)result["Msg"]);
+        }
+    }
+
+    /// <summary>The gateway as web/'s start sets it up.</summary>
+    [Collection("ServiceSite")]
+    public class ApiGatewayStartTests
+    {
+        private readonly ServiceSite site;
+
+        public ApiGatewayStartTests(ServiceSite site)
+        {
+            this.site = site;
+        }
+
+        /// <summary>An unregistered name goes to the framework's FXAPI.WEBMETHOD, which calls the web method the name points at with the content as its body.</summary>
+        [Fact]
+        public void OtherMethodsReachTheWebMethodWithTheContentAsBody()
+        {
+            string form = "method=" + Uri.EscapeDataString("Web.Tests/Web.Tests.Sys.StockService.ajax/Reserve") + "&content=" + Uri.EscapeDataString("{\"product\":\"tea\",\"quantity\":3}");
+            JObject result = JObject.Parse(site.Send("POST", "/_Sys/Api/ApiGateway.gspx", null, "application/x-www-form-urlencoded", Encoding.UTF8.GetBytes(form)).Body);
+
+            Assert.Equal("SUCCESS", (string)result["Code"]);
+            Assert.Equal("\"3 x tea\"", (string)result["Content"]);
         }
     }
 }

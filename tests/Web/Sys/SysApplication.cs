@@ -21,7 +21,6 @@ namespace Web.Tests.Sys
             ioc.UseGalbeniaLocalizationFactory();
             // the open API methods the application offers, under their upper-case names
             ioc.Register<IOpenApi>("ORDER.ADD", typeof(OrderAddApi));
-            ioc.Register<IOpenApi>("FXAPI.WEBMETHOD", typeof(WebMethodApi));
         }
     }
 }
