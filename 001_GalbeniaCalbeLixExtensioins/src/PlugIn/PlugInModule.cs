@@ -6,7 +6,7 @@ namespace Galbenia.CalbeLix.Extensioins.PlugIn
 
 
     /// <summary>
-    /// Base for plugin modules. Install registers the type returned by Menu under the plugin name;
+    /// Base for plugin modules. Install runs Initialize, then registers the type returned by Menu under the plugin name;
     /// UnInstall does nothing unless a subclass overrides it.
     /// </summary>
     public abstract class PlugInModule : IPlugInModule
@@ -25,6 +25,7 @@ namespace Galbenia.CalbeLix.Extensioins.PlugIn
         /// <param name="plugConfiguration"></param>
         public virtual void Install(IPlugInModuleConfiguration plugConfiguration)
         {
+            Initialize(plugConfiguration);
             regsiterMenu(plugConfiguration);
 
         }

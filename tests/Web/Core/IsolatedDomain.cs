@@ -62,7 +62,8 @@ namespace Web.Tests.Core
         }
 
         /// <summary>
-        /// Compiles a plug-in assembly: a PlugInModule with [PlugInStartup(plugInName)] whose menu
+        /// Compiles a plug-in assembly: a PlugInModule with [PlugInStartup(plugInName)] whose Initialize
+        /// stores the plug-in name it is given as domain data "Initialized." + plugInName, and whose menu
         /// keeps the rows of a menu table that hang under the root ID.
         /// </summary>
         internal static string BuildPlugIn(string assemblyName, string plugInName, string folder)
@@ -74,7 +75,9 @@ using Galbenia.CalbeLix.Extensioins.Menus; using Galbenia.CalbeLix.Extensioins.P
 namespace " + assemblyName + @" {
   [PlugInStartup(""" + plugInName + @""")]
   public class Module : PlugInModule {
-    protected override void Initialize(IPlugInModuleConfiguration plugConfiguration) { }
+    protected override void Initialize(IPlugInModuleConfiguration plugConfiguration) {
+      AppDomain.CurrentDomain.SetData(""Initialized." + plugInName + @""", plugConfiguration.PlugName);
+    }
     protected override Type Menu() { return typeof(Menus); }
   }
   public class Menus : IPlugInMenus {

@@ -59,9 +59,10 @@ namespace Web.Tests.Core
                 string byPath = manager.RunTimeAddModuleByPath(ByPathDll);
                 int byPathRows = MenuRows("ByPath");
                 manager.RunTimeDisposeModule(ByPathDll);
-                IsolatedDomain.Report(found, demoRows, afterDispose, runTime, runTimeRows, byPath, byPathRows);
+                IsolatedDomain.Report(found, demoRows, afterDispose, runTime, runTimeRows, byPath, byPathRows,
+                    AppDomain.CurrentDomain.GetData("Initialized.Demo"), AppDomain.CurrentDomain.GetData("Initialized.RunTime"));
             }, BuildByPathPlugIn);
-            Assert.Equal(new[] { "Demo", "2", "0", "RunTime", "2", "ByPath", "2" }, result);
+            Assert.Equal(new[] { "Demo", "2", "0", "RunTime", "2", "ByPath", "2", "Demo", "RunTime" }, result);
         }
 
         [Fact]
