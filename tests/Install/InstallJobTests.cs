@@ -33,14 +33,20 @@ namespace Install.Tests
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
-        /// <summary>An address on this machine where nothing listens.</summary>
-        private static string DeadUrl()
+        /// <summary>A port on this machine where nothing listens.</summary>
+        internal static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            return "http://127.0.0.1:" + port;
+            return port;
+        }
+
+        /// <summary>An address on this machine where nothing listens.</summary>
+        private static string DeadUrl()
+        {
+            return "http://127.0.0.1:" + FreePort();
         }
 
         [Fact]

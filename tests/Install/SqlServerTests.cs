@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using DBUtility;
 using WELRENIX;
 using Xunit;
@@ -14,11 +12,7 @@ namespace Install.Tests
     {
         public SqlServerTests()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string unreachable = "server=127.0.0.1," + port + ";database={0};uid=sa;pwd=x;Connect Timeout=1";
+            string unreachable = "server=127.0.0.1," + InstallJobTests.FreePort() + ";database={0};uid=sa;pwd=x;Connect Timeout=1";
             DbHelperSQL.connectionString = string.Format(unreachable, "ZT001");
             DbHelperSQL.connectionStringtext = string.Format(unreachable, "master");
             DbHelperSQL.connectionStringtextSqlNew = string.Format(unreachable, "RalmevelSystemData");

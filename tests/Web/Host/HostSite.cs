@@ -168,27 +168,32 @@ namespace HostPages {
                 request.UserAgent = userAgent;
             }
             prepare?.Invoke(request);
+            using (HttpWebResponse response = Exchange(request, contentType, body))
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                return new Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
+            }
+        }
+
+        /// <summary>Writes the body, if any, and returns the response, error statuses included.</summary>
+        internal static HttpWebResponse Exchange(HttpWebRequest request, string contentType, byte[] body)
+        {
             if (body != null)
             {
                 request.ContentType = contentType;
+                request.ContentLength = body.Length;
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(body, 0, body.Length);
                 }
             }
-            HttpWebResponse response;
             try
             {
-                response = (HttpWebResponse)request.GetResponse();
+                return (HttpWebResponse)request.GetResponse();
             }
             catch (WebException e) when (e.Response != null)
             {
-                response = (HttpWebResponse)e.Response;
-            }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-            {
-                return new Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
+                return (HttpWebResponse)e.Response;
             }
         }
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Galbenia.Host;
+using Web.Tests.Host;
 using Xunit;
 
 namespace Web.Tests.Sys
@@ -62,12 +62,7 @@ namespace Web.Tests.Sys
                 "{\"SysConfig\":{\"PrinterConfig\":{\"PrintProductName\":\"SitePrint\",\"DirectPrint\":true}}}");
             // bin/ links to every file of the test output but the host, which copies itself there
             Shell("sh", "-c", "ln -s $0/* $1 && rm $1/Host.exe", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'), Path.Combine(Root, "bin"));
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            server = new WebServer(Root, port);
-            server.Start();
+            server = HostSite.Serve(Root, out port);
         }
 
         /// <summary>Starts a new browser session (drops the session cookie).</summary>
@@ -125,25 +120,7 @@ namespace Web.Tests.Sys
             {
                 request.Headers[headers[i]] = headers[i + 1];
             }
-            if (body != null)
-            {
-                request.ContentType = contentType;
-                request.ContentLength = body.Length;
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(body, 0, body.Length);
-                }
-            }
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e) when (e.Response != null)
-            {
-                response = (HttpWebResponse)e.Response;
-            }
-            using (response)
+            using (HttpWebResponse response = HostSite.Exchange(request, contentType, body))
             using (MemoryStream content = new MemoryStream())
             {
                 response.GetResponseStream().CopyTo(content);
