@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace Ac.Core.Extension.File
@@ -43,7 +44,7 @@ namespace Ac.Core.Extension.File
         public static Encoding GetEncoding(string fileName, Encoding defaultEncoding)
         {
             // FileMode.Open throws if the file does not exist; nothing here catches that.
-            FileStream fs = new FileStream(fileName, FileMode.Open);
+            FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
             // Only the byte order mark is inspected, so a UTF-8 file without a BOM comes back as
             // the default encoding.
@@ -135,15 +136,14 @@ namespace Ac.Core.Extension.File
             // closes the stream.
             BinaryReader r = new BinaryReader(fs, Encoding.Default);
 
-            // ReadBytes returns fewer than 4 bytes on a short stream, so the indexes below need at
-            // least 3 bytes.
+            // ReadBytes returns fewer than 4 bytes on a short stream, so the checks below test the
+            // length before indexing.
             byte[] ss = r.ReadBytes(4);
 
 
 
-            // These checks also test the third byte (00 or 41), so they match only files whose
-            // first character fits that byte.
-            if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            // These checks test only the byte order marks.
+            if (ss.Length >= 2 && ss[0] == 0xFE && ss[1] == 0xFF)
 
             {
 
@@ -151,7 +151,7 @@ namespace Ac.Core.Extension.File
 
             }
 
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+            else if (ss.Length >= 2 && ss[0] == 0xFF && ss[1] == 0xFE)
 
             {
 
@@ -159,7 +159,7 @@ namespace Ac.Core.Extension.File
 
             }
 
-            else if (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF)
+            else if (ss.Length >= 3 && ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF)
 
             {
 
@@ -178,9 +178,9 @@ namespace Ac.Core.Extension.File
                 // The length goes through text parsing; a length above int.MaxValue leaves i at 0.
                 int.TryParse(fs.Length.ToString(), out i);
 
-                // This reads from the current position, so the first 4 bytes are not part of the
-                // scan.
-                ss = r.ReadBytes(i);
+                // The bytes already read are kept in front of the rest, so the whole content is
+                // scanned.
+                ss = ss.Concat(r.ReadBytes(i)).ToArray();
 
 
 
