@@ -82,9 +82,13 @@ namespace Ac.Core.Tools.Npoi
 
             for (int i = convertParameter.HeadRowLineNumber + 1; i <= sheet.LastRowNum; i++)
             {
-                // Empty rows are not skipped; a missing row makes row null, and GetCell on it
-                // fails.
+                // Missing (empty) rows are skipped, but still counted in the line number.
                 var row = sheet.GetRow(i);
+                if (row == null)
+                {
+                    dataLineNumber++;
+                    continue;
+                }
                 var obj = Activator.CreateInstance<T>();
                 // The line number counts data rows from 1, whatever the header offset.
                 obj.DataRowLineNumber = dataLineNumber;
@@ -196,8 +200,8 @@ namespace Ac.Core.Tools.Npoi
                 for (int j = 0; j < columns.Count; j++)
                 {
                     // Each template header title must be a key in the map, or the lookup throws; a
-                    // null property value also throws here.
-                    row.CreateCell(j).SetCellValue(dic[columns[j]].GetValue(obj).ToString());
+                    // null property value is written as an empty cell.
+                    row.CreateCell(j).SetCellValue(dic[columns[j]].GetValue(obj)?.ToString() ?? string.Empty);
                 }
             }
 
@@ -250,10 +254,9 @@ namespace Ac.Core.Tools.Npoi
                         string str;
                         try
                         {
-                            // HSSFFormulaEvaluator targets .xls workbooks; on failure the catch
-                            // falls back to the cached numeric value, which can itself throw for
-                            // text results.
-                            HSSFFormulaEvaluator eva = new HSSFFormulaEvaluator(cell.Sheet.Workbook);
+                            // The evaluator matches the workbook format; on failure the catch
+                            // falls back to the cached text or numeric value.
+                            IFormulaEvaluator eva = cell.Sheet.Workbook.GetCreationHelper().CreateFormulaEvaluator();
                             // EvaluateInCell replaces the formula with its result, which changes
                             // the workbook in memory.
                             eva.EvaluateInCell(cell);
@@ -261,7 +264,7 @@ namespace Ac.Core.Tools.Npoi
                         }
                         catch
                         {
-                            str = cell.NumericCellValue.ToString();
+                            str = cell.CachedFormulaResultType == CellType.String ? cell.StringCellValue : cell.NumericCellValue.ToString();
                         }
                         return str;
                     }
