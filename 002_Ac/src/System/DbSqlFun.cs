@@ -163,7 +163,7 @@ namespace System
             {
                 return "W";
             }
-            if (num >= (long)52980 && num <= (long)53640)
+            if (num >= (long)52980 && num <= (long)53688)
             {
                 return "X";
             }
@@ -175,8 +175,7 @@ namespace System
             {
                 return "Z";
             }
-            // "?" is returned for any double-byte character outside all the ranges above,
-            // including the gap 53641–53688.
+            // "?" is returned for any double-byte character outside all the ranges above.
             return "?";
         }
 
