@@ -28,7 +28,7 @@ namespace System
             switch (info.PropertyType.ToString())
             {
                 case "System.Boolean":
-                    { value = Convert.ToBoolean(int.Parse(value)); break; }
+                    { value = value is string ? Convert.ToBoolean(int.Parse(value)) : Convert.ToBoolean((object)value); break; }
                 case "System.Int32":
                     { value = Convert.ToInt32(value); break; }
                 case "System.String":
