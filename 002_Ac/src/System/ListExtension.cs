@@ -45,7 +45,7 @@ namespace System
         private static Type GetThisType(PropertyInfo p) 
         {
             if (p.PropertyType.FullName.Contains("System.Nullable`1[[System.DateTime")) return typeof(DateTime);
-            return p.PropertyType;
+            return Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
         }
         /// <summary>
         /// 获取正确的值，防止可空类型问题
@@ -53,7 +53,7 @@ namespace System
         private static object GetThisValue(object obj, PropertyInfo p) 
         {
             if (p.PropertyType.FullName.Contains("System.Nullable`1[[System.DateTime") && p.GetValue(obj, null) == null) return DateTime.MinValue;
-            return p.GetValue(obj, null);
+            return p.GetValue(obj, null) ?? DBNull.Value;
         }
     }
 
