@@ -540,8 +540,10 @@ namespace Galbenia.Web.Ajax
 
         public void EndProcessRequest(IAsyncResult result)
         {
-
-
+            // An error of the background thread is raised here, on the caller's side.
+            Exception error = ((AsyncRequestState)result)._error;
+            if (error != null)
+                throw new HttpException(500, error.Message, error);
         }
 
         #region AsyncState
@@ -550,6 +552,7 @@ namespace Galbenia.Web.Ajax
             internal HttpContext _context;
             internal AsyncCallback _cb;
             internal object _extraData;
+            internal Exception _error;
             bool _isCompleted;
             System.Threading.ManualResetEvent _callCompleteEvent;
 
@@ -634,11 +637,21 @@ namespace Galbenia.Web.Ajax
 
             public void ProcessRequest()
             {
-                // Process the request
-                this._processRequestDelegate(this._asyncRequestState._context);
-
-                // Complete it
-                this._asyncRequestState.CompleteRequest();
+                try
+                {
+                    // Process the request
+                    this._processRequestDelegate(this._asyncRequestState._context);
+                }
+                catch (Exception ex)
+                {
+                    // Exceptions must not escape the background thread; EndProcessRequest raises it
+                    this._asyncRequestState._error = ex;
+                }
+                finally
+                {
+                    // Complete it
+                    this._asyncRequestState.CompleteRequest();
+                }
             }
         }
         #endregion
