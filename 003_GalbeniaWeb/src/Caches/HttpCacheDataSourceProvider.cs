@@ -125,15 +125,8 @@ using Galbenia.Web.Controls.Pagers.DataSources;
 		/// </summary>
 		public void ClearAll()
         {
-            // This walks the whole HttpRuntime cache, so entries that do not belong to this
-            // provider are removed as well.
-            var iedt = getCahe.GetEnumerator();
-            while (iedt.MoveNext())
-            {
-                var key = iedt.Key.ToString();
-
-                getCahe.Remove(key);
-            }
+            // Only this provider's keys are removed: they all start with the pager prefix.
+            Clear(string.Empty);
         }
 
 		/// <summary>
