@@ -210,6 +210,7 @@ namespace Galbenia.Web.Common
         {
             HashObject tHashObject = new HashObject();
 
+            System.Drawing.Image image = null;
             try
             {
                 string key = StringUtils.MD5(imageCutInfo.imageUrl);
@@ -220,7 +221,7 @@ namespace Galbenia.Web.Common
                     throw new Exception("截图文件不存在");
                 }
                 // Image.FromFile keeps the source file locked until image.Dispose.
-                System.Drawing.Image image = System.Drawing.Image.FromFile(path);
+                image = System.Drawing.Image.FromFile(path);
 
                 // Crop coordinates are in displayed pixels. Example: a 1200px-wide source shown at
                 // 600px gives scale 2.0, so X=50 and Width=100 become 100 and 200. Casting to int
@@ -263,6 +264,10 @@ namespace Galbenia.Web.Common
             {
                 tHashObject["code"] = 0;
                 tHashObject["message"] = ex.Message;
+            }
+            finally
+            {
+                if (image != null) image.Dispose();
             }
             return tHashObject; 
         }
