@@ -77,9 +77,9 @@ namespace Galbenia.Web.Common
                 int v = (int)c;
                 if (v > 127)
                 {
-                    // Non-ASCII characters become "%u" plus uppercase hex with no zero padding.
-                    // For example, U+4E2D gives "%u4E2D" and U+00E9 gives "%uE9".
-                    sb.Append("%u").Append(v.ToString("X")); //转换为Unicode值
+                    // Non-ASCII characters become "%u" plus four-digit uppercase hex.
+                    // For example, U+4E2D gives "%u4E2D" and U+00E9 gives "%u00E9".
+                    sb.Append("%u").Append(v.ToString("X4")); //转换为Unicode值
                 }
                 else if (char.IsLetterOrDigit(c) || c == '-' || c == '_' || c == '/' || c == '\\' || c == '.')
                 {
