@@ -230,10 +230,18 @@ namespace Galbenia.Serialization.Binary
             byte[] codes)
         {
             // 行数
-            bw.Write(table.Rows.Count);
+            int rowCount = 0;
+            foreach (DataRow row in table.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted)
+                    rowCount++;
+            }
+            bw.Write(rowCount);
 
             foreach (DataRow row in table.Rows)
             {
+                if (row.RowState == DataRowState.Deleted)
+                    continue;
                 Write(bw, row.ItemArray, codes);
             }
         }
@@ -403,7 +411,7 @@ namespace Galbenia.Serialization.Binary
         /// <returns>反序列化的 DataTable</returns>
         internal static DataTable Deserialize(string filename, out int size)
         {
-            using (FileStream fs = new FileStream(filename, FileMode.Open))
+            using (FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
             {
                 return Deserialize(fs, out size);
             }
