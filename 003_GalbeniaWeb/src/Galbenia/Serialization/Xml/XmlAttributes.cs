@@ -820,7 +820,19 @@ namespace Galbenia.Serialization.Xml
             }
 
             // 没有指定默认值，则尝试向属性中获得默认值写入
-            return GetDefaultValueFromAttribute(member, out value);
+            if (!GetDefaultValueFromAttribute(member, out value))
+            {
+                return false;
+            }
+            if (value is string && type.IsEnum)
+            {
+                value = System.Enum.Parse(type, (string)value, false);
+            }
+            else if (value != null && !type.IsEnum)
+            {
+                value = System.Convert.ChangeType(value, type);
+            }
+            return true;
         }
 
         /// <summary>
