@@ -80,12 +80,14 @@ namespace Galbenia.Web.Handlers
       {
          // Double-checked lookup: a cache miss takes the lock and checks again so only one thread
          // builds the item.
-         ResourceItem resourceItem = (ResourceItem)itemCache[path];
+         int queryIndex = path == null ? -1 : path.IndexOf('?');
+         string cacheKey = queryIndex >= 0 ? path.Substring(0, queryIndex) : path;
+         ResourceItem resourceItem = cacheKey == null ? null : (ResourceItem)itemCache[cacheKey];
          if (resourceItem == null)
          {
             lock (itemCache)
             {
-               resourceItem = (ResourceItem)itemCache[path];
+               resourceItem = cacheKey == null ? null : (ResourceItem)itemCache[cacheKey];
                if (resourceItem == null)
                {
                   resourceItem = DoGetItem(context, path);
@@ -93,7 +95,7 @@ namespace Galbenia.Web.Handlers
                   // next request.
                   if (resourceItem.IsInAssembly)
                   {
-                     itemCache[path] = resourceItem;
+                     itemCache[cacheKey] = resourceItem;
                   }
                }
             }
@@ -135,6 +137,11 @@ namespace Galbenia.Web.Handlers
          string text;
          string text2;
          ParseUrl(path, out text, out text2);
+         int queryIndex = text2.IndexOf('?');
+         if (queryIndex >= 0)
+         {
+            text2 = text2.Substring(0, queryIndex);
+         }
          int num = text2.LastIndexOf('/');
          // Only the last segment is used to find the extension.
          string path2 = (num <= 0 || num == text2.Length - 1) ? text2.Substring(num + 1) : text2;
