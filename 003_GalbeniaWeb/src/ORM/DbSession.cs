@@ -561,6 +561,8 @@ namespace Galbenia.Web.ORM {
 					instance[field.PropertyName.ToLower()] = value;
 
 					value = hashEntity[field.ForeignField.FieldName];
+				} else {
+					instance[field.PropertyName.ToLower()] = null;
 				}
 			}
 			HashEntity.SetValue(instance, field.FieldName, value);
