@@ -7,9 +7,9 @@ namespace Galbenia.Web.ORM.Internal
 	internal static class TableMetadataCache
 	{
 		/// <summary>
-		/// Read without a lock. Writes happen only under the lock, with a second check inside it.
+		/// Read without a lock. Updates replace the whole dictionary under the lock, with a second check inside it.
 		/// </summary>
-		private static IDictionary<Type, TableMetadata> cache = new Dictionary<Type, TableMetadata>();
+		private static volatile IDictionary<Type, TableMetadata> cache = new Dictionary<Type, TableMetadata>();
 
 		/// <summary>
 		/// Tracks types being built in the current pass, so cyclic relations reuse one instance
@@ -23,7 +23,7 @@ namespace Galbenia.Web.ORM.Internal
 				return metadata;
 			}
 
-			lock (cache) {
+			lock (relationCache) {
 				if (cache.TryGetValue(entityType, out metadata)) {
 					return metadata;
 				}
@@ -32,7 +32,9 @@ namespace Galbenia.Web.ORM.Internal
 				relationCache.Clear();
 				metadata = DoGetTableMetadata(entityType);
 				metadata.InitFieldsCache();
-				cache.Add(entityType, metadata);
+				IDictionary<Type, TableMetadata> newCache = new Dictionary<Type, TableMetadata>(cache);
+				newCache.Add(entityType, metadata);
+				cache = newCache;
 			}
 
 			return metadata;
