@@ -95,6 +95,9 @@ namespace Galbenia.Web.Script
 			this.data.Clear();
 			// Clearing the labels as well makes numbering restart at 1.
 			this.axisXLabels.Clear();
+			this.tips = null;
+			this.barColors = null;
+			this.BarColorDictionary.Clear();
 		}
 		#region Internal Properties
 		internal List<string> AxisXLabels
