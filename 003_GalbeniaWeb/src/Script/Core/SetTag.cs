@@ -100,11 +100,10 @@ namespace Galbenia.Web.Script.Core
 
     protected void SetPropertyValue(object target, string property, object value)
     {
-      // For a dictionary the key is added, so setting a key that already exists throws instead of
-      // overwriting.
+      // For a dictionary the key is assigned, so setting a key that already exists overwrites it.
       if (target is IDictionary)
       {
-        ((IDictionary)target).Add(property,value);
+        ((IDictionary)target)[property] = value;
         return;
       }
       
