@@ -100,7 +100,7 @@ namespace Galbenia.Web.Script
 			table.Rows.CopyTo(rows, 0);
 
 			List<DataRow>[] children;
-			children = GroupByFields(rows, groupFields, subtotalFields, groupFields[0]);
+			children = GroupByFields(rows, new List<string>(groupFields), subtotalFields, groupFields[0]);
 			foreach (List<DataRow> items in children)
 			{
 				foreach (DataRow row in items)
@@ -118,8 +118,8 @@ namespace Galbenia.Web.Script
 		{
 			string groupField0 = groupFields[0];
 			// The first field is removed from the list that was passed in.
-			// ConvertToSubtotalByGroups passes its argument straight through, so the caller's list
-			// loses that entry. Deeper levels get copies.
+			// ConvertToSubtotalByGroups passes a copy, so the caller's list keeps that entry.
+			// Deeper levels get copies too.
 			groupFields.RemoveAt(0);
 			//按第一个分组字段分组
 			Dictionary<string, List<DataRow>> groupTable = new Dictionary<string, List<DataRow>>();
@@ -164,7 +164,7 @@ namespace Galbenia.Web.Script
 						// A new row holds DBNull, which prints as empty, so the parse gives 0. For
 						// example, amounts 10 and 5 give a subtotal of 15.
 						decimal.TryParse(sumRow[dc] == null ? "0" : sumRow[dc].ToString(), out decimal mout);
-						sumRow[dc] = mout + Convert.ToDecimal(dr[dc]);
+						sumRow[dc] = mout + (Convert.IsDBNull(dr[dc]) ? 0m : Convert.ToDecimal(dr[dc]));
 					}
 				}
 				// The label goes into the first group column, which therefore has to accept a
