@@ -264,7 +264,7 @@ namespace Galbenia.Web.Script
 				// The sort is set only if the first order's field exists in the table. Computed
 				// columns, for example, may be missing from it.
 				if (dt != null && dt.Columns.Count > 0
-				    && dt.Columns.Contains(orders[0].DataField)
+				    && (orders == null || orders.Length == 0 || dt.Columns.Contains(orders[0].DataField))
 				   )
 				{
 					// Setting the locale makes string columns sort by Chinese culture rules.
