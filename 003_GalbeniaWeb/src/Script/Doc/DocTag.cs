@@ -27,7 +27,7 @@ namespace Galbenia.Web.Script.Doc
 
                 // Title reads this context value first, so the master page sees the content page's
                 // title.
-                context[cContextTitle] = title;
+                context[cContextTitle] = Title;
 
                 context.RunScript(masterPage, writer);
             }
