@@ -254,7 +254,7 @@ namespace Galbenia.Web.Script.Internal
             public Dictionary<string, List<KeyValuePair<string, GalbeniaExpression>>> ExpressionList { get; set; }
         }
 
-        static Dictionary<string, GspxResolveItem> gspxResolveCache = null;
+        static Dictionary<string, GspxResolveItem> gspxResolveCache = new Dictionary<string, GspxResolveItem>();
         internal static Dictionary<string, GspxResolveItem> GspxResolveCache
         {
             get
@@ -413,17 +413,27 @@ namespace Galbenia.Web.Script.Internal
                                 expressionText = expressionText.Substring(2, expressionText.Length - 3);
                                 GalbeniaExpression cExpression = new GalbeniaExpression(new Galbenia.Expressions.ExpressionBase(expressionText));
                                 KeyValuePair<string, GalbeniaExpression> keydValue = new KeyValuePair<string, GalbeniaExpression>(entry.Key, cExpression);
-                                // Assumes SetGspxResolveCache has already added an entry for
-                                // pageId; when there is none, the indexer throws.
-                                if (!TagScript.GspxResolveCache[pageId].ExpressionList.TryGetValue(controlID, out list))
+                                // Adds the entry for pageId when SetGspxResolveCache has not yet
+                                // added one.
+                                Dictionary<string, GspxResolveItem> resolveCache = TagScript.GspxResolveCache;
+                                lock (resolveCache)
                                 {
-                                    list = new List<KeyValuePair<string, GalbeniaExpression>>();
-                                    TagScript.GspxResolveCache[pageId].ExpressionList.Add(controlID, list);
+                                    GspxResolveItem resolveItem;
+                                    if (!resolveCache.TryGetValue(pageId, out resolveItem))
+                                    {
+                                        resolveItem = new GspxResolveItem();
+                                        resolveCache.Add(pageId, resolveItem);
+                                    }
+                                    if (!resolveItem.ExpressionList.TryGetValue(controlID, out list))
+                                    {
+                                        list = new List<KeyValuePair<string, GalbeniaExpression>>();
+                                        resolveItem.ExpressionList.Add(controlID, list);
+                                    }
+                                    // Keeps the first expression recorded for each attribute of a
+                                    // control.
+                                    if (!list.Exists(a => a.Key == entry.Key))
+                                        list.Add(keydValue);
                                 }
-                                // Keeps the first expression recorded for each attribute of a
-                                // control.
-                                if (!list.Exists(a => a.Key == entry.Key))
-                                    list.Add(keydValue);
                             }
                         }
 
@@ -500,11 +510,15 @@ namespace Galbenia.Web.Script.Internal
             string pageId = writer.PageId;
             if (isPage && TagScript.GspxResolveCache != null && !string.IsNullOrEmpty(pageId))
             {
-                if (!TagScript.GspxResolveCache.ContainsKey(pageId))
+                Dictionary<string, GspxResolveItem> resolveCache = TagScript.GspxResolveCache;
+                lock (resolveCache)
                 {
-                    TagScript.GspxResolveCache.Add(pageId, new GspxResolveItem());
+                    if (!resolveCache.ContainsKey(pageId))
+                    {
+                        resolveCache.Add(pageId, new GspxResolveItem());
+                    }
+                    resolveCache[pageId].GspxResolved = writer.Buffer.ToString();
                 }
-                TagScript.GspxResolveCache[pageId].GspxResolved = writer.Buffer.ToString();
             }
         }
 
