@@ -247,7 +247,8 @@ namespace Galbenia.Web.Script
             if (dataSource.IsReporting)
             {
                 SummaryItemCollection summaryItems = new SummaryItemCollection();
-                ((IPagerDataSummary)dataSource).AddSummaryItems(summaryItems);
+                if (dataSource is IPagerDataSummary)
+                    ((IPagerDataSummary)dataSource).AddSummaryItems(summaryItems);
                 if (dataSource is IPagerDataCalcSummary)
                     ((IPagerDataCalcSummary)dataSource).CalcSummaryItems(summaryItems);
                 IHashObjectList list = new HashObjectList();
