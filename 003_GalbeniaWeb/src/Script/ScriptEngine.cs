@@ -43,9 +43,9 @@ namespace Galbenia.Web.Script
 		public IScript CompileText(string str)
 		{
 			script=parser.ParseText(str);
-			// Returns the compiled script without storing it here. Callers that want Run to use it
-			// must assign it, as RunText does.
-			return script.Compile();
+			// Stores the compiled script here so that Run uses it.
+			script=script.Compile();
+			return script;
 		}
 
 		/// <summary>
