@@ -323,6 +323,11 @@ namespace Galbenia.Web.Script
 
             XmlDocument document = new XmlDocument();
             document.Load(xmlReader);
+            var hasDefaultSchedulerDate = false;
+            foreach (XmlNode schedulerNode in document.GetElementsByTagName("Scheduler"))
+            {
+              hasDefaultSchedulerDate |= schedulerNode.Attributes["SelectedDate"] == null;
+            }
             var cache = GetXmlNodeGrid(filePath, document, scriptContext, "Grid");
             GetXmlNodeGrid(filePath, document, scriptContext, "TreeGrid", cache);
             GetXmlNodeListView(cache, document, scriptContext);
@@ -336,8 +341,8 @@ namespace Galbenia.Web.Script
             gspxText = JsonConvert.SerializeObject(AnalysisXml(document.DocumentElement));
             cache.Cache = gspxText;
             // Local files are never stored, so each request parses the file again; only items read
-            // from embedded resources are cached.
-            if (!isLocal)
+            // from embedded resources whose schedulers all set SelectedDate are cached.
+            if (!isLocal && !hasDefaultSchedulerDate)
             {
               GspxItems.Add(controlerName, item);
             }
@@ -506,8 +511,8 @@ namespace Galbenia.Web.Script
       {
         var chartNode = chartNodeList[i];
         // Mode and SelectedDate are written back when missing, so the client sees the same
-        // defaults the server used for the date range. The default date is parse time, and the
-        // parsed result is cached.
+        // defaults the server used for the date range. The default date is parse time, so such
+        // pages are not cached.
         var mode = GetValue(chartNode, "Mode", SchedulerMode.Day);
         var seletedDate = GetValue(chartNode, "SelectedDate", DateTime.Now);
         var key = GetValue<String>(chartNode, "DataSource", "").Trim();
@@ -637,6 +642,7 @@ namespace Galbenia.Web.Script
       Dictionary<String, GridConfigData> configDatas = new Dictionary<string, GridConfigData>();
       Dictionary<String, int> gridItemCountDatas = new Dictionary<string, int>();
       Dictionary<string, object> gridColumnExpandDatas = new Dictionary<string, object>();
+      lock (gspxCache.GridList)
       foreach (var gridStruct in gspxCache.GridList)
       {
         gridStruct.Page = pageTag;
@@ -674,6 +680,7 @@ namespace Galbenia.Web.Script
     private static void MakeListViewContextData(ScriptContext scriptContext, PageTag pageTag, StringBuilder buffer, GspxCache gspxCache, IHashObject contextData)
     {
       Dictionary<String, int> gridItemCountDatas = new Dictionary<string, int>();
+      lock (gspxCache.ListViewList)
       foreach (var viewStruct in gspxCache.ListViewList)
       {
         viewStruct.Page = pageTag;
