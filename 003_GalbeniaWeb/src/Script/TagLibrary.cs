@@ -46,11 +46,11 @@ namespace Galbenia.Web.Script
 
 		public void Merge(TagLibrary src)
 		{
-			// Entries from src replace local entries with the same name. Every value in src must
-			// be a Type, since a factory entry fails the cast.
+			// Entries from src replace local entries with the same name. Values are copied as is,
+			// whether a Type or a factory.
 			foreach(DictionaryEntry entry in src.tags)
 			{
-				RegisterTag((string)entry.Key,(Type)entry.Value);
+				tags[entry.Key]=entry.Value;
 			}
 		}
 
