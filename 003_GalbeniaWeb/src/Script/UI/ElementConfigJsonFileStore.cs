@@ -69,7 +69,7 @@ namespace Galbenia.Web.Script.UI
     {
         internal static IHashObject LoadData(string gridid)
         {
-            return new SelectorConfigJsonFileStore().LoadData<HashObject>(gridid);
+            return new SelectorConfigJsonFileStore().LoadData<HashObject>(gridid.GetHashCode().ToString());
         }
 
         internal static void SaveData(HashObject data)
