@@ -93,7 +93,7 @@ namespace Galbenia.Web.Script.UI
                 {
                     return value;
                 }
-                if (left == '.')
+                if (left == '.' && !char.IsDigit(value[0]))
                 {
                     return "get_" + value + "()";
                 }
