@@ -484,10 +484,10 @@ namespace Galbenia.Web.Script.UI
                             if (hPanel2.ColSpan > 1)
                             {
                                 colSpan = hPanel2.ColSpan * 2 - (showLabel ? 1 : 0);
+                                colSpanCount += hPanel2.ColSpan - 1;
                                 // Reset here so the child does not apply its span again when it
                                 // renders as a group itself.
                                 hPanel2.ColSpan = 1;
-                                colSpanCount += hPanel2.ColSpan;
                             }
                         }
                     }
