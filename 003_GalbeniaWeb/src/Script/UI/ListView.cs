@@ -303,8 +303,8 @@ namespace Galbenia.Web.Script.UI
                 }
             }
 
-            // A row count or item width of zero means the configured PageSize is kept.
-            if (DefaultRowCount == 0 || ItemWidth == 0) return;
+            // A row count of zero or an unset item width means the configured PageSize is kept.
+            if (DefaultRowCount == 0 || ItemWidth <= 0) return;
 
             width = Width;
             if (width == 0)
