@@ -221,8 +221,8 @@ namespace Galbenia.Web.Script.UI
             AddScriptProperty("showQueryTips", ShowQueryTips, Settings.GridDefaultShowQueryTips);
             // When SaveQueryParams is true, DataSource must support returning query params, or
             // this throws. A null result is sent as an empty object, so the client always receives
-            // one. With a null DataSource this takes the throw branch and dereferences null.
-            if (saveQueryParams)
+            // one. With a null DataSource no query params are sent.
+            if (saveQueryParams && dataSourceObj != null)
             {
                 if (!(dataSourceObj is IPagerDataSourceGetQueryParams))
                 {
