@@ -66,6 +66,7 @@ namespace Galbenia.Web.Script.UI
         /// </summary>
         internal static void CalculateBeginEndDateTime(SchedulerMode schedulerMode, DateTime selectedDate, out DateTime beginDate, out DateTime endDate)
         {
+            selectedDate = selectedDate.Date;
             switch (schedulerMode)
             {
                 case SchedulerMode.Day:
