@@ -285,7 +285,7 @@ namespace Galbenia.Web.Script.UI
 				user = userId + "_";
 				dir = Path.Combine(dir, userId);
 			}
-			cacheId = profile + user + elementId;
+			cacheId = configKind + "|" + profile + user + elementId;
 
 			return Path.Combine(dir, elementId + ".config");
 		}
