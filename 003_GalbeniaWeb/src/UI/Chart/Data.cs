@@ -736,8 +736,7 @@ namespace Galbenia.Web.UI.Chart
 
         private static object AddCurveValues(ChartItem chartItem)
         {
-            // When tips exist there must be at least as many as data points, or the indexer
-            // throws.
+            // When tips exist, points beyond the last tip are written without a tip.
             if (chartItem.Tips != null && chartItem.Tips.Count > 0)
             {
                 var curveIndex = 0;
@@ -748,7 +747,10 @@ namespace Galbenia.Web.UI.Chart
                 {
                     IHashObject retValue = new HashObject();
                     ((IDictionary<string, object>)retValue)["value"] = ConvertValue(kvp.Value);
-                    ((IDictionary<string, object>)retValue)["tip"] = chartItem.Tips[curveIndex];
+                    if (curveIndex < chartItem.Tips.Count)
+                    {
+                        ((IDictionary<string, object>)retValue)["tip"] = chartItem.Tips[curveIndex];
+                    }
                     ((ICollection<IHashObject>)retObject).Add(retValue);
                     curveIndex++;
                 }
