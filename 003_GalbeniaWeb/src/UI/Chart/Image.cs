@@ -211,6 +211,7 @@ namespace Galbenia.Web.UI.Chart
             MemoryStream memstream = new MemoryStream();
             bitmap.Save(memstream, imageFormat);
             memstream.WriteTo(outputStream);
+            bitmap.Dispose();
             return masterPanel;
         }
 
