@@ -84,8 +84,9 @@ namespace Galbenia.Web.UI.HtmlEditor
             string savePath = Path.Combine(dir, fileName);
             file.SaveAs(savePath);
             // Backslashes become slashes for the URL, and the file name is URL-encoded so spaces
-            // and non-ASCII characters survive in the link.
-            return WebUtils.AppRootPath + tempPath.Replace('\\', '/') + HttpUtility.UrlEncode(fileName);
+            // (as %20, since a plus sign is literal in a path) and non-ASCII characters survive in
+            // the link.
+            return WebUtils.AppRootPath + tempPath.Replace('\\', '/') + HttpUtility.UrlEncode(fileName).Replace("+", "%20");
         }
 
         /// <summary>
