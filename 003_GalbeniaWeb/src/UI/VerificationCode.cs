@@ -39,9 +39,13 @@ namespace Galbenia.Web.UI
             if (!string.IsNullOrEmpty(lenText)) {
                 int.TryParse(lenText, out len);
             }
-            if (len == 0)
+            if (len <= 0)
             {
                 len = 4;
+            }
+            else if (len > 16)
+            {
+                len = 16;
             }
 
             string code = GenCode(len);
