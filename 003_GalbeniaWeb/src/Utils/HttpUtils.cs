@@ -32,7 +32,7 @@ namespace Galbenia.Web.Utils {
             reqStream.Close();
 
             using (System.Net.HttpWebResponse rsp = (System.Net.HttpWebResponse)req.GetResponse()) {
-                System.Text.Encoding encoding = System.Text.Encoding.GetEncoding(rsp.CharacterSet);
+                System.Text.Encoding encoding = System.Text.Encoding.GetEncoding(string.IsNullOrEmpty(rsp.CharacterSet) ? charset : rsp.CharacterSet);
                 return GetResponseAsString(rsp, encoding);
             }
         }
