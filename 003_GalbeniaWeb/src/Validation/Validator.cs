@@ -31,15 +31,15 @@ namespace Galbenia.Web.Validation
         /// <summary>
         /// Entry point through the base type, used by ValidationNode and by parameter checks. A
         /// non-null value of the wrong type is logged as a mismatch and the typed check is skipped.
-        /// Null skips the type test.
+        /// Null skips the type test unless T cannot hold null.
         /// </summary>
         protected internal override void DoValidate(object target, string key, ValidationResults validationResults)
         {
-            if (target != null && !(target is T))
+            if (!(target is T) && (target != null || default(T) != null))
             {
                 string typeMismatchMessage = string
                     .Format("Value to validate is not of the expected type: expected {0} but got {1} instead.",
-                        typeof(T).FullName, target.GetType().FullName);
+                        typeof(T).FullName, target == null ? "null" : target.GetType().FullName);
 
                 LogValidationResult(validationResults, typeMismatchMessage, target);
                 return;
