@@ -139,8 +139,8 @@ namespace JalviTec.ORM.ContextExtensions.Common
         }
         /// <summary>
         /// Accepts x =&gt; x.Prop or x =&gt; new { x.A, x.B }; any other body throws
-        /// ArgumentException, including a lone value-type member, which arrives wrapped in a
-        /// conversion to object.
+        /// ArgumentException. A lone value-type member arrives wrapped in a conversion to object,
+        /// which is unwrapped.
         /// </summary>
         internal IList<string> GetPropertyNames(Expression<Func<T, object>> expression)
         {
@@ -149,7 +149,7 @@ namespace JalviTec.ORM.ContextExtensions.Common
             {
                 return tmp.Members.Select(m => m.Name).ToList();
             }
-            var tmp2 = expression.Body as MemberExpression;
+            var tmp2 = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
             if (tmp2 != null)
             {
                 return new List<string> { tmp2.Member.Name };
@@ -191,7 +191,7 @@ namespace JalviTec.ORM.ContextExtensions.Common
             {
                 return tmp.Members.Select(m => m.Name).ToList();
             }
-            var tmp2 = expression.Body as MemberExpression;
+            var tmp2 = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
             if (tmp2 != null)
             {
                 return new List<string> { tmp2.Member.Name };
