@@ -408,7 +408,7 @@ object param = null, IDbTransaction transaction = null,
         /// <returns></returns>
         public static IDeleteable<T> Deleteable<T>(this IORMContext dbContext, IDbTransaction transaction = null) where T : class, new()
         {
-            return new SqlSugarDeleteable<T>(dbContext);
+            return new SqlSugarDeleteable<T>(dbContext.Set(null, transaction));
         }
         public static bool Delete<T>(this IORMContext dbContext, T entity, IDbTransaction transaction = null, int? commandTimeout = null) where T : class, new()
         {
@@ -443,12 +443,12 @@ object param = null, IDbTransaction transaction = null,
         {
             // The single entity is wrapped in a list, so the single-item and range builders share
             // one code path.
-            return new SqlSugarInsertable<T>(dbContext,new List<T> { entity });
+            return new SqlSugarInsertable<T>(dbContext.Set(null, transaction),new List<T> { entity });
         }
 
         public static IInsertable<T> InsertableRange<T>(this IORMContext dbContext, IEnumerable<T> entitys, IDbTransaction transaction = null) where T : class, new()
         {
-            return new SqlSugarInsertable<T>(dbContext,entitys.ToList());
+            return new SqlSugarInsertable<T>(dbContext.Set(null, transaction),entitys.ToList());
         }
         public static void Insert<T>(this IORMContext dbContext, IEnumerable<T> entities, IDbTransaction transaction = null, int? commandTimeout = null) where T : class, new()
         {
@@ -571,15 +571,15 @@ object param = null, IDbTransaction transaction = null,
         /// <returns></returns>
         public static IUpdateable<T> Updateable<T>(this IORMContext dbContext, T entity, IDbTransaction transaction = null) where T : class, new()
         {
-            return new SqlSugarUpdateable<T>(dbContext, new List<T> { entity });
+            return new SqlSugarUpdateable<T>(dbContext.Set(null, transaction), new List<T> { entity });
         }
         public static IUpdateable<T> UpdateableRange<T>(this IORMContext dbContext, IEnumerable<T> entitys, IDbTransaction transaction = null) where T : class, new()
         {
-            return new SqlSugarUpdateable<T>(dbContext, entitys.ToList());
+            return new SqlSugarUpdateable<T>(dbContext.Set(null, transaction), entitys.ToList());
         }
         public static IUpdateable<T> Updateable<T>(this IORMContext dbContext, IDbTransaction transaction = null) where T : class, new()
         {
-            return new SqlSugarUpdateable<T>(dbContext);
+            return new SqlSugarUpdateable<T>(dbContext.Set(null, transaction));
         }
         /// <summary>
         /// 按条件更新
