@@ -50,7 +50,7 @@ namespace JalviTec.ORM
         {
             this.Sql = sql;
             this.Parametres = pars;
-            InnerException = ex.InnerException;
+            InnerException = ex;
             StackTrace = ex.StackTrace;
             TargetSite = ex.TargetSite;
             Source = ex.Source;
