@@ -168,7 +168,7 @@ namespace JalviTec.ORM
             }
 
             //从第一层符合条件的属性
-            var isIdProperties = mapAttrs?.Where(selector =>
+            var isIdProperties = mapAttrs?.Where(selector => !selector.IsIgnored &&
             (string.Equals(selector.ColumnName, "id", StringComparison.InvariantCultureIgnoreCase) ||
                     selector.ColumnName.EndsWith("id", true, CultureInfo.InvariantCulture)) &&
                     PropertyTypePrimaryKeyTypeMapping.ContainsKey(type.GetProperty(selector.PropertyName).PropertyType)).ToList();
