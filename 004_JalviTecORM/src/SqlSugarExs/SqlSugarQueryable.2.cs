@@ -718,19 +718,17 @@ namespace JalviTec.ORM.SqlSugarExs
             // 假设新表达式体为 `new JoinInfo(JoinType.Inner, c.UserId == 1)`
             var newExpressionBody = originalExpression.Body as NewExpression;
 
-            // Six arguments are read in alternating order: join type, condition, join type,
-            // condition, join type, condition. Each even index must be a literal join type, for
-            // the same ConstantExpression reason as in the two-table version. Fewer than six
+            // Four arguments are read in alternating order: join type, condition, join type,
+            // condition. Each even index must be a literal join type, for
+            // the same ConstantExpression reason as in the two-table version. Fewer than four
             // arguments throws ArgumentOutOfRangeException. If JoinQueryInfos has no constructor
             // with exactly this signature, GetConstructor returns null and Expression.New throws.
             var newMemberExpression = Expression.New(
-              typeof(JoinQueryInfos).GetConstructor(new[] { typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool) })
+              typeof(JoinQueryInfos).GetConstructor(new[] { typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool) })
               , Expression.Constant((JoinType)((ConstantExpression)newExpressionBody.Arguments[0]).Value)
               , newExpressionBody.Arguments[1]
               , Expression.Constant((JoinType)((ConstantExpression)newExpressionBody.Arguments[2]).Value)
               , newExpressionBody.Arguments[3]
-              , Expression.Constant((JoinType)((ConstantExpression)newExpressionBody.Arguments[4]).Value)
-              , newExpressionBody.Arguments[5]
           );
 
             // Reuses the caller's three parameters so the conditions copied from the original body
