@@ -526,9 +526,9 @@ public class SqlSugarQueryable<T, T2, T3, T4, T5> : SqlSugarQueryable<T>, IQuery
 
     /// <summary>
     /// Rewrites a join definition in the program's SqlJoinInfos form into the library's
-    /// JoinQueryInfos form. The body must be a single constructor call with ten arguments in five
+    /// JoinQueryInfos form. The body must be a single constructor call with eight arguments in four
     /// (join type, condition) pairs. Any other body makes the cast below yield null, and the next
-    /// line then throws NullReferenceException. Fewer than ten arguments throws an index error.
+    /// line then throws NullReferenceException. Fewer than eight arguments throws an index error.
     /// </summary>
     private Expression<Func<T, T2, T3, T4, T5, JoinQueryInfos>> ConvertExpression(Expression<Func<T, T2, T3, T4, T5, SqlJoinInfos>> originalExpression)
     {
@@ -542,7 +542,6 @@ public class SqlSugarQueryable<T, T2, T3, T4, T5> : SqlSugarQueryable<T>, IQuery
             typeof(JoinType), typeof(Boolean),
             typeof(JoinType), typeof(Boolean),
             typeof(JoinType), typeof(Boolean),
-            typeof(JoinType), typeof(Boolean),
             typeof(JoinType), typeof(Boolean)
             }), Expression.Constant((JoinType)((ConstantExpression)originalNewExpression.Arguments[0]).Value),
                 originalNewExpression.Arguments[1],
@@ -551,9 +550,7 @@ public class SqlSugarQueryable<T, T2, T3, T4, T5> : SqlSugarQueryable<T>, IQuery
                 Expression.Constant((JoinType)((ConstantExpression)originalNewExpression.Arguments[4]).Value),
                 originalNewExpression.Arguments[5],
                 Expression.Constant((JoinType)((ConstantExpression)originalNewExpression.Arguments[6]).Value),
-                originalNewExpression.Arguments[7],
-                Expression.Constant((JoinType)((ConstantExpression)originalNewExpression.Arguments[8]).Value),
-                originalNewExpression.Arguments[9]);
+                originalNewExpression.Arguments[7]);
 
         // Odd arguments (the join conditions) are copied unchanged and still point at the original
         // lambda's parameter objects. The new lambda must reuse originalExpression.Parameters.
