@@ -588,12 +588,12 @@ namespace JalviTec.ORM.SqlSugarExs
             // accesses below throw NullReferenceException.
             var originalBody = originalExpression.Body as NewExpression;
 
-            // The arguments come in six pairs of join type and condition, at indices 0 through 11,
-            // and are rebuilt as a JoinQueryInfos constructor call with the same twelve-parameter
+            // The arguments come in five pairs of join type and condition, at indices 0 through 9,
+            // and are rebuilt as a JoinQueryInfos constructor call with the same ten-parameter
             // signature. GetConstructor returns null if that exact overload is absent, and
             // Expression.New then throws.
             var newBody = Expression.New(
-                typeof(JoinQueryInfos).GetConstructor(new Type[] { typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool) }),
+                typeof(JoinQueryInfos).GetConstructor(new Type[] { typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool), typeof(JoinType), typeof(bool) }),
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[0]).Value),
                         originalBody.Arguments[1],
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[2]).Value),
@@ -603,9 +603,7 @@ namespace JalviTec.ORM.SqlSugarExs
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[6]).Value),
                         originalBody.Arguments[7],
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[8]).Value),
-                        originalBody.Arguments[9],
-                Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[10]).Value),
-                        originalBody.Arguments[11]
+                        originalBody.Arguments[9]
                 );
 
             // The original parameter objects are reused because the conditions copied above are
