@@ -202,9 +202,14 @@ namespace BelriRel.ViewModel
                                 if (!string.IsNullOrWhiteSpace(this.AccountSetModel.SqlDatatBase))
                                 {
                                     // FirstOrDefault returns null when the saved database name is
-                                    // no longer on the server, and reading Id then throws; the Id
-                                    // != -1 test keeps the placeholder row from matching.
-                                    SelectedCalmebexDb = this.CalmebexDbList.FirstOrDefault(x => x.DbName == this.AccountSetModel.SqlDatatBase && x.Id != -1).Id;
+                                    // no longer on the server, and the placeholder then stays
+                                    // selected; the Id != -1 test keeps the placeholder row from
+                                    // matching.
+                                    CalmebexDbModel savedDb = this.CalmebexDbList.FirstOrDefault(x => x.DbName == this.AccountSetModel.SqlDatatBase && x.Id != -1);
+                                    if (savedDb != null)
+                                    {
+                                        SelectedCalmebexDb = savedDb.Id;
+                                    }
                                 }
                             }
                         });
