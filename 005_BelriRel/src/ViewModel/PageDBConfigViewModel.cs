@@ -296,9 +296,11 @@ namespace BelriRel.ViewModel
                 DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", ServerIP, UserName, UserPwd);//数据库连接字符串
                 Install checkIns = new Install();
                 // When the version check fails, the method returns before PublicClass and the XML
-                // are touched. The static connection strings keep the values just typed.
+                // are touched. The static connection strings are reset to the stored values.
                 if (!checkIns.SQLServerVersionVerification())//sqlserver数据库版本验证
                 {
+                    DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+                    DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
                     return string.Format(" 保存失败!\r\n 此系统需要【SQL Server 2005】或更高版本。");
                 }
 
@@ -333,6 +335,8 @@ namespace BelriRel.ViewModel
             {
 
                 DBUtility.LogHelper.Error("保存数据库配置失败:" + ex.Message);
+                DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+                DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
                 return "2";
             }
 
