@@ -263,7 +263,7 @@ namespace BelriRel.ViewModel
 
                                 //重新获取删除后虚拟目录节点数据
                                 GetAllVirtualDirectoryListData();
-                                MessageBox.Show("删除【" + hubPara.VirtualName + "】虚拟目录成功！", PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                MessageBox.Show("删除【" + hubPara.VirtualName + "】虚拟目录成功！" + stringBuilder.ToString(), PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, stringBuilder.Length > 0 ? MessageBoxImage.Warning : MessageBoxImage.Asterisk);
 
 
                             }
