@@ -102,6 +102,11 @@ namespace BelriRel.Views.Panel
                     MessageBox.Show("账套名已存在请重新输入!", RALMEVELServer.Core.Helper.PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
+                else if (WindowHelper.EditAccountSet != null)
+                {
+                    AccountSetName = ZTName;
+                    SelectedAccountSet = dbName;
+                }
                 // An empty SelectedAccountSet means a new set is being added. Only adds are
                 // checked against the limit: with AccountControls at 5 and 5 sets already present,
                 // the sixth is refused.
