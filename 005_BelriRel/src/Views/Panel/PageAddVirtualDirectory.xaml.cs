@@ -106,6 +106,11 @@ namespace BelriRel.Views.Panel
                 return;
             }
 
+            if (cbWebSiteName.SelectedValue == null)
+            {
+                MessageBox.Show("请选择网站!", PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
             WELRENIX.Install Ins = new WELRENIX.Install();
             string isAgainEdit = "虚拟目录创建成功！";
             SetIntercalate DAL = new WELRENIX.SetIntercalate();
@@ -122,7 +127,7 @@ namespace BelriRel.Views.Panel
             {
                 VirtualDirectoryHelper VHelper = new VirtualDirectoryHelper();
                 //判断目标目录是否存在
-                if (Directory.Exists(Model.Path))
+                if (Directory.Exists(Model.Path) && !(WindowHelper.EditVirtualDirectory.RowId != 0 && string.Equals(Model.Path, Path, StringComparison.OrdinalIgnoreCase)))
                 {
                     MessageBox.Show("当前虚拟目录存在相同的名称,请检查！", PublicClass.SystemName + "温馨提示", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
