@@ -516,19 +516,18 @@ namespace JalviTec.ORM.SqlSugarExs
             Expression<Func<T, T2, T3, T4, SqlJoinInfos>> originalExpression)
         {
             // The join lambda must be written as a direct constructor call (new SqlJoinInfos(...))
-            // with exactly eight arguments in the order join type, condition, repeated four times.
+            // with exactly six arguments in the order join type, condition, repeated three times.
             // Any other body shape leaves originalBody null, and the argument reads below then
             // throw.
             var originalBody = originalExpression.Body as NewExpression;
 
-            // Rebuilds the body as a call to SqlSugar's JoinQueryInfos constructor that takes four
+            // Rebuilds the body as a call to SqlSugar's JoinQueryInfos constructor that takes three
             // (JoinType, bool) pairs. GetConstructor returns null if that exact signature is not
             // present, and Expression.New then fails.
             var targetBody = Expression.New(typeof(JoinQueryInfos)
                     .GetConstructor(
                     new Type[]
                     {
-                        typeof(JoinType), typeof(bool),
                         typeof(JoinType), typeof(bool),
                         typeof(JoinType), typeof(bool),
                         typeof(JoinType), typeof(bool)
@@ -538,9 +537,7 @@ namespace JalviTec.ORM.SqlSugarExs
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[2]).Value),
                 originalBody.Arguments[3],
                 Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[4]).Value),
-                originalBody.Arguments[5],
-                Expression.Constant((JoinType)((ConstantExpression)originalBody.Arguments[6]).Value),
-                originalBody.Arguments[7]);
+                originalBody.Arguments[5]);
 
             // Reusing the original parameters is required. The condition expressions passed
             // through above refer to those exact ParameterExpression instances, and a fresh set of
