@@ -119,7 +119,9 @@ namespace Galbenia.Web.Script.UI
 
             // Makes sure a resolve-cache entry exists for this page id before rendering, so
             // GetHtml and CachedGspxResolve can find it later.
-            if (TagScript.GspxResolveCache != null && !TagScript.GspxResolveCache.ContainsKey(ID))
+            if (TagScript.GspxResolveCache != null)
+            lock (TagScript.GspxResolveCache)
+            if (!TagScript.GspxResolveCache.ContainsKey(ID))
             {
                 TagScript.GspxResolveCache.Add(ID, new TagScript.GspxResolveItem());
             }
@@ -735,6 +737,7 @@ namespace Galbenia.Web.Script.UI
             if (TagScript.GspxResolveCache != null)
             {
                 TagScript.GspxResolveItem item;
+                lock (TagScript.GspxResolveCache)
                 if (TagScript.GspxResolveCache.TryGetValue(this.ID, out item))
                 {
                     if (!string.IsNullOrEmpty(item.GspxResolved))
@@ -786,6 +789,7 @@ namespace Galbenia.Web.Script.UI
             }
 
             TagScript.GspxResolveItem item;
+            lock (TagScript.GspxResolveCache)
             if (TagScript.GspxResolveCache.TryGetValue(pageKey, out item))
             {
                 // writer.PageId was set to this.ID in GetHtml, so the key used here and pageKey
