@@ -18,9 +18,9 @@ namespace Galbenia.Collections
 	{
 		/// <summary>
 		/// Maps each interface to its generated proxy type. Entries are added only inside the lock
-		/// in Create, one per interface.
+		/// in Create, one per interface; the dictionary is safe to read while one is added.
 		/// </summary>
-		private static readonly Dictionary<Type, Type> typeCache;
+		private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Type> typeCache;
 		private static ModuleBuilder moduleBuilder = null;
 
 		private const TypeAttributes TYPE_ATTRIBUTES =
@@ -43,7 +43,7 @@ namespace Galbenia.Collections
 
 		static HashEntity()
 		{
-			typeCache = new Dictionary<Type, Type>();
+			typeCache = new System.Collections.Concurrent.ConcurrentDictionary<Type, Type>();
 			Type type = typeof(HashEntityUtils);
 			var bindings = BindingFlags.Static | BindingFlags.Public;
 			getValueMethod = type.GetMethod("GetValue", bindings);
