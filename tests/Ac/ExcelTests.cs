@@ -46,12 +46,15 @@ namespace Ac.Tests
             Row(sheet, 1, "凭证日期", "摘要", "备注", "借方金额");
             Row(sheet, 2, "2024-01-31", " 提现 ", "x", 100d);
             Row(sheet, 3, "2024-02-01", "还款", "", 12.5d);
+            // Row 4 is left empty, and the summary of row 5 is a formula that gives text.
+            Row(sheet, 5, "2024-02-03", "", "", 1d);
+            sheet.GetRow(5).GetCell(1).SetCellFormula("\"付\"&\"款\"");
 
             var list = ObjConvert.ExcelToList<Ac_Bill_Voucher_Import_Dto>(ToStream(workbook), new ConvertParameter { HeadRowLineNumber = 1 });
 
-            Assert.Equal(new[] { "提现", "还款" }, list.Select(p => p.Summary));
-            Assert.Equal(new[] { "100", "12.5" }, list.Select(p => p.Debit));
-            Assert.Equal(new[] { 1, 2 }, list.Select(p => p.DataRowLineNumber));
+            Assert.Equal(new[] { "提现", "还款", "付款" }, list.Select(p => p.Summary));
+            Assert.Equal(new[] { "100", "12.5", "1" }, list.Select(p => p.Debit));
+            Assert.Equal(new[] { 1, 2, 4 }, list.Select(p => p.DataRowLineNumber));
             Assert.All(list, p => Assert.Equal(200, p.Code));
 
             var template = new XSSFWorkbook();
@@ -66,6 +69,8 @@ namespace Ac.Tests
                 var resultSheet = WorkbookFactory.Create(result).GetSheetAt(0);
                 Assert.Equal("导入结果", resultSheet.SheetName);
                 Assert.Equal(new[] { "科目编码为空", "还款", "12.5" }, Cells(resultSheet.GetRow(2)));
+                // A row without a message gets an empty cell.
+                Assert.Equal(new[] { "", "付款", "1" }, Cells(resultSheet.GetRow(3)));
             }
         }
 

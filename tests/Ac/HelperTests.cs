@@ -110,6 +110,8 @@ namespace Ac.Tests
             Assert.Equal(DayOfWeek.Monday, DateExtension.StartWeek.DayOfWeek);
 
             Assert.Same(Encoding.UTF8, FileEncoder.GetEncoding(new MemoryStream(new byte[] { 0xEF, 0xBB, 0xBF, 0x41 })));
+            // A UTF-16 mark is known by its two bytes, whatever the first character.
+            Assert.Same(Encoding.Unicode, FileEncoder.GetEncoding(new MemoryStream(new byte[] { 0xFF, 0xFE, 0x1A, 0x4F })));
             Assert.Same(Encoding.UTF8, FileEncoder.GetEncoding(new MemoryStream(Encoding.UTF8.GetBytes("会计科目"))));
             Assert.Same(Encoding.Default, FileEncoder.GetEncoding(new MemoryStream(Encoding.GetEncoding(936).GetBytes("会计科目"))));
 
@@ -122,6 +124,8 @@ namespace Ac.Tests
         public void GetPyCode_gives_the_pinyin_initials_of_GB2312_characters()
         {
             Assert.Equal("XJKM", DbSqlFun.GetPyCode("现金科目"));
+            // The last characters of X, up to 迅, just before the first of Y.
+            Assert.Equal("XXY", DbSqlFun.GetPyCode("学迅压"));
             Assert.Equal("A1X", DbSqlFun.GetPyCode("a1现"));
         }
     }

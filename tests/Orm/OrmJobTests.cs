@@ -152,11 +152,25 @@ namespace Orm.Tests
                 + " LEFT JOIN [Ac_Voucher_Line] [l] ON ( [v].[Id] = [l].[VoucherId] ) INNER JOIN [Ac_Account] [a] ON ( [l].[AccountId] = [a].[Id] )"
                 + " WHERE ( [a].[Code] LIKE N'1001'+'%' )) [MergeTable] WHERE ( [LineAmount] > 10 )", chained.ToSqlString());
 
-            // JalviTec's converters for three to six tables read one (type, condition) pair per table:
-            // the join to each further table takes the pairs in order, and the last pair is left over.
+            // JalviTec's converters for three to six tables read one (type, condition) pair per joined
+            // table, in order.
+            var three = context.Queryable<Voucher, VoucherLine, Account>((v, l, a) => new SqlJoinInfos(
+                    SqlJoinType.Left, v.Id == l.VoucherId, SqlJoinType.Inner, l.AccountId == a.Id))
+                .Select((v, l, a) => new { v.No, a.Code });
+            Assert.Equal("SELECT [v].[voucher_no] AS [No] , [a].[Code] AS [Code] FROM [Ac_Voucher] [v] LEFT JOIN [Ac_Voucher_Line] [l] ON ( [v].[Id] = [l].[VoucherId] )"
+                + " INNER JOIN [Ac_Account] [a] ON ( [l].[AccountId] = [a].[Id] )", three.ToSqlString());
+            var four = context.Queryable<Voucher, VoucherLine, Account, Currency>((v, l, a, c) => new SqlJoinInfos(
+                    SqlJoinType.Inner, v.Id == l.VoucherId, SqlJoinType.Inner, l.AccountId == a.Id, SqlJoinType.Left, a.CurrencyId == c.Id))
+                .Select((v, l, a, c) => new { v.No, c.Name });
+            Assert.Equal("SELECT [v].[voucher_no] AS [No] , [c].[Name] AS [Name] FROM [Ac_Voucher] [v] INNER JOIN [Ac_Voucher_Line] [l] ON ( [v].[Id] = [l].[VoucherId] )"
+                + " INNER JOIN [Ac_Account] [a] ON ( [l].[AccountId] = [a].[Id] ) LEFT JOIN [Ac_Currency] [c] ON ( [a].[CurrencyId] = [c].[Id] )", four.ToSqlString());
+            var five = context.Queryable<Voucher, VoucherLine, Account, Currency, Account>((v, l, a, c, a2) => new SqlJoinInfos(
+                    SqlJoinType.Inner, v.Id == l.VoucherId, SqlJoinType.Inner, l.AccountId == a.Id, SqlJoinType.Left, a.CurrencyId == c.Id, SqlJoinType.Right, a2.Id == a.Id))
+                .Select((v, l, a, c, a2) => new { v.No, a2.Code });
+            Assert.EndsWith(" LEFT JOIN [Ac_Currency] [c] ON ( [a].[CurrencyId] = [c].[Id] ) RIGHT JOIN [Ac_Account] [a2] ON ( [a2].[Id] = [a].[Id] )", five.ToSqlString());
             var six = context.Queryable<Voucher, VoucherLine, Account, Currency, Account, Currency>((v, l, a, c, a2, c2) => new SqlJoinInfos(
                     SqlJoinType.Inner, v.Id == l.VoucherId, SqlJoinType.Inner, l.AccountId == a.Id, SqlJoinType.Left, a.CurrencyId == c.Id,
-                    SqlJoinType.Right, a2.Id == a.Id, SqlJoinType.Full, c2.Id == a2.CurrencyId, SqlJoinType.Inner, true))
+                    SqlJoinType.Right, a2.Id == a.Id, SqlJoinType.Full, c2.Id == a2.CurrencyId))
                 .Select((v, l, a, c, a2, c2) => new { v.No, c2.Name });
             Assert.Equal("SELECT [v].[voucher_no] AS [No] , [c2].[Name] AS [Name] FROM [Ac_Voucher] [v] INNER JOIN [Ac_Voucher_Line] [l] ON ( [v].[Id] = [l].[VoucherId] )"
                 + " INNER JOIN [Ac_Account] [a] ON ( [l].[AccountId] = [a].[Id] ) LEFT JOIN [Ac_Currency] [c] ON ( [a].[CurrencyId] = [c].[Id] )"

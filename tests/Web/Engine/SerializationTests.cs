@@ -20,6 +20,9 @@ namespace Web.Tests.Engine.XmlModel
 
         public bool Visible { get; set; }
 
+        [DefaultValue("2")]
+        public int Depth { get; set; }
+
         [XmlIgnore]
         public string Note { get; set; }
 
@@ -77,6 +80,10 @@ namespace Web.Tests.Engine
             Guid id = Guid.NewGuid();
             table.Rows.Add("Tea", 3, 1.25m, new DateTime(2020, 5, 6, 7, 8, 9), id, new byte[] { 1, 2 }, 5L);
             table.Rows.Add(DBNull.Value, -1, 0m, DateTime.MinValue, Guid.Empty, DBNull.Value, "x");
+            // A row deleted but not yet accepted is left out.
+            table.Rows.Add("Gone", 1, 1m, DateTime.MinValue, Guid.Empty, DBNull.Value, 1);
+            table.AcceptChanges();
+            table.Rows[2].Delete();
 
             MemoryStream stream = new MemoryStream();
             int size = DataTableSerializer.Serialize(table, stream);
@@ -91,6 +98,7 @@ namespace Web.Tests.Engine
             }
             Assert.Equal(new object[] { "Tea", 3, 1.25m, new DateTime(2020, 5, 6, 7, 8, 9), id, new byte[] { 1, 2 }, 5L }, copy.Rows[0].ItemArray);
             Assert.Equal(new object[] { DBNull.Value, -1, 0m, DateTime.MinValue, Guid.Empty, DBNull.Value, "x" }, copy.Rows[1].ItemArray);
+            Assert.Equal(2, copy.Rows.Count);
 
             InvalidOperationException e = Assert.Throws<InvalidOperationException>(() => DataTableSerializer.Deserialize(new MemoryStream(new byte[] { 65, 66, 67, 1 })));
             Assert.Contains("ABC", e.Message);
@@ -104,7 +112,7 @@ namespace Web.Tests.Engine
         [Fact]
         public void XmlRoundTripWritesAttributesElementsAndContent()
         {
-            Menu menu = new Menu { Title = "File", Width = 10, Visible = true, Note = "n", Style = new MenuStyle { Color = "red" } };
+            Menu menu = new Menu { Title = "File", Width = 10, Depth = 2, Visible = true, Note = "n", Style = new MenuStyle { Color = "red" } };
             menu.Items.Add(new MenuItem { Text = "Open", Day = DayOfWeek.Monday, Price = 2.5m });
             menu.Items.Add(new MenuItem { Text = "Close" });
 
@@ -115,6 +123,8 @@ namespace Web.Tests.Engine
             Menu copy = new XmlSerializer().Deserialize<Menu>(xml);
             Assert.Equal("File", copy.Title);
             Assert.Equal(10, copy.Width);
+            // A default given as text is read into the property's own type.
+            Assert.Equal(2, copy.Depth);
             Assert.True(copy.Visible);
             Assert.Null(copy.Note);
             Assert.Equal("red", copy.Style.Color);

@@ -49,6 +49,8 @@ namespace Web.Tests.Host
             Assert.Equal("application/x-javascript; charset=utf-8", script.Headers["Content-Type"]);
             Assert.StartsWith("var hello = 1;", script.Body);
             Assert.Contains("//# sourceURL=HostPages/js/hello.js", script.Body);
+            // A version after a question mark is not taken for the extension.
+            Assert.StartsWith("var hello = 1;", site.Get("/R.axd?r=HostPages/js/hello.js?ver=1.2").Body);
 
             Reply css = site.Get("/R.axd?r=HostPages/css/site.css");
             Assert.Equal("text/css; charset=utf-8", css.Headers["Content-Type"]);
@@ -187,9 +189,9 @@ namespace Web.Tests.Host
         public void EscapedPathsReachTheirFiles()
         {
             var cookies = new CookieContainer();
-            byte[] form = Encoding.UTF8.GetBytes("--b\r\nContent-Disposition: form-data; name=\"Filedata\"; filename=\"茶.png\"\r\nContent-Type: image/png\r\n\r\nPNG\r\n--b--\r\n");
+            byte[] form = Encoding.UTF8.GetBytes("--b\r\nContent-Disposition: form-data; name=\"Filedata\"; filename=\"茶 1.png\"\r\nContent-Type: image/png\r\n\r\nPNG\r\n--b--\r\n");
             string url = (string)JToken.Parse(site.Post("/Galbenia.Web/Galbenia.Web.UI.HtmlEditor.InsertImg.ajax/SaveData", "multipart/form-data; boundary=b", form, cookies).Body);
-            Assert.EndsWith("/%e8%8c%b6.png", url);
+            Assert.EndsWith("/%e8%8c%b6%201.png", url);
             Reply image = site.Get(url, cookies);
             Assert.Equal(200, image.Status);
             Assert.Equal("PNG", image.Body);

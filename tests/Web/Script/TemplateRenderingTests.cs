@@ -34,6 +34,11 @@ namespace Web.Tests.Script
             Assert.Equal("<div xmlns:c=\"Galbenia.Core\" class=\"page\"><h1>Orders</h1><p>Tea: 3</p><span>done</span><b>few</b></div>",
                 html.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
 
+            // Set with a Target writes a dictionary key again on each pass of a loop.
+            engine.Context["d"] = new Dictionary<string, object>();
+            html = engine.RunText("<div xmlns:c='Galbenia.Core'><c:ForEach Items='${rows}' Var='r'><c:Set Target='${d}' Property='last' Value='${r.Name}'/></c:ForEach><b>${d.last}</b></div>");
+            Assert.Equal("<div xmlns:c=\"Galbenia.Core\"><b>Cup</b></div>", html.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
+
             // Include resolves its Url against the template's file name and sees the variables set before it.
             File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TemplatePart.xml"), "<em>${n}</em>");
             html = ScriptRunner.RunText("TemplateMain.xml", "<div xmlns:c='Galbenia.Core'><c:Set Var='n' Value='part'/><c:Include Url='TemplatePart.xml'/></div>");

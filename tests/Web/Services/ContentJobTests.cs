@@ -58,16 +58,18 @@ namespace Web.Tests.Services
             var cookies = new CookieContainer();
             string calendar = site.RenderPage("/Svc/Calendar.gspx", "cal", cookies);
             var review = new { id = "2", title = "review", scheduletime = new DateTime(2024, 3, 7, 10, 0, 0, DateTimeKind.Utc) };
-            Func<int, string> titles = mode => string.Join(",", site.Call(scheduler + "GetDataSource",
-                new { controlClientID = calendar, dateTime = new DateTime(2024, 3, 6, 12, 0, 0, DateTimeKind.Utc), mode }, cookies)["Schedules"].Select(s => (string)s["title"]));
+            Func<int, int, string> titles = (day, mode) => string.Join(",", site.Call(scheduler + "GetDataSource",
+                new { controlClientID = calendar, dateTime = new DateTime(2024, 3, day, 12, 0, 0, DateTimeKind.Utc), mode }, cookies)["Schedules"].Select(s => (string)s["title"]));
 
             Assert.Equal("2", (string)site.Call(scheduler + "AddSchedule", new { controlClientID = calendar, schedule = review }, cookies)["id"]);
             Assert.Null(site.Call(scheduler + "AddSchedule", new { controlClientID = calendar, schedule = review }, cookies).Value<string>());
-            Assert.Equal("kick-off,review", titles(1));
+            Assert.Equal("kick-off,review", titles(6, 1));
+            // A day is read from midnight, whatever the time of day asked for: kick-off is at 09:00.
+            Assert.Equal("kick-off", titles(4, 0));
             site.Call(scheduler + "UpdateSchedule", new { controlClientID = calendar, schedule = new { review.id, title = "review v2", review.scheduletime } }, cookies);
             Assert.True((bool)site.Call(scheduler + "DeleteSchedule", new { controlClientID = calendar, schedule = new { id = "1" } }, cookies));
             Assert.False((bool)site.Call(scheduler + "DeleteSchedule", new { controlClientID = calendar, schedule = new { id = "1" } }, cookies));
-            Assert.Equal("review v2", titles(2));
+            Assert.Equal("review v2", titles(6, 2));
         }
     }
 }

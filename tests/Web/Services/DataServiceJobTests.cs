@@ -110,6 +110,9 @@ namespace Web.Tests.Services
                 Assert.Equal("2", (string)site.Call(Data + "GetPagerData", again, cookies)["itemCount"]);
                 site.Call(Data + "RemovePagerDataSession", new { pagerId }, cookies);
                 Assert.Equal("3:[[6,\"andy\",50.0],[5,\"anna\",12.0],[1,\"ann\",10.0]]", Rows(site.Call(Data + "GetPagerData", again, cookies)));
+                // An empty order list clears the sort.
+                var unsorted = new { pagerId, queryParams = (object)null, orders = new object[0], query.filter, query.mulfilter, first = 0, count = 10 };
+                Assert.Equal("3", (string)site.Call(Data + "GetPagerData", unsorted, cookies)["itemCount"]);
             }
         }
 

@@ -97,6 +97,8 @@ namespace Web.Tests.Services
                 IInvoice second = reader.FindById<IInvoice>(2);
                 Assert.Equal(new object[] { "Ann", "Ann", 20m }, new object[] { second.Customer.Name, second.CustomerName, second.Total });
                 Assert.Equal(new[] { 10m, 20m }, second.Customer.Invoices.Select(i => i.Total).OrderBy(t => t));
+                second.Customer = null;
+                Assert.Null(second.Customer);
                 reader.AddParameter("min", 15);
                 Assert.Equal(new[] { 2 }, reader.Select<IInvoice>("select * from invoice where total > @min").Select(i => i.Id));
 

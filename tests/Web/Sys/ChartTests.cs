@@ -104,7 +104,7 @@ namespace Web.Tests.Sys
         private static string Element(JObject chart, int index, string name)
         {
             JToken element = chart["elements"][index];
-            return element["type"] + "|" + element[name] + "|" + string.Join(",", element["values"].Select(v => (double)v));
+            return element["type"] + "|" + element[name] + "|" + string.Join(",", element["values"].Select(v => v is JObject ? (double)v["value"] : (double)v));
         }
 
         /// <summary>A data file is served as it is; a template file gets the chart's values in its placeholders.</summary>
@@ -122,6 +122,8 @@ namespace Web.Tests.Sys
             Assert.Equal("Trend", (string)curve["title"]);
             Assert.Equal("Jan,Feb|0,35,5", string.Join(",", curve["labels"]) + "|" + string.Join(",", curve["y"]));
             Assert.Equal("line|Cups|7,4", Element(curve, 1, "text"));
+            // Cups has a tip for its first point only, so the second point goes without one.
+            Assert.Equal("low|", string.Join("|", curve["elements"][1]["values"].Select(v => (string)v["tip"])));
         }
 
         /// <summary>Chart/ToImage sends the posted PNG back as a download named after the title.</summary>

@@ -17,7 +17,7 @@ namespace Web.Tests.Sys.Pages
             tea.AddCoordinate("Jan", 12.0);
             tea.AddCoordinate("Feb", 30.5);
             ChartItem cups = AddItem("Cups");
-            cups.AddCoordinate("Jan", 7.0);
+            cups.AddCoordinate("Jan", 7.0, "low");
             cups.AddCoordinate("Feb", 4.0);
         }
     }
