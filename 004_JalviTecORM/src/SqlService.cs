@@ -1,7 +1,7 @@
 namespace JalviTec.ORM
 {
     /// <summary>
-    /// Imported with using static by SqlSugarQueryable.4.cs, which uses none of its members.
+    /// Imported with using static by SqlSugarQueryable.SixTables.cs, which uses none of its members.
     /// </summary>
     public static class SqlService
     {
