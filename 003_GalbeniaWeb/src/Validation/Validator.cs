@@ -1,50 +1,66 @@
-using System;
-using Galbenia.Web.Validation.Validators;
-
 namespace Galbenia.Web.Validation
 {
-    public abstract class Validator<T> : Validator
+    /// <summary>
+    /// Base of every validator. A failure is added to the results as a ValidationResult that
+    /// carries the message, the checked value and the Tag, the dotted path of the member.
+    /// </summary>
+    public abstract class Validator
     {
-        protected Validator(string messageTemplate, string tag) : base(messageTemplate, tag)
+        private string messageTemplate;
+        private string tag;
+
+        protected Validator(string messageTemplate, string tag)
         {
+            this.messageTemplate = messageTemplate;
+            this.tag = tag;
         }
 
-        protected abstract void DoValidate(T target, string key, ValidationResults validationResults);
+        public string Tag
+        {
+            get { return tag; }
+            set { tag = value; }
+        }
 
         /// <summary>
-        /// Uses a fresh result set and a null key.
+        /// The template given to the validator or set from its attribute, or else the default
+        /// of the validator type.
         /// </summary>
-        public ValidationResults Validate(T target)
+        public string MessageTemplate
         {
-            ValidationResults results = new ValidationResults();
-            Validate(target, null, results);
-            return results;
+            get { return string.IsNullOrEmpty(messageTemplate) ? DefaultMessageTemplate : messageTemplate; }
+            set { messageTemplate = value; }
         }
 
-        public void Validate(T target, string key, ValidationResults validationResults)
-        {
-            if (validationResults == null) throw new ArgumentNullException("validationResults");
+        protected abstract string DefaultMessageTemplate { get; }
 
+        public void Validate(object target, ValidationResults validationResults)
+        {
+            Validate(target, null, validationResults);
+        }
+
+        /// <summary>
+        /// key is the position of a collection element, such as "[2]", or null.
+        /// </summary>
+        public void Validate(object target, string key, ValidationResults validationResults)
+        {
+            if (validationResults == null)
+                throw new System.ArgumentNullException("validationResults");
             DoValidate(target, key, validationResults);
         }
 
-        /// <summary>
-        /// Entry point through the base type, used by ValidationNode and by parameter checks. A
-        /// non-null value of the wrong type is logged as a mismatch and the typed check is skipped.
-        /// Null skips the type test unless T cannot hold null.
-        /// </summary>
-        protected internal override void DoValidate(object target, string key, ValidationResults validationResults)
-        {
-            if (!(target is T) && (target != null || default(T) != null))
-            {
-                string typeMismatchMessage = string
-                    .Format("Value to validate is not of the expected type: expected {0} but got {1} instead.",
-                        typeof(T).FullName, target == null ? "null" : target.GetType().FullName);
+        protected internal abstract void DoValidate(object target, string key, ValidationResults validationResults);
 
-                LogValidationResult(validationResults, typeMismatchMessage, target);
-                return;
-            }
-            DoValidate((T)target, key, validationResults);
+        /// <summary>
+        /// The name shown in messages: the Tag followed by the element key, e.g. "Lines[2]".
+        /// </summary>
+        protected string GetTag(string key)
+        {
+            return tag + key;
+        }
+
+        protected void LogValidationResult(ValidationResults validationResults, string message, object target)
+        {
+            validationResults.AddResult(new ValidationResult(message, target, tag, this));
         }
     }
 }
