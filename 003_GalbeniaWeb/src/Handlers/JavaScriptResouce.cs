@@ -31,23 +31,23 @@ namespace Galbenia.Web.Handlers
       internal static bool IsUTF8Stream(Stream stream)
       {
          byte[] preamble = Encoding.UTF8.GetPreamble();
-         int num = preamble.Length;
-         byte[] array = new byte[num];
+         int length = preamble.Length;
+         byte[] start = new byte[length];
          stream.Position = 0L;
-         bool flag = stream.Read(array, 0, num) == num;
-         if (flag)
+         bool isUTF8 = stream.Read(start, 0, length) == length;
+         if (isUTF8)
          {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < length; i++)
             {
-               if (array[i] != preamble[i])
+               if (start[i] != preamble[i])
                {
-                  flag = false;
+                  isUTF8 = false;
                   break;
                }
             }
          }
          stream.Position = 0L;
-         return flag;
+         return isUTF8;
       }
 
       internal static string ReadScript(MemoryStream content)
@@ -85,36 +85,36 @@ namespace Galbenia.Web.Handlers
       internal override MemoryStream Process(HttpContext context, string url, MemoryStream content)
       {
          content.Position = 0L;
-         string text = "\r\n//# sourceURL=" + url;
-         byte[] bytes = Encoding.UTF8.GetBytes(text);
-         // The processor may turn off the appended lines through flag; an empty result keeps the
+         string sourceUrl = "\r\n//# sourceURL=" + url;
+         byte[] bytes = Encoding.UTF8.GetBytes(sourceUrl);
+         // The processor may turn off the appended lines through needAppendNotify; an empty result keeps the
          // original content.
-         bool flag = true;
-         byte[] array = null;
+         bool needAppendNotify = true;
+         byte[] modified = null;
          if (ResourceProcessor != null)
          {
-            string script = ResourceProcessor.ModifyContent(url, content, out flag);
+            string script = ResourceProcessor.ModifyContent(url, content, out needAppendNotify);
             if (!string.IsNullOrEmpty(script))
             {
-               array = Encoding.UTF8.GetBytes(script);
+               modified = Encoding.UTF8.GetBytes(script);
             }
          }
          // Only the initial capacity; re-encoding non-UTF-8 content may change the real length.
-         int num = (array == null) ? ((int)content.Length) : array.Length;
-         if (flag)
+         int capacity = (modified == null) ? ((int)content.Length) : modified.Length;
+         if (needAppendNotify)
          {
-            num += bytes.Length + cAppend.Length;
+            capacity += bytes.Length + cAppend.Length;
          }
-         MemoryStream memoryStream = new MemoryStream(num);
-         if (array == null)
+         MemoryStream memoryStream = new MemoryStream(capacity);
+         if (modified == null)
          {
             WriteContent(content, memoryStream);
          }
          else
          {
-            memoryStream.Write(array, 0, array.Length);
+            memoryStream.Write(modified, 0, modified.Length);
          }
-         if (flag)
+         if (needAppendNotify)
          {
             memoryStream.Write(bytes, 0, bytes.Length);
             memoryStream.Write(cAppend, 0, cAppend.Length);

@@ -44,18 +44,18 @@ namespace Galbenia.Web.Handlers
       void IHttpHandler.ProcessRequest(HttpContext context)
       {
          HttpRequest request = context.Request;
-         string text = request.QueryString["r"];
-         if (string.IsNullOrEmpty(text) && request.QueryString.Count > 0)
+         string path = request.QueryString["r"];
+         if (string.IsNullOrEmpty(path) && request.QueryString.Count > 0)
          {
-            text = request.QueryString[0];
+            path = request.QueryString[0];
          }
-         if (string.IsNullOrEmpty(text))
+         if (string.IsNullOrEmpty(path))
          {
             Throw404();
          }
          try
          {
-            ProcessRequest(context, ConverPath(text), !string.IsNullOrEmpty(request.QueryString["v"]));
+            ProcessRequest(context, ConverPath(path), !string.IsNullOrEmpty(request.QueryString["v"]));
          }
          catch(Exception ex)
          {
@@ -88,12 +88,12 @@ namespace Galbenia.Web.Handlers
          response.Clear();
          ResourceItem item = resourceManager.GetItem(context, path);
          // Local files are always sent in full with no-store, so browsers never cache them.
-         bool flag = true;
+         bool writeContent = true;
          if (item.IsInAssembly)
          {
             // When the client's copy is current, no body is written; ResourceProcessor still runs.
-            flag = !WebUtils.IsRequestNotModified(context, item.LastModifiedTime);
-            if (flag)
+            writeContent = !WebUtils.IsRequestNotModified(context, item.LastModifiedTime);
+            if (writeContent)
             {
                WebUtils.SetCacheLastModified(context, item.LastModifiedTime, neverExpires);
             }
@@ -106,12 +106,12 @@ namespace Galbenia.Web.Handlers
          {
             item.ResourceProcessor.Process(context, path);
          }
-         if (flag)
+         if (writeContent)
          {
             response.ContentType = item.ContentType;
             // When script debugging is off, IE 6 on XP or NT may also receive gzip.
-            bool flag2 = !GalbeniaWebSection.ApplicationSettings.EnableDebugJs;
-            if (item.CompressionEnabled && IsCompressionEnabled(context, flag2))
+            bool supportIE6 = !GalbeniaWebSection.ApplicationSettings.EnableDebugJs;
+            if (item.CompressionEnabled && IsCompressionEnabled(context, supportIE6))
             {
                response.AddHeader("Content-encoding", "gzip");
                item.GzipContent.WriteTo(response.OutputStream);
@@ -148,8 +148,8 @@ namespace Galbenia.Web.Handlers
             string[] split = acceptEncodingHeader.ToLowerInvariant().Split(new char[] { ',' });
             for(int i = 0; i < split.Length; i++)
             {
-               string text = split[i];
-               if("gzip" == text.Trim())
+               string encoding = split[i];
+               if("gzip" == encoding.Trim())
                {
                   return true;
                }
@@ -167,14 +167,14 @@ namespace Galbenia.Web.Handlers
          Hashtable assemblyResourcePaths = GalbeniaWebSection.ApplicationSettings.AssemblyResourcePaths;
          if(assemblyResourcePaths != null)
          {
-            string text = (string)assemblyResourcePaths[assemblyName];
-            if(text != null)
+            string localPath = (string)assemblyResourcePaths[assemblyName];
+            if(localPath != null)
             {
-               if (!Path.IsPathRooted(text))
+               if (!Path.IsPathRooted(localPath))
                {
-                  text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, text);
+                  localPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, localPath);
                }
-               string baseDirectory = Path.GetFullPath(text);
+               string baseDirectory = Path.GetFullPath(localPath);
                // A trailing separator makes the prefix test below match only paths inside the
                // folder, not a sibling with a longer name.
                if (!baseDirectory.EndsWith(Path.DirectorySeparatorChar.ToString()))
@@ -182,13 +182,13 @@ namespace Galbenia.Web.Handlers
                   baseDirectory += Path.DirectorySeparatorChar;
                }
                fullFilename = fullFilename.Replace('/', Path.DirectorySeparatorChar);
-               text = Path.Combine(baseDirectory, fullFilename);
-               text = Path.GetFullPath(text);
+               localPath = Path.Combine(baseDirectory, fullFilename);
+               localPath = Path.GetFullPath(localPath);
                // Paths resolving outside the base folder are treated as not found.
-               if(text.StartsWith(baseDirectory, StringComparison.OrdinalIgnoreCase) && File.Exists(text))
+               if(localPath.StartsWith(baseDirectory, StringComparison.OrdinalIgnoreCase) && File.Exists(localPath))
                {
-                  CheckFilenameConsistent(text, fullFilename);
-                  return text;
+                  CheckFilenameConsistent(localPath, fullFilename);
+                  return localPath;
                }
             }
          }
@@ -206,11 +206,11 @@ namespace Galbenia.Web.Handlers
          {
             throw new InvalidOperationException();
          }
-         string text = files[0];
-         if(!text.EndsWith(fullFilename))
+         string actualFilename = files[0];
+         if(!actualFilename.EndsWith(fullFilename))
          {
-            text = text.Substring(text.Length - fullFilename.Length);
-            throw new ScriptException(string.Format("调用地址中“{0}”应与实际文件名“{1}”保持大小写一致", fullFilename.Replace(Path.DirectorySeparatorChar, '/'), text.Replace(Path.DirectorySeparatorChar, '/')));
+            actualFilename = actualFilename.Substring(actualFilename.Length - fullFilename.Length);
+            throw new ScriptException(string.Format("调用地址中“{0}”应与实际文件名“{1}”保持大小写一致", fullFilename.Replace(Path.DirectorySeparatorChar, '/'), actualFilename.Replace(Path.DirectorySeparatorChar, '/')));
          }
       }
 

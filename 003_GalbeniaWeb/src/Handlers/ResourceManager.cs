@@ -113,16 +113,16 @@ namespace Galbenia.Web.Handlers
          {
             ResourceHandler.Throw404();
          }
-         int num = path.IndexOf('/');
-         if (num <= 0)
+         int slashIndex = path.IndexOf('/');
+         if (slashIndex <= 0)
          {
             ResourceHandler.Throw404("“{0}”没有指定程序集", new object[]
             {
                path
             });
          }
-         assemblyName = path.Substring(0, num);
-         fullFilename = path.Substring(num + 1);
+         assemblyName = path.Substring(0, slashIndex);
+         fullFilename = path.Substring(slashIndex + 1);
          if (string.IsNullOrEmpty(fullFilename))
          {
             ResourceHandler.Throw404("“{0}”没有指定文件", new object[]
@@ -134,67 +134,67 @@ namespace Galbenia.Web.Handlers
 
       private ResourceItem DoGetItem(HttpContext context, string path)
       {
-         string text;
-         string text2;
-         ParseUrl(path, out text, out text2);
-         int queryIndex = text2.IndexOf('?');
+         string assemblyName;
+         string fullFilename;
+         ParseUrl(path, out assemblyName, out fullFilename);
+         int queryIndex = fullFilename.IndexOf('?');
          if (queryIndex >= 0)
          {
-            text2 = text2.Substring(0, queryIndex);
+            fullFilename = fullFilename.Substring(0, queryIndex);
          }
-         int num = text2.LastIndexOf('/');
+         int slashIndex = fullFilename.LastIndexOf('/');
          // Only the last segment is used to find the extension.
-         string path2 = (num <= 0 || num == text2.Length - 1) ? text2.Substring(num + 1) : text2;
-         string text3 = Path.GetExtension(path2);
+         string fileName = (slashIndex <= 0 || slashIndex == fullFilename.Length - 1) ? fullFilename.Substring(slashIndex + 1) : fullFilename;
+         string extension = Path.GetExtension(fileName);
          // A query string left in the path is cut off both the file name and the extension, so
          // "a.js?x=1" gives ".js".
-         if(text3.Contains("?"))
+         if(extension.Contains("?"))
          {
-            text2 = text2.Substring(0, text2.IndexOf("?"));
-            text3 = text3.Substring(0, text3.IndexOf("?"));
+            fullFilename = fullFilename.Substring(0, fullFilename.IndexOf("?"));
+            extension = extension.Substring(0, extension.IndexOf("?"));
          }
-         if (string.IsNullOrEmpty(text3))
+         if (string.IsNullOrEmpty(extension))
          {
              ResourceHandler.Throw404("“{0}”没有指定扩展名", new object[]
             {
-               path2
+               fileName
             });
          }
          // Lower-cased because the map keys are lower case.
-         text3 = text3.ToLower();
-         ResourceType resourceType = resourceTypeMap.GetResourceType(text3);
+         extension = extension.ToLower();
+         ResourceType resourceType = resourceTypeMap.GetResourceType(extension);
          if (resourceType == null)
          {
             ResourceHandler.Throw404("不支持扩展名“{0}”", new object[]
             {
-               text3
+               extension
             });
          }
          Stream stream = null;
-         bool flag = true;
+         bool isInAssembly = true;
          DateTime lastModifiedTime = DateTime.Now;
          // The local folder is only checked when debugging is enabled and the type allows it;
          // otherwise the assembly is always used.
          if (context.IsDebuggingEnabled && resourceType.CheckLocalFile)
          {
-            string localFilePath = ResourceHandler.GetLocalFilePath(text, text2);
+            string localFilePath = ResourceHandler.GetLocalFilePath(assemblyName, fullFilename);
             if (localFilePath != null)
             {
                stream = new FileStream(localFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-               flag = false;
+               isInAssembly = false;
             }
          }
-         if (flag)
+         if (isInAssembly)
          {
-            Assembly assembly = ResourceUtils.GetAssembly(text);
+            Assembly assembly = ResourceUtils.GetAssembly(assemblyName);
             // For assembly resources the modified time comes from the optional getter, or else
             // from the assembly; for local files it stays at now.
-            lastModifiedTime = ((ResourceModifiedTimeGetter == null) ? InternalUtils.GetAssemblyModifiedTime(assembly) : ResourceModifiedTimeGetter.GetResourceModifiedTime(text, text2));
-            string text4;
-            stream = ResourceHandler.LoadResourceStream(assembly, text, text2, out text4);
+            lastModifiedTime = ((ResourceModifiedTimeGetter == null) ? InternalUtils.GetAssemblyModifiedTime(assembly) : ResourceModifiedTimeGetter.GetResourceModifiedTime(assemblyName, fullFilename));
+            string resourcePath;
+            stream = ResourceHandler.LoadResourceStream(assembly, assemblyName, fullFilename, out resourcePath);
          }
-         string url = text + "/" + text2;
-         return new ResourceItem(context, url, resourceType, stream, flag, lastModifiedTime);
+         string url = assemblyName + "/" + fullFilename;
+         return new ResourceItem(context, url, resourceType, stream, isInAssembly, lastModifiedTime);
       }
       
    }

@@ -18,26 +18,26 @@ namespace Galbenia.Web.Handlers
 
       internal override MemoryStream Process(HttpContext context, string url, MemoryStream content)
       {
-         string text = context.Request.RawUrl;
-         int num = text.LastIndexOf('/');
-         if(num >= 0)
+         string basePath = context.Request.RawUrl;
+         int slashIndex = basePath.LastIndexOf('/');
+         if(slashIndex >= 0)
          {
             // Keeps the trailing slash, so "/res/a.css" gives "/res/".
-            text = text.Substring(0, num + 1);
+            basePath = basePath.Substring(0, slashIndex + 1);
          }
          if(ThemeManager.ISkinProvider != null)
          {
-            string processHost = ThemeManager.ISkinProvider.GetProcessHost(text);
+            string processHost = ThemeManager.ISkinProvider.GetProcessHost(basePath);
             if(!string.IsNullOrEmpty(processHost))
             {
-               text = processHost;
+               basePath = processHost;
             }
          }
-         string text2 = JavaScriptResouce.ReadScript(content);
+         string css = JavaScriptResouce.ReadScript(content);
          // Only double-quoted url references are rewritten; single-quoted or unquoted ones are
          // left as they are.
-         text2 = text2.Replace("url(\"", "url(\"" + text);
-         return new MemoryStream(InternalUtils.DefaultEncoding.GetBytes(text2));
+         css = css.Replace("url(\"", "url(\"" + basePath);
+         return new MemoryStream(InternalUtils.DefaultEncoding.GetBytes(css));
       }
    }
 }
