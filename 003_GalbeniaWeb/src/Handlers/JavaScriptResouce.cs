@@ -75,9 +75,9 @@ namespace Galbenia.Web.Handlers
       /// </summary>
       internal static void WriteContent(MemoryStream newConent, string script)
       {
-         Encoding uTF = Encoding.UTF8;
-         byte[] bytes = uTF.GetBytes(script);
-         byte[] preamble = uTF.GetPreamble();
+         Encoding utf8 = Encoding.UTF8;
+         byte[] bytes = utf8.GetBytes(script);
+         byte[] preamble = utf8.GetPreamble();
          newConent.Write(preamble, 0, preamble.Length);
          newConent.Write(bytes, 0, bytes.Length);
       }

@@ -164,14 +164,14 @@ namespace Galbenia.Web.Script.UI
         {
             if (actionType != null)
             {
-                var tmp = actionType.Split(',');
-                if (tmp.Length >= 2)
+                var parts = actionType.Split(',');
+                if (parts.Length >= 2)
                 {
-                    actionTypeName = tmp[0].Trim();
-                    actionScriptPaths = new string[tmp.Length - 1];
-                    for (int i = 1; i < tmp.Length; i++)
+                    actionTypeName = parts[0].Trim();
+                    actionScriptPaths = new string[parts.Length - 1];
+                    for (int i = 1; i < parts.Length; i++)
                     {
-                        actionScriptPaths[i - 1] = tmp[i].Trim();
+                        actionScriptPaths[i - 1] = parts[i].Trim();
                     }
                 }
                 else

@@ -144,15 +144,15 @@ namespace JalviTec.ORM.ContextExtensions.Common
         /// </summary>
         internal IList<string> GetPropertyNames(Expression<Func<T, object>> expression)
         {
-            var tmp = expression.Body as NewExpression;
-            if (tmp != null)
+            var newExpression = expression.Body as NewExpression;
+            if (newExpression != null)
             {
-                return tmp.Members.Select(m => m.Name).ToList();
+                return newExpression.Members.Select(m => m.Name).ToList();
             }
-            var tmp2 = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
-            if (tmp2 != null)
+            var member = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
+            if (member != null)
             {
-                return new List<string> { tmp2.Member.Name };
+                return new List<string> { member.Member.Name };
             }
             else throw new ArgumentException("无法解析Lamda表达式");
         }
@@ -186,15 +186,15 @@ namespace JalviTec.ORM.ContextExtensions.Common
         }
         private List<string> GetPropertyNames(Expression<Func<T, object>> expression)
         {
-            var tmp = expression.Body as NewExpression;
-            if (tmp != null)
+            var newExpression = expression.Body as NewExpression;
+            if (newExpression != null)
             {
-                return tmp.Members.Select(m => m.Name).ToList();
+                return newExpression.Members.Select(m => m.Name).ToList();
             }
-            var tmp2 = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
-            if (tmp2 != null)
+            var member = (expression.Body as UnaryExpression)?.Operand as MemberExpression ?? expression.Body as MemberExpression;
+            if (member != null)
             {
-                return new List<string> { tmp2.Member.Name };
+                return new List<string> { member.Member.Name };
             }
             else throw new ArgumentException("Update更新错误：无法解析Lamda表达式");
         }
