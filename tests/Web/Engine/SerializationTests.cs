@@ -63,7 +63,7 @@ namespace Web.Tests.Engine
     public class SerializationTests
     {
         /// <summary>
-        /// Job 4: a DataTable survives the .cdt round trip with its column names, types, nulls and
+        /// A DataTable survives the .cdt round trip with its column names, types, nulls and
         /// values; an object-typed column keeps each cell's own type.
         /// </summary>
         [Fact]
@@ -105,7 +105,7 @@ namespace Web.Tests.Engine
         }
 
         /// <summary>
-        /// Job 4: the XML serializer writes simple properties as attributes (leaving out defaults
+        /// The XML serializer writes simple properties as attributes (leaving out defaults
         /// and XmlIgnore), objects as elements named after the property and content items under the
         /// type name, and reads the same text back into equal objects.
         /// </summary>

@@ -44,7 +44,7 @@ namespace Web.Tests.Engine
         }
 
         /// <summary>
-        /// Job 2: attributes on members and registered rules give error results carrying the member
+        /// Attributes on members and registered rules give error results carrying the member
         /// path, and RenderScript describes the same checks as client validators.
         /// </summary>
         [Fact]

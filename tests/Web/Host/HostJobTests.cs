@@ -41,7 +41,7 @@ namespace Web.Tests.Host
             return records.Find(r => r.Key == name).Value;
         }
 
-        /// <summary>Job 1: R.axd serves an embedded file with its type, rewrites CSS url("…"), answers 304 and 404.</summary>
+        /// <summary>R.axd serves an embedded file with its type, rewrites CSS url("…"), answers 304 and 404.</summary>
         [Fact]
         public void ResourcesAreServedFromThePagesAssembly()
         {
@@ -62,7 +62,7 @@ namespace Web.Tests.Host
             Assert.Equal(404, site.Get("/R.axd?r=HostPages/css/site.exe").Status);
         }
 
-        /// <summary>Job 2: a template with UI controls and ${} values set by its controller, and ?DebugHtml=1 indenting it.</summary>
+        /// <summary>A template with UI controls and ${} values set by its controller, and ?DebugHtml=1 indenting it.</summary>
         [Fact]
         public void PageRendersControlsAndTheirInitScripts()
         {
@@ -82,7 +82,7 @@ namespace Web.Tests.Host
             Assert.Matches("\n  <span class=\"Label\">hi bob</span>\r?\n  <div class=\"GridBlock\">", debug.Body);
         }
 
-        /// <summary>Job 3: the same page asked for by the page script (X-GalbeniaAjax: Delta=true) comes as delta records.</summary>
+        /// <summary>The same page asked for by the page script (X-GalbeniaAjax: Delta=true) comes as delta records.</summary>
         [Fact]
         public void AsyncRequestGetsDeltaRecords()
         {
@@ -98,7 +98,7 @@ namespace Web.Tests.Host
             Assert.Contains("getForm(\"" + records[0].Value + "\", true)", Record(records, "scriptBlock"));
         }
 
-        /// <summary>Job 4: &lt;Run Url="~/Host/Part.gspx"/&gt; renders the part with its own controller inside the page.</summary>
+        /// <summary>&lt;Run Url="~/Host/Part.gspx"/&gt; renders the part with its own controller inside the page.</summary>
         [Fact]
         public void RunTagRendersAPagePartInsideThePage()
         {
@@ -110,7 +110,7 @@ namespace Web.Tests.Host
             Assert.Contains("form.set_url('~/Host/Part.gspx');", body);
         }
 
-        /// <summary>Job 5: controllers that redirect or end the response, and [NeedLogin] sending to the registered login page.</summary>
+        /// <summary>Controllers that redirect or end the response, and [NeedLogin] sending to the registered login page.</summary>
         [Fact]
         public void ControllerOnlyEndpointsAndTheLoginGate()
         {
@@ -133,7 +133,7 @@ namespace Web.Tests.Host
         }
 
         /// <summary>
-        /// Job 6: with Settings.GspxResolveCache the page is sent as its template in JSON with the context values and
+        /// With Settings.GspxResolveCache the page is sent as its template in JSON with the context values and
         /// the grid's first page, for the client to render; a full request wraps it in a shell page.
         /// </summary>
         [Fact]
@@ -168,7 +168,7 @@ namespace Web.Tests.Host
             }
         }
 
-        /// <summary>Job 7: Global.asax installs the plug-in modules of the assemblies in web.config's pathMap at start.</summary>
+        /// <summary>Global.asax installs the plug-in modules of the assemblies in web.config's pathMap at start.</summary>
         [Fact]
         public void PlugInModulesOfThePathMapAreInstalledAtStart()
         {

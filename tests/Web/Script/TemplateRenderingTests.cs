@@ -19,7 +19,7 @@ namespace Web.Tests.Script
         }
 
         /// <summary>
-        /// Job 1: static HTML, ${} values from Context and the Core tags, which Platform registers under Galbenia.Core.
+        /// Static HTML, ${} values from Context and the Core tags, which Platform registers under Galbenia.Core.
         /// </summary>
         [Fact]
         public void TemplateRendersValuesAndCoreTags()

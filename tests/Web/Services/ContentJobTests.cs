@@ -18,7 +18,7 @@ namespace Web.Tests.Services
             this.site = site;
         }
 
-        /// <summary>Job 6: row operations on a Galbenia.Content ListView reach the page's handlers and come back as HTML.</summary>
+        /// <summary>Row operations on a Galbenia.Content ListView reach the page's handlers and come back as HTML.</summary>
         [Fact]
         public void ListViewRowsAreChangedAndRenderedOnTheServer()
         {
@@ -50,7 +50,7 @@ namespace Web.Tests.Services
             return string.Join("|", Regex.Matches(html, "<i>.*?</i>").Cast<Match>().Select(m => m.Value));
         }
 
-        /// <summary>Job 7: the scheduler's data source kept in session by the rendered Scheduler, read and changed by SchedulerController.</summary>
+        /// <summary>The scheduler's data source kept in session by the rendered Scheduler, read and changed by SchedulerController.</summary>
         [Fact]
         public void SchedulesAreReadAndChangedThroughTheSessionDataSource()
         {

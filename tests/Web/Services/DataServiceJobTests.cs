@@ -27,7 +27,7 @@ namespace Web.Tests.Services
             return data["itemCount"] + ":" + data["itemList"]["rows"].ToString(Newtonsoft.Json.Formatting.None);
         }
 
-        /// <summary>Job 3: an in-memory source by name (GetPagerData2), then the grid's pager kept in the session.</summary>
+        /// <summary>An in-memory source by name (GetPagerData2), then the grid's pager kept in the session.</summary>
         [Fact]
         public void GridPagesAreServedByNameAndFromTheSession()
         {
@@ -79,7 +79,7 @@ namespace Web.Tests.Services
             return new JObject(((JObject)summary).Properties().Select(p => new JProperty(p.Name, p.Value["value"]))).ToString(Newtonsoft.Json.Formatting.None);
         }
 
-        /// <summary>Job 4: a DbPagerDataSource whose query runs through DbHelper on MariaDB, cached until RemovePagerDataSession.</summary>
+        /// <summary>A DbPagerDataSource whose query runs through DbHelper on MariaDB, cached until RemovePagerDataSession.</summary>
         [Fact]
         public void GridPagesComeFromMariaDbThroughDbHelper()
         {
@@ -116,7 +116,7 @@ namespace Web.Tests.Services
             }
         }
 
-        /// <summary>Job 5: per-user UI configuration saved as JSON files under the site's data/ folder, and read back.</summary>
+        /// <summary>Per-user UI configuration saved as JSON files under the site's data/ folder, and read back.</summary>
         [Fact]
         public void UiConfigurationIsKeptInJsonFilesPerUser()
         {

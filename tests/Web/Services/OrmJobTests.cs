@@ -37,7 +37,7 @@ namespace Web.Tests.Services
         string CustomerName { get; }
     }
 
-    /// <summary>Job 10: the unit-of-work ORM over DbHelper on MariaDB, and the SQL hooks DbHelper calls.</summary>
+    /// <summary>The unit-of-work ORM over DbHelper on MariaDB, and the SQL hooks DbHelper calls.</summary>
     /// <remarks>The hooks are static: the other DbHelper tests run in the same collection, one after another.</remarks>
     [Collection("ServiceSite")]
     public class OrmJobTests

@@ -34,7 +34,7 @@ namespace Web.Tests.Services
             return buffer.ToArray();
         }
 
-        /// <summary>Job 1: JSON (plain and gzip) and multipart calls, session per attribute, the login check, errors.</summary>
+        /// <summary>JSON (plain and gzip) and multipart calls, session per attribute, the login check, errors.</summary>
         [Fact]
         public void WebMethodsAreCalledWithSessionLoginAndErrors()
         {
@@ -67,7 +67,7 @@ namespace Web.Tests.Services
             Assert.Equal(new object[] { 200, "true", "select a row first" }, new object[] { message.Status, message.Headers["jsonerror"], message.Headers["jsonmessage"] });
         }
 
-        /// <summary>Job 2: GET .ajax/js gives the proxy with Last-Modified (then 304); ?v5=1 the V5 proxy, each cached apart.</summary>
+        /// <summary>GET .ajax/js gives the proxy with Last-Modified (then 304); ?v5=1 the V5 proxy, each cached apart.</summary>
         [Fact]
         public void ProxyScriptsAreServedWithLastModified()
         {
@@ -84,7 +84,7 @@ namespace Web.Tests.Services
             Assert.Contains("Web.Tests.Services.PlainService.set_path(\"Web.Tests/Web.Tests.Services.PlainService.ajax\");", v5.Body);
         }
 
-        /// <summary>Job 8: a page's controller answers its own [WebMethod]s; &lt;WebService&gt; adds another service's proxy.</summary>
+        /// <summary>A page's controller answers its own [WebMethod]s; &lt;WebService&gt; adds another service's proxy.</summary>
         [Fact]
         public void PageWebMethodsAndTheWebServiceTag()
         {
@@ -98,7 +98,7 @@ namespace Web.Tests.Services
             Assert.Equal("\"hello bob in session\"", site.Post("/SvcPages/SvcPages.Rpc.ajax/Greet", new { name = "bob" }, cookies).Body);
         }
     
-        /// <summary>Job 9: the cloud print token from the print server (stubs/CloudPrintServer), and the enable switch.</summary>
+        /// <summary>The cloud print token from the print server (stubs/CloudPrintServer), and the enable switch.</summary>
         [Fact]
         public void CloudPrintTokenIsIssuedForTheApplicationKeys()
         {

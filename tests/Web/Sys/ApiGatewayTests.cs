@@ -62,7 +62,7 @@ namespace Web.Tests.Sys
             return JObject.Parse(reply.Text);
         }
 
-        /// <summary>Job 5: the posted form becomes an ApiParameter, the method registered under its upper-case name answers, the result is JSON.</summary>
+        /// <summary>The posted form becomes an ApiParameter, the method registered under its upper-case name answers, the result is JSON.</summary>
         [Fact]
         public void PostedFormIsAnsweredByTheRegisteredOpenApi()
         {

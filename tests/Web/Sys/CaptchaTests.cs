@@ -16,7 +16,7 @@ namespace Web.Tests.Sys
             this.site = site;
         }
 
-        /// <summary>Job 3: the VerificationCode tag's image is a GIF of the code, and the code it stores is what the tag's page reads back.</summary>
+        /// <summary>The VerificationCode tag's image is a GIF of the code, and the code it stores is what the tag's page reads back.</summary>
         [Fact]
         public void CaptchaImageStoresTheCodeTheEditControlReads()
         {

@@ -57,7 +57,7 @@ namespace Web.Tests.Sys
 
         private static bool Blue(Bitmap image) => HasTint(image, c => c.B, c => c.R, c => c.G);
 
-        /// <summary>Job 2: the Chart tag's settings drawn as a PNG: bars in the series colours, a pie per series, curves at twice the size.</summary>
+        /// <summary>The Chart tag's settings drawn as a PNG: bars in the series colours, a pie per series, curves at twice the size.</summary>
         [Fact]
         public void ChartTagSettingsAreDrawnAsPng()
         {

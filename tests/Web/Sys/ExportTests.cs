@@ -67,7 +67,7 @@ namespace Web.Tests.Sys
             Assert.Equal(10, book.GetFontAt(title.CellStyle.FontIndex).FontHeightInPoints);
         }
 
-        /// <summary>Job 1: the grid's export as .xls: title, master fields, captions, the summary row and the pager's rows in their column formats.</summary>
+        /// <summary>The grid's export as .xls: title, master fields, captions, the summary row and the pager's rows in their column formats.</summary>
         [Fact]
         public void GridExportsToXls()
         {

@@ -13,7 +13,7 @@ namespace Web.Tests.Sys
             this.site = site;
         }
 
-        /// <summary>Job 4: the print tool named by Galbenia.GalbeniaReportSetupName comes from setup/ under its own name; a missing one is reported.</summary>
+        /// <summary>The print tool named by Galbenia.GalbeniaReportSetupName comes from setup/ under its own name; a missing one is reported.</summary>
         [Fact]
         public void PrintToolIsDownloadedFromSetup()
         {
@@ -29,7 +29,7 @@ namespace Web.Tests.Sys
             Assert.Equal("attachment;filename=" + SysSite.SetupName, reply.Headers["Content-Disposition"]);
         }
 
-        /// <summary>Job 9: a Galbenia.Doc template renders as a document page: question, answer with a link, a code table with striped rows.</summary>
+        /// <summary>A Galbenia.Doc template renders as a document page: question, answer with a link, a code table with striped rows.</summary>
         [Fact]
         public void DocTemplateRendersThroughTheDocTags()
         {
@@ -44,7 +44,7 @@ namespace Web.Tests.Sys
                 + "<tr bgcolor=\"#ffffff\"><td>data</td><td>the export</td></tr><tr bgcolor=\"#f7fafd\"><td>mode</td><td>xls or xlsx</td></tr></table></body></html>", html);
         }
 
-        /// <summary>Job 10: the printer settings read by RereshPrinterConfig from settings/*.json reach every page's client settings.</summary>
+        /// <summary>The printer settings read by RereshPrinterConfig from settings/*.json reach every page's client settings.</summary>
         [Fact]
         public void PrinterSettingsArePushedIntoThePage()
         {

@@ -21,7 +21,7 @@ namespace Web.Tests.Sys
 
         private string SessionFolder => Path.Combine(site.Root, "data", "images", site.SessionId);
 
-        /// <summary>Job 6: the editor's image page gets its limits, and an upload lands in the session's image folder through the registered uploader.</summary>
+        /// <summary>The editor's image page gets its limits, and an upload lands in the session's image folder through the registered uploader.</summary>
         [Fact]
         public void EditorImageIsUploadedIntoTheSessionFolder()
         {
@@ -58,7 +58,7 @@ namespace Web.Tests.Sys
             }
         }
 
-        /// <summary>Job 7: the ImageCropper tag copies its image into the session folder, a crop at the displayed scale is saved beside it, an upload too, and clearing removes the folder.</summary>
+        /// <summary>The ImageCropper tag copies its image into the session folder, a crop at the displayed scale is saved beside it, an upload too, and clearing removes the folder.</summary>
         [Fact]
         public void ImageIsCroppedInTheSessionFolder()
         {
