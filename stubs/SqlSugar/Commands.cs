@@ -1,5 +1,5 @@
 // Replaces SqlSugar's insert, update and delete builders (the package is not served), with the members
-// 002_Ac and 004_JalviTecORM call: entity values and conditions go to SQL Server as parameters, new
+// Ac.Core and JalviTec.ORM call: entity values and conditions go to SQL Server as parameters, new
 // identities come back through SCOPE_IDENTITY().
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Replaces the SqlSugar ORM (not served by the package registry): the client, the scope of tenant
 // connections, the connection settings, the Aop hooks, the entity metadata and its attributes, table
-// maintenance and bulk copy, with the members 002_Ac (System.DbManger) and 004_JalviTecORM call.
+// maintenance and bulk copy, with the members Ac.Core (System.DbManger) and JalviTec.ORM call.
 // SQL Server only, as the callers select it with DbType.SqlServer.
 using System;
 using System.Collections.Concurrent;

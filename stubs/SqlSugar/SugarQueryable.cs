@@ -1,5 +1,5 @@
 // Replaces SqlSugar's single-table query (the package is not served): ISugarQueryable<T> with the
-// members 002_Ac and 004_JalviTecORM call. Where, OrderBy, GroupBy, Having, Skip, Take, Distinct, AS and
+// members Ac.Core and JalviTec.ORM call. Where, OrderBy, GroupBy, Having, Skip, Take, Distinct, AS and
 // Select(string) change the query in place and return it; Select<R>, joins and MergeTable make new ones.
 using System;
 using System.Collections;
