@@ -69,109 +69,109 @@ namespace System
         /// <returns></returns>
         private static string GetCharSpellCode(string CnChar)
         {
-            long num;
+            long code;
             // The ranges below are GB2312 codes, so the character is encoded with code page 936.
             byte[] bytes = System.Text.Encoding.GetEncoding(936).GetBytes(CnChar);
             // Single-byte characters such as ASCII letters and digits come back upper-cased, not
             // mapped to an initial.
-            if ((int)bytes.Length == 1)
+            if (bytes.Length == 1)
             {
                 return CnChar.ToUpper();
             }
-            int num1 = bytes[0];
-            int num2 = bytes[1];
+            int firstByte = bytes[0];
+            int secondByte = bytes[1];
             // The first two bytes form one number. Example: bytes 0xB0 and 0xA1 give 176*256+161 =
             // 45217.
-            num = (long)(num1 * 256 + num2);
-            if (num >= (long)45217 && num <= (long)45252)
+            code = firstByte * 256 + secondByte;
+            if (code >= 45217 && code <= 45252)
             {
                 return "A";
             }
-            if (num >= (long)45253 && num <= (long)45760)
+            if (code >= 45253 && code <= 45760)
             {
                 return "B";
             }
-            if (num >= (long)45761 && num <= (long)46317)
+            if (code >= 45761 && code <= 46317)
             {
                 return "C";
             }
-            if (num >= (long)46318 && num <= (long)46825)
+            if (code >= 46318 && code <= 46825)
             {
                 return "D";
             }
-            if (num >= (long)46826 && num <= (long)47009)
+            if (code >= 46826 && code <= 47009)
             {
                 return "E";
             }
-            if (num >= (long)47010 && num <= (long)47296)
+            if (code >= 47010 && code <= 47296)
             {
                 return "F";
             }
-            if (num >= (long)47297 && num <= (long)47613)
+            if (code >= 47297 && code <= 47613)
             {
                 return "G";
             }
-            if (num >= (long)47614 && num <= (long)48118)
+            if (code >= 47614 && code <= 48118)
             {
                 return "H";
             }
-            if (num >= (long)48119 && num <= (long)49061)
+            if (code >= 48119 && code <= 49061)
             {
                 return "J";
             }
-            if (num >= (long)49062 && num <= (long)49323)
+            if (code >= 49062 && code <= 49323)
             {
                 return "K";
             }
-            if (num >= (long)49324 && num <= (long)49895)
+            if (code >= 49324 && code <= 49895)
             {
                 return "L";
             }
-            if (num >= (long)49896 && num <= (long)50370)
+            if (code >= 49896 && code <= 50370)
             {
                 return "M";
             }
-            if (num >= (long)50371 && num <= (long)50613)
+            if (code >= 50371 && code <= 50613)
             {
                 return "N";
             }
-            if (num >= (long)50614 && num <= (long)50621)
+            if (code >= 50614 && code <= 50621)
             {
                 return "O";
             }
-            if (num >= (long)50622 && num <= (long)50905)
+            if (code >= 50622 && code <= 50905)
             {
                 return "P";
             }
-            if (num >= (long)50906 && num <= (long)51386)
+            if (code >= 50906 && code <= 51386)
             {
                 return "Q";
             }
-            if (num >= (long)51387 && num <= (long)51445)
+            if (code >= 51387 && code <= 51445)
             {
                 return "R";
             }
-            if (num >= (long)51446 && num <= (long)52217)
+            if (code >= 51446 && code <= 52217)
             {
                 return "S";
             }
-            if (num >= (long)52218 && num <= (long)52697)
+            if (code >= 52218 && code <= 52697)
             {
                 return "T";
             }
-            if (num >= (long)52698 && num <= (long)52979)
+            if (code >= 52698 && code <= 52979)
             {
                 return "W";
             }
-            if (num >= (long)52980 && num <= (long)53688)
+            if (code >= 52980 && code <= 53688)
             {
                 return "X";
             }
-            if (num >= (long)53689 && num <= (long)54480)
+            if (code >= 53689 && code <= 54480)
             {
                 return "Y";
             }
-            if (num >= (long)54481 && num <= (long)55289)
+            if (code >= 54481 && code <= 55289)
             {
                 return "Z";
             }
