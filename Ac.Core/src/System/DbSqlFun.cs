@@ -52,7 +52,7 @@ namespace System
                 return string.Empty;
             }
             string str = "";
-            int length = (int)value.Length;
+            int length = value.Length;
             // Processes one UTF-16 char at a time, so a surrogate pair is handled as two separate
             // halves.
             for (int i = 0; i <= length - 1; i++)

@@ -24,12 +24,12 @@ namespace Galbenia.Web.Handlers
          this.url = url;
          contentType = resourceType.ContentType;
          // The whole stream is read into memory, so resources must fit in an int-sized buffer.
-         int num = (int)resourceStream.Length;
-         byte[] buffer = new byte[num];
+         int length = (int)resourceStream.Length;
+         byte[] buffer = new byte[length];
          using (resourceStream)
          {
             // A single Read call is assumed to fill the buffer.
-            resourceStream.Read(buffer, 0, num);
+            resourceStream.Read(buffer, 0, length);
          }
          content = new MemoryStream(buffer);
          content = resourceType.Process(context, url, content);

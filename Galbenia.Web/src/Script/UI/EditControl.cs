@@ -568,7 +568,7 @@ namespace Galbenia.Web.Script.UI
                     }
                     else if (valueType == typeof(string))
                     {
-                        objValue = (string)value.ToString();
+                        objValue = value.ToString();
                     }
                     else
                     {
