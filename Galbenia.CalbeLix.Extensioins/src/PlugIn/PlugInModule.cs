@@ -26,7 +26,7 @@ namespace Galbenia.CalbeLix.Extensioins.PlugIn
         public virtual void Install(IPlugInModuleConfiguration plugConfiguration)
         {
             Initialize(plugConfiguration);
-            regsiterMenu(plugConfiguration);
+            registerMenu(plugConfiguration);
 
         }
 
@@ -42,7 +42,7 @@ namespace Galbenia.CalbeLix.Extensioins.PlugIn
         /// 注入插件菜单
         /// </summary>
         /// <param name="plugConfiguration"></param>
-        private void regsiterMenu(IPlugInModuleConfiguration plugConfiguration)
+        private void registerMenu(IPlugInModuleConfiguration plugConfiguration)
         {
             // Menu returning null means the plugin has no menu, so nothing is registered.
             System.Type menu = this.Menu();

@@ -38,7 +38,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
 		/// <summary>
 		///     Cache
 		/// </summary>
-		private Cache getCahe => HttpRuntime.Cache;
+		private Cache runtimeCache => HttpRuntime.Cache;
 
 		/// <summary>
 		///     Filter
@@ -79,7 +79,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
             // access extends the entry's life.
             var hour = AppSettings.GetInt("SessionCache.Expire", 2);
             var key = appendKey(userIdentifier, itemID);
-            getCahe.Insert(key, data, null, Cache.NoAbsoluteExpiration, System.TimeSpan.FromHours(hour));
+            runtimeCache.Insert(key, data, null, Cache.NoAbsoluteExpiration, System.TimeSpan.FromHours(hour));
         }
 
 		/// <summary>
@@ -92,7 +92,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
         {
             var context = HttpContext.Current;
             var key = appendKey(userIdentifier, itemID);
-            return getCahe.Get(key);
+            return runtimeCache.Get(key);
         }
 
 		/// <summary>
@@ -105,7 +105,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
             // removing items while enumerating the runtime cache is avoided.
             var suffix = appendPrefix(userIdentifier);
             IList<string> data = new List<string>();
-            var iedt = getCahe.GetEnumerator();
+            var iedt = runtimeCache.GetEnumerator();
             while (iedt.MoveNext())
             {
                 var key = iedt.Key.ToString();
@@ -116,7 +116,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
             }
             foreach (var key in data)
             {
-                getCahe.Remove(key);
+                runtimeCache.Remove(key);
             }
         }
 
@@ -137,7 +137,7 @@ using Galbenia.Web.Controls.Pagers.DataSources;
 		public void Remove(string userIdentifier, string itemID)
         {
             var key = appendKey(userIdentifier, itemID);
-            getCahe.Remove(key);
+            runtimeCache.Remove(key);
         }
 
 		/// <summary>

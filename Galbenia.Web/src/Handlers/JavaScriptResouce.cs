@@ -58,28 +58,28 @@ namespace Galbenia.Web.Handlers
          return streamReader.ReadToEnd();
       }
 
-      private static void WriteContent(MemoryStream content, MemoryStream newConent)
+      private static void WriteContent(MemoryStream content, MemoryStream newContent)
       {
          if (IsUTF8Stream(content))
          {
-            content.WriteTo(newConent);
+            content.WriteTo(newContent);
             return;
          }
          StreamReader streamReader = new StreamReader(content, Encoding.Default);
          string script = streamReader.ReadToEnd();
-         WriteContent(newConent, script);
+         WriteContent(newContent, script);
       }
 
       /// <summary>
       /// Always writes the byte order mark so IsUTF8Stream recognises the result later.
       /// </summary>
-      internal static void WriteContent(MemoryStream newConent, string script)
+      internal static void WriteContent(MemoryStream newContent, string script)
       {
          Encoding utf8 = Encoding.UTF8;
          byte[] bytes = utf8.GetBytes(script);
          byte[] preamble = utf8.GetPreamble();
-         newConent.Write(preamble, 0, preamble.Length);
-         newConent.Write(bytes, 0, bytes.Length);
+         newContent.Write(preamble, 0, preamble.Length);
+         newContent.Write(bytes, 0, bytes.Length);
       }
 
       internal override MemoryStream Process(HttpContext context, string url, MemoryStream content)

@@ -55,7 +55,7 @@ namespace Galbenia.Web.Handlers
          }
          try
          {
-            ProcessRequest(context, ConverPath(path), !string.IsNullOrEmpty(request.QueryString["v"]));
+            ProcessRequest(context, ConvertPath(path), !string.IsNullOrEmpty(request.QueryString["v"]));
          }
          catch(Exception ex)
          {
@@ -69,7 +69,7 @@ namespace Galbenia.Web.Handlers
       /// Paths containing ".." are resolved against the process working directory and made relative
       /// again, so "a/../b.js" becomes "b.js".
       /// </summary>
-      private static string ConverPath(string path)
+      private static string ConvertPath(string path)
       {
          if(!path.Contains(".."))
          {

@@ -514,9 +514,9 @@ namespace Galbenia.Web.Script
         // defaults the server used for the date range. The default date is parse time, so such
         // pages are not cached.
         var mode = GetValue(chartNode, "Mode", SchedulerMode.Day);
-        var seletedDate = GetValue(chartNode, "SelectedDate", DateTime.Now);
+        var selectedDate = GetValue(chartNode, "SelectedDate", DateTime.Now);
         var key = GetValue<String>(chartNode, "DataSource", "").Trim();
-        AddXmlNodeAttribute(chartNode, "SelectedDate", seletedDate);
+        AddXmlNodeAttribute(chartNode, "SelectedDate", selectedDate);
         AddXmlNodeAttribute(chartNode, "Mode", mode);
 
         // Only a DataSource of the form ${name} loads data; any other value adds no
@@ -530,7 +530,7 @@ namespace Galbenia.Web.Script
             throw new Exception("未指定Scheduler数据集");
           }
           DateTime beginDate, endDate;
-          Scheduler.CalculateBeginEndDateTime(mode, seletedDate, out beginDate, out endDate);
+          Scheduler.CalculateBeginEndDateTime(mode, selectedDate, out beginDate, out endDate);
 
           var schedulerParam = new SchedulerParams();
           schedulerParams.Add(schedulerParam);
