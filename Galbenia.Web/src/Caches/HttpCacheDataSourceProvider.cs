@@ -103,13 +103,13 @@ using Galbenia.Web.Controls.Pagers.DataSources;
         {
             // Every key for this user starts with this prefix. Keys are collected first because
             // removing items while enumerating the runtime cache is avoided.
-            var suffix = appendPrefix(userIdentifier);
+            var prefix = appendPrefix(userIdentifier);
             IList<string> data = new List<string>();
-            var iedt = runtimeCache.GetEnumerator();
-            while (iedt.MoveNext())
+            var entries = runtimeCache.GetEnumerator();
+            while (entries.MoveNext())
             {
-                var key = iedt.Key.ToString();
-                if (key.StartsWith(suffix))
+                var key = entries.Key.ToString();
+                if (key.StartsWith(prefix))
                 {
                     data.Add(key);
                 }

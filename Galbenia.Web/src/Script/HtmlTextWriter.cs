@@ -52,8 +52,8 @@ namespace Galbenia.Web.Script {
         /// Indentation spaces are added only when indenting is on; depth is otherwise ignored.
         /// </summary>
         private void Write(string str, int depth) {
-            string str1 = indenting ? new String(' ', depth) + str : str;
-            Write(str1);
+            string indented = indenting ? new String(' ', depth) + str : str;
+            Write(indented);
         }
 
         /// <summary>
