@@ -80,17 +80,19 @@ namespace Galbenia.Web.Handlers
       {
          // Double-checked lookup: a cache miss takes the lock and checks again so only one thread
          // builds the item.
-         int queryIndex = path == null ? -1 : path.IndexOf('?');
+         // A query string after the file name is cut off, so "a.js?v=1.2" is found and cached as
+         // "a.js".
+         int queryIndex = path.IndexOf('?');
          string cacheKey = queryIndex >= 0 ? path.Substring(0, queryIndex) : path;
-         ResourceItem resourceItem = cacheKey == null ? null : (ResourceItem)itemCache[cacheKey];
+         ResourceItem resourceItem = (ResourceItem)itemCache[cacheKey];
          if (resourceItem == null)
          {
             lock (itemCache)
             {
-               resourceItem = cacheKey == null ? null : (ResourceItem)itemCache[cacheKey];
+               resourceItem = (ResourceItem)itemCache[cacheKey];
                if (resourceItem == null)
                {
-                  resourceItem = DoGetItem(context, path);
+                  resourceItem = DoGetItem(context, cacheKey);
                   // Items served from local files are not cached, so edits are picked up on the
                   // next request.
                   if (resourceItem.IsInAssembly)
@@ -137,22 +139,10 @@ namespace Galbenia.Web.Handlers
          string assemblyName;
          string fullFilename;
          ParseUrl(path, out assemblyName, out fullFilename);
-         int queryIndex = fullFilename.IndexOf('?');
-         if (queryIndex >= 0)
-         {
-            fullFilename = fullFilename.Substring(0, queryIndex);
-         }
          int slashIndex = fullFilename.LastIndexOf('/');
          // Only the last segment is used to find the extension.
          string fileName = (slashIndex <= 0 || slashIndex == fullFilename.Length - 1) ? fullFilename.Substring(slashIndex + 1) : fullFilename;
          string extension = Path.GetExtension(fileName);
-         // A query string left in the path is cut off both the file name and the extension, so
-         // "a.js?x=1" gives ".js".
-         if(extension.Contains("?"))
-         {
-            fullFilename = fullFilename.Substring(0, fullFilename.IndexOf("?"));
-            extension = extension.Substring(0, extension.IndexOf("?"));
-         }
          if (string.IsNullOrEmpty(extension))
          {
              ResourceHandler.Throw404("“{0}”没有指定扩展名", new object[]
