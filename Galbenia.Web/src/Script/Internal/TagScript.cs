@@ -263,8 +263,6 @@ namespace Galbenia.Web.Script.Internal
                 // first.
                 if (Settings.GspxResolveCache)
                 {
-                    if (gspxResolveCache == null)
-                        gspxResolveCache = new Dictionary<string, GspxResolveItem>();
                     return gspxResolveCache;
                 }
                 else
