@@ -284,6 +284,16 @@ namespace BelriRel.ViewModel
 
 
         /// <summary>
+        /// Puts the static connection strings back to the last stored PublicClass values, so other
+        /// code keeps using the previous working server.
+        /// </summary>
+        private static void RestoreConnectionStrings()
+        {
+            DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+            DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+        }
+
+        /// <summary>
         /// 保存数据库配置
         /// </summary>
         private string Save()
@@ -299,8 +309,7 @@ namespace BelriRel.ViewModel
                 // are touched. The static connection strings are reset to the stored values.
                 if (!checkIns.SQLServerVersionVerification())//sqlserver数据库版本验证
                 {
-                    DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
-                    DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+                    RestoreConnectionStrings();
                     return string.Format(" 保存失败!\r\n 此系统需要【SQL Server 2005】或更高版本。");
                 }
 
@@ -325,8 +334,7 @@ namespace BelriRel.ViewModel
                     // The connection failed, so the static connection strings are reset to the
                     // last stored PublicClass values. Other code then keeps using the previous
                     // working server.
-                    DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
-                    DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+                    RestoreConnectionStrings();
                     return "1";
                 }
 
@@ -335,8 +343,7 @@ namespace BelriRel.ViewModel
             {
 
                 DBUtility.LogHelper.Error("保存数据库配置失败:" + ex.Message);
-                DbHelperSQL.connectionStringtext = string.Format("server={0};database=master;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
-                DbHelperSQL.connectionStringtextSqlNew = string.Format("server={0};database=RalmevelSystemData;uid={1};pwd={2}", RALMEVELServer.Core.Helper.PublicClass.SqlServer, RALMEVELServer.Core.Helper.PublicClass.SqlUser, RALMEVELServer.Core.Helper.PublicClass.SqlPwd);//数据库连接字符串
+                RestoreConnectionStrings();
                 return "2";
             }
 
