@@ -93,11 +93,12 @@ namespace Galbenia.Web.Script
             : this()
         {
             this.parent = parent;
-            // HttpContext is copied before RootTag, and its setter reads Request and Session from
-            // the parent's context, so a parent with no HttpContext throws here.
+            // HttpContext is copied before RootTag; its setter reads Request and Session from the
+            // parent's context, so it is copied only from a web context.
             RootUrl = parent.rootUrl;
             CurrentUrl = parent.CurrentUrl;
-            HttpContext = parent.HttpContext;
+            if (parent.IsWeb)
+                HttpContext = parent.HttpContext;
             RootTag = parent.RootTag;
         }
 
