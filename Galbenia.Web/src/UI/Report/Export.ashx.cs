@@ -213,6 +213,7 @@ namespace Galbenia.Web.UI.Report {
                 foreach (IHashObject item in gridList) {
                     detailFields = GetArray(item, "detailFields");
                     detailPagerId = GetString(item, "detailPagerId");
+                    pagerItemList = null;
                     if (detailFields != null) {
                         colCount = detailFields != null ? detailFields.Length : 0;
                         List<string> captions = new List<string>(colCount);
