@@ -202,11 +202,11 @@ namespace Galbenia.Web.Script
         private static string FormatValue(string value)
         {
             decimal number;
-            // Numbers are left unquoted so that numeric columns compare by value; for example
-            // "12.5" stays 12.5, while "abc" becomes 'abc'.
+            // Numbers are written unquoted in the expression's own form so that numeric columns
+            // compare by value; for example "1,000" becomes 1000, while "abc" becomes 'abc'.
             if (decimal.TryParse(value, out number))
             {
-                return value;
+                return number.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             return "'" + (value ?? string.Empty).Replace("'", "''") + "'";
         }

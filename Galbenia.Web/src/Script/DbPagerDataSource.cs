@@ -167,9 +167,10 @@ namespace Galbenia.Web.Script
 						sumRow[dc] = mout + (Convert.IsDBNull(dr[dc]) ? 0m : Convert.ToDecimal(dr[dc]));
 					}
 				}
-				// The label goes into the first group column, which therefore has to accept a
-				// string.
-				sumRow[firstGroupField] = "小计：";
+				// The label goes into the first group column when that column takes text; a numeric
+				// or date column stays empty, and "__subtotal" still marks the row.
+				if (sumRow.Table.Columns[firstGroupField].DataType == typeof(string))
+					sumRow[firstGroupField] = "小计：";
 				sumRow["__subtotal"] = 1;
 				drs.Add(sumRow);
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Galbenia.Dependency;
 using Galbenia.Web;
 using Galbenia.Web.DataSources;
@@ -19,6 +20,22 @@ namespace Web.Tests.Data
             public override object GetItemList(int first, int count) { return null; }
 
             public string RowFilter(DataTable table) { return GetDataViewFilter(table); }
+        }
+
+        private sealed class SalesSource : DbPagerDataSource
+        {
+            protected override DataTable DoQuery()
+            {
+                var table = new DataTable();
+                table.Columns.Add("year", typeof(int));
+                table.Columns.Add("amount", typeof(decimal));
+                table.Rows.Add(2023, 3m);
+                table.Rows.Add(2024, 5m);
+                table.Rows.Add(2024, 7m);
+                return table;
+            }
+
+            public DataTable Rows() { return GetQueryData(); }
         }
 
         private static DataTable Goods()
@@ -61,6 +78,30 @@ namespace Web.Tests.Data
             Assert.Equal(2, Count(Goods(), source.RowFilter(Goods())));
             source.SetFilter(new DataFilter(new[] { new DataFilterItem("name", "pear", DataFilterType.Equals, null, null) }, false), new DataMulFilter(null));
             Assert.Equal(1, Count(Goods(), source.RowFilter(Goods())));
+            // A range bound with a thousands separator compares by its value.
+            source.SetFilter(new DataFilter(new[] { new DataFilterItem("price", null, DataFilterType.Range, "2", "1,000") }, false), new DataMulFilter(null));
+            Assert.Equal(3, Count(Goods(), source.RowFilter(Goods())));
+        }
+
+        /// <summary>
+        /// Subtotals grouped by a number column: each group gets its sum row, marked by "__subtotal".
+        /// </summary>
+        [Fact]
+        public void SubtotalsGroupByANumberColumn()
+        {
+            string[] rows = IsolatedDomain.Run(null, () =>
+            {
+                IocManager.Instance.InstallGalbeniaCacheService();
+                var source = new SalesSource();
+                source.SetQueryParams(new HashObject
+                {
+                    ["__sbutotalModel"] = PagerDataSourceState.Subtotal,
+                    ["__groupFields"] = new object[] { "year" },
+                    ["__subtotalFields"] = new object[] { "amount" }
+                });
+                IsolatedDomain.Report(source.Rows().Rows.Cast<DataRow>().Select(row => row["year"] + "/" + row["amount"] + "/" + row["__subtotal"]).ToArray());
+            });
+            Assert.Equal(new[] { "2023/3/", "/3/1", "2024/5/", "2024/7/", "/12/1" }, rows);
         }
 
         public class RecordingCacheProvider : IPagerDataSourceCacheProvider
