@@ -139,6 +139,10 @@ namespace Ac.Tests
             // The result column of a re-imported result workbook is skipped.
             Assert.Equal("column101", preview.data.ExcelColumns.Single().DataField);
             Assert.Equal("提现", preview.data.ExcelData.Rows[0]["column101"]);
+
+            // A header cell that was never made, between two titles, is an empty title.
+            sheet.GetRow(0).CreateCell(3).SetCellValue("金额");
+            Assert.Equal("检测到有标题行标题为空", ObjConvertNew.GetExcelDynamicsImportData(ToStream(workbook)).message);
         }
     }
 }

@@ -54,8 +54,8 @@ namespace Ac.Core.Tools.Npoi
                 return ObjResult<MatchPreviewDto>.Error("检测到Excel没有数据");
             }
 
-            // Cells.Count is the number of physical cells, so the loop below assumes the header
-            // has no gaps; a gap makes GetCell return null.
+            // Cells.Count is the number of physical cells; a gap in the header makes GetCell
+            // return null, which is refused as an empty title.
             var columnCount = header.Cells.Count;
 
             var columns = new List<MatchColumnConfigDto>();
@@ -65,6 +65,10 @@ namespace Ac.Core.Tools.Npoi
             for (int i = 0; i < columnCount; i++)
             {
                 var cell = header.GetCell(i);
+                if (cell == null)
+                {
+                    return ObjResult<MatchPreviewDto>.Error("检测到有标题行标题为空");
+                }
                 // Merged header cells are refused because only the first cell of a merge holds
                 // text.
                 if (cell.IsMergedCell)
