@@ -83,15 +83,17 @@ namespace Ac.Tests
         }
 
         /// <summary>
-        /// The session of a logged-in user of a tenant (account), whose database is on a closed local port.
+        /// The session of a logged-in user of a tenant (account), whose database is on a closed local port
+        /// unless a connection string is given.
         /// </summary>
-        public static IDisposable UserSession(int userId = 5, object permissions = null, int accountId = 7)
+        public static IDisposable UserSession(int userId = 5, object permissions = null, int accountId = 7, string connectionString = null)
         {
+            connectionString = connectionString ?? TenantConnection(accountId);
             return Session(new Dictionary<string, object>
             {
-                ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = accountId, SID = 0, ConnectionString = TenantConnection(accountId) },
+                ["userinfo"] = new { UserID = userId, FullName = "张三", AccountID = accountId, SID = 0, ConnectionString = connectionString },
                 ["userid"] = userId.ToString(),
-                ["connectionString"] = TenantConnection(accountId),
+                ["connectionString"] = connectionString,
                 ["AcUserLimitPermission"] = permissions
             });
         }

@@ -28,7 +28,6 @@ namespace Ac.Tests
                     return reader.ReadToEnd();
                 }
             }));
-            Assert.Contains("TenantId：9,User: 6,", log);
             Assert.Contains("TenantId：9,User:6,Message：", log);
         }
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Install.Tests;
 using Xunit;
 
 namespace Ac.Tests
@@ -20,15 +21,26 @@ namespace Ac.Tests
     public class DbMangerTests
     {
         /// <summary>
-        /// Runs each statement (it fails: no server) and gives what the SQL text logs got meanwhile: the
-        /// executing hook writes to SqlInfo, the error hook to SqlError.
+        /// Runs each statement (it fails: no server) and gives what the SQL text logs got meanwhile.
         /// </summary>
         static string SqlLog(params Action[] actions)
         {
+            return LogDuring(() =>
+            {
+                foreach (var action in actions)
+                    Assert.ThrowsAny<Exception>(action);
+            });
+        }
+
+        /// <summary>
+        /// Gives what the SQL text logs got while run ran: the executed hook writes to SqlInfo, the error
+        /// hook to SqlError.
+        /// </summary>
+        static string LogDuring(Action run)
+        {
             var files = new[] { "SqlInfo", "SqlError" }.Select(kind => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", kind, DateTime.Now.ToString("yyyyMMdd") + ".log")).ToArray();
             var starts = files.Select(file => File.Exists(file) ? new FileInfo(file).Length : 0).ToArray();
-            foreach (var action in actions)
-                Assert.ThrowsAny<Exception>(action);
+            run();
             return string.Concat(files.Select((file, i) =>
             {
                 using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
@@ -68,7 +80,8 @@ namespace Ac.Tests
                     () => DbManger.Deleteable("Ac]Log", "Sid = @Sid", new { Sid = 2 }),
                     () => DbManger.TruncateTable<Ac_Bas_Period_Db>(),
                     () => DbSqlFun.CreateAccountTypeId(1, "1001"));
-                Assert.Contains("TenantId：7,User: 5,", log);
+                // A statement that failed is logged as an error only.
+                Assert.DoesNotContain("TenantId：7,User: 5,", log);
                 Assert.Contains("TenantId：7,User:5,Message：", log);
                 // Null properties are left out of a single insert but written in a list insert.
                 Assert.Contains("INSERT INTO [Ac_Sys_Config] ([ConfigKey],[Id]) VALUES(N'k',1)", log);
@@ -80,6 +93,19 @@ namespace Ac.Tests
                 Assert.Contains("DELETE FROM [Ac]]Log] WHERE Sid = 2", log);
                 Assert.Contains("TRUNCATE TABLE [Ac_Bas_Period]", log);
                 Assert.Contains("WHERE  Sid= 2 AND TypeId = N'1001' AND AcType = 1", log);
+            }
+            // A statement that ran is logged with the time it took, under the user who ran it.
+            using (var server = new TdsRecorder())
+            {
+                using (AcTestContext.UserSession(5, null, 10, server.ConnectionString("AcTenant10")))
+                    Assert.NotNull(DbManger.BizDb);
+                using (AcTestContext.UserSession(6, null, 10, server.ConnectionString("AcTenant10")))
+                {
+                    var log = LogDuring(() => DbManger.TruncateTable<Ac_Bas_Period_Db>());
+                    Assert.Contains("TenantId：10,User: 6,Time：", log);
+                    Assert.DoesNotContain("Time：0，", log);
+                    Assert.Contains("TRUNCATE TABLE [Ac_Bas_Period]", log);
+                }
             }
         }
 

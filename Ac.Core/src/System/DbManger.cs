@@ -70,7 +70,7 @@ namespace System
 
                     // The user captured here is whoever triggered the registration; the log rows
                     // take CreatorId from the user who runs the SQL.
-                    currentDb.Aop.OnLogExecuting = (sql, pars) => // SQL执行前事件
+                    currentDb.Aop.OnLogExecuted = (sql, pars) => // SQL执行后事件
                     {
                         // Skips all logging unless database logging or text logging is switched
                         // on.
