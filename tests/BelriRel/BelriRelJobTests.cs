@@ -94,18 +94,7 @@ namespace BelriRel.Tests
             PublicClass.IsIISsupported = "false";
             WindowHelper.UpdateAppConfig("IsUnZip", "true");
             PublicClass.SqlServer = PublicClass.SqlUser = PublicClass.SqlPwd = string.Empty;
-            bool databasePageShown = false;
-            WindowHelper.ShowPageDBConfig = () => databasePageShown = true;
-
-            using (UiThread ui = new UiThread())
-            {
-                // as App.OnStartup and MainWindow do on the UI thread
-                ui.Invoke(() => { UIExecute.Initialize(); new MainViewModel(); });
-                // The start ends on the UI thread by showing the database page; under Mono that step
-                // fails for want of WPF (PresentationFramework).
-                WaitFor(() => databasePageShown || ui.Errors.Count > 0);
-                Assert.True(databasePageShown || ui.Errors.All(e => e is FileNotFoundException && e.Message.Contains("PresentationFramework")));
-            }
+            Start();
 
             Assert.True(Directory.Exists(Path.Combine(folder, "UserData")));
             Assert.True(Directory.Exists(Path.Combine(folder, "UserConfig")));
@@ -118,6 +107,39 @@ namespace BelriRel.Tests
             Assert.Equal("sa", PublicClass.SqlUser);
             Assert.Equal(8080, PublicClass.port);
             Assert.Equal(string.Format("Data Source={0}\\DB\\IISDB.db", PublicClass.RunAddress), PublicClass.IISSQLiteData);
+        }
+
+        /// <summary>Runs the start as App.OnStartup and MainWindow do on the UI thread, up to its end.</summary>
+        private static void Start()
+        {
+            bool databasePageShown = false;
+            WindowHelper.ShowPageDBConfig = () => databasePageShown = true;
+            using (UiThread ui = new UiThread())
+            {
+                ui.Invoke(() => { UIExecute.Initialize(); new MainViewModel(); });
+                // The start ends on the UI thread by showing the database page or a message; under Mono
+                // that step fails for want of WPF (PresentationFramework).
+                WaitFor(() => databasePageShown || ui.Errors.Count > 0);
+                Assert.True(databasePageShown || ui.Errors.All(e => e is FileNotFoundException && e.Message.Contains("PresentationFramework")));
+            }
+        }
+
+        [Fact]
+        public void StartStopsOnMissingSeedFilesAndOnTheMasterDatabase()
+        {
+            PublicClass.IsIISsupported = "false";
+            WindowHelper.UpdateAppConfig("IsUnZip", "false");
+            // Without the seed files the start stops before it reads any settings.
+            DbHelperSQL.connectionStringtext = "unset";
+            Start();
+            Assert.Equal("unset", DbHelperSQL.connectionStringtext);
+
+            // Settings that name the master database as the accounting database send it to the database page.
+            File.WriteAllText(Path.Combine(folder, "SystemConfig", "DataCfgXml.DB"), SettingsXml(des.MD5Encrypt("db.local", SaveKey),
+                des.MD5Encrypt("sa", SaveKey), des.MD5Encrypt("p", SaveKey), "8080").Replace("</SqlSource>", "<SqlDbs>master</SqlDbs></SqlSource>"));
+            File.WriteAllText(Path.Combine(folder, "DB", "IISDB.DB"), "seed");
+            Start();
+            Assert.Equal("server=db.local;database=master;uid=sa;pwd=p", DbHelperSQL.connectionString);
         }
 
         [Fact]

@@ -210,7 +210,8 @@ namespace BelriRel.ViewModel
                     DataConfigXML();
                     UnZip();
                     /*2.获取服务器设置配置信息*/
-                    GetServerConfig();
+                    if (RetValue != "0")
+                        GetServerConfig();
 
                     if (!new string[] { "0","3","4","5","6"}.Contains(RetValue))
                     {
@@ -426,6 +427,7 @@ namespace BelriRel.ViewModel
                 UserName = PublicXML.GetXml("SqlUser", "SqlSource");
                 UserPwd = PublicXML.GetXml("SqlPwd", "SqlSource");
                 EditionName = PublicXML.GetXml("Edition", "SqlSource");
+                SqlDbs = PublicXML.GetXml("SqlDbs", "SqlSource");
                 Port = int.Parse(PublicXML.GetXml("Ports", "SqlSource"));
                 IfOpt = PublicXML.GetXml("ifopt", "SqlSource");
                 PublicClass.IfOptZT = "true";
