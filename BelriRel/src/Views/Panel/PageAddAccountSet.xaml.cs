@@ -95,7 +95,7 @@ namespace BelriRel.Views.Panel
                 if (WindowHelper.EditAccountSet != null && WindowHelper.EditAccountSet.ZTName == ZTName)
                 {
                     AccountSetName= ZTName;
-                    SelectedAccountSet = dbName;
+                    SelectedAccountSet = WindowHelper.EditAccountSet.SqlDatatBase;
                 }
                 else if (DAL.GetezistList(ZTName))
                 {
@@ -105,7 +105,7 @@ namespace BelriRel.Views.Panel
                 else if (WindowHelper.EditAccountSet != null)
                 {
                     AccountSetName = ZTName;
-                    SelectedAccountSet = dbName;
+                    SelectedAccountSet = WindowHelper.EditAccountSet.SqlDatatBase;
                 }
                 // An empty SelectedAccountSet means a new set is being added. Only adds are
                 // checked against the limit: with AccountControls at 5 and 5 sets already present,
