@@ -277,6 +277,11 @@ namespace BelriRel.ViewModel
                                 //将配置保存到XML文件中
                                 PublicXML.UpdateXml("Ports", PublicClass.port.ToString(), "SqlSource");
                             }
+                            else
+                            {
+                                MessageBox.Show("保存失败", "温馨提示");
+                                return;
+                            }
 
                             Result = true;
                             MessageBox.Show("端口号修改成功！", PublicClass.SystemName + "提示您", MessageBoxButton.OK, MessageBoxImage.Asterisk);
