@@ -317,7 +317,7 @@ namespace WELRENIX
             else
             {//财务
                 dt = DbHelperSQL.Querytest("  select COUNT(*) countt From master.dbo.sysdatabases where name='IndustryTradeSystem'").Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0)
                 {
                     dt = DbHelperSQL.sql_table("SELECT id FROM IndustryTradeSystem.dbo.Account WHERE DbName='" + SqlText(DbName) + "'", dt);
                     if (dt.Rows.Count > 0)
@@ -467,7 +467,7 @@ namespace WELRENIX
             else
             {
                 dt = DbHelperSQL.Query("  select COUNT(*) countt From master.dbo.sysdatabases where name='IndustryTradeSystem'").Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0)
                 {
                     dt = DbHelperSQL.sql_table("SELECT id FROM dbo.Account WHERE DbName='" + SqlText(DBName) + "'", dt);
                     if (dt.Rows.Count > 0)

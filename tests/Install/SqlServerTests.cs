@@ -69,6 +69,22 @@ namespace Install.Tests
         }
 
         [Fact]
+        public void TheFinanceDatabaseIsReadOnlyWhereItExists()
+        {
+            using (TdsRecorder server = new TdsRecorder())
+            {
+                DbHelperSQL.connectionString = DbHelperSQL.connectionStringtextSqlZT = server.ConnectionString("ZT001");
+                DbHelperSQL.connectionStringtext = server.ConnectionString("master");
+                SetIntercalate store = new SetIntercalate();
+
+                Assert.Equal("0", store.GetZTinfo("ZT001"));
+                Assert.Equal("", store.GetGJPVersionForUpdate("ZT001"));
+                Assert.Contains(server.Batches, b => b.Contains("where name='IndustryTradeSystem'"));
+                Assert.DoesNotContain(server.Batches, b => b.Contains("Account WHERE DbName"));
+            }
+        }
+
+        [Fact]
         public void UnreachableServerGivesTheFailureValues()
         {
             WELRENIX.Install install = new WELRENIX.Install();

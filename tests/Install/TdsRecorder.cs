@@ -12,7 +12,8 @@ namespace Install.Tests
     /// A test stand-in for SQL Server that records the batches it is sent. It listens on 127.0.0.1 and
     /// speaks just enough TDS 7.4 (MS-TDS) for System.Data.SqlClient: PRELOGIN (encryption not
     /// supported), LOGIN7 (the database is kept) and SQL_BATCH, recorded as "database: text" and
-    /// answered with DONE. The SERVERPROPERTY('ProductVersion') query gets one row, "15.0.2000.5".
+    /// answered with DONE. The SERVERPROPERTY('ProductVersion') query gets one row, "15.0.2000.5"; any other
+    /// SELECT gets one int column, with one row, 0, for a COUNT(*) and no row else.
     /// </summary>
     public sealed class TdsRecorder : IDisposable
     {
@@ -101,6 +102,18 @@ namespace Install.Tests
                             w.Write((ushort)value.Length);
                             w.Write(value);
                             Done(w, 0x10, 1);
+                        }
+                        else if (sql.TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase))
+                        {
+                            w.Write(new byte[] { 0x81, 1, 0, 0, 0, 0, 0, 0, 0, 0x38 }); // COLMETADATA: 1 int column
+                            BVarChar(w, "id");
+                            bool count = sql.Contains("COUNT(*)");
+                            if (count)
+                            {
+                                w.Write((byte)0xD1); // ROW
+                                w.Write(0);
+                            }
+                            Done(w, 0x10, count ? 1 : 0);
                         }
                         else
                         {
