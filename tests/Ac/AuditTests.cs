@@ -1,7 +1,5 @@
 using Ac.Core.Cache.Models;
 using System;
-using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace Ac.Tests
@@ -13,21 +11,11 @@ namespace Ac.Tests
         [Fact]
         public void Sql_log_rows_name_the_user_who_runs_the_statement_not_the_first_user_of_the_tenant()
         {
-            var files = new[] { "SqlInfo", "SqlError" }.Select(kind => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", kind, DateTime.Now.ToString("yyyyMMdd") + ".log")).ToArray();
             using (AcTestContext.UserSession(5, null, 9))
                 Assert.Equal(AcTestContext.TenantConnection(9), DbManger.BizDb.CurrentConnectionConfig.ConnectionString);
-            var starts = files.Select(file => File.Exists(file) ? new FileInfo(file).Length : 0).ToArray();
+            string log;
             using (AcTestContext.UserSession(6, null, 9))
-                Assert.ThrowsAny<Exception>(() => DbManger.TruncateTable<Ac_Bas_Period_Db>());
-            var log = string.Concat(files.Select((file, i) =>
-            {
-                using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                using (var reader = new StreamReader(stream))
-                {
-                    stream.Position = starts[i];
-                    return reader.ReadToEnd();
-                }
-            }));
+                log = DbMangerTests.SqlLog(() => DbManger.TruncateTable<Ac_Bas_Period_Db>());
             Assert.Contains("TenantId：9,User:6,Message：", log);
         }
 

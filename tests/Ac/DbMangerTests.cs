@@ -23,7 +23,7 @@ namespace Ac.Tests
         /// <summary>
         /// Runs each statement (it fails: no server) and gives what the SQL text logs got meanwhile.
         /// </summary>
-        static string SqlLog(params Action[] actions)
+        internal static string SqlLog(params Action[] actions)
         {
             return LogDuring(() =>
             {
@@ -34,7 +34,7 @@ namespace Ac.Tests
 
         /// <summary>
         /// Gives what the SQL text logs got while run ran: the executed hook writes to SqlInfo, the error
-        /// hook to SqlError.
+        /// hook to SqlError (a log that nothing was written to yet has no file).
         /// </summary>
         static string LogDuring(Action run)
         {
@@ -43,6 +43,8 @@ namespace Ac.Tests
             run();
             return string.Concat(files.Select((file, i) =>
             {
+                if (!File.Exists(file))
+                    return "";
                 using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (var reader = new StreamReader(stream))
                 {
