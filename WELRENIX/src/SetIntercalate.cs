@@ -469,7 +469,7 @@ namespace WELRENIX
                 dt = DbHelperSQL.Query("  select COUNT(*) countt From master.dbo.sysdatabases where name='IndustryTradeSystem'").Tables[0];
                 if (dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0)
                 {
-                    dt = DbHelperSQL.sql_table("SELECT id FROM dbo.Account WHERE DbName='" + SqlText(DBName) + "'", dt);
+                    dt = DbHelperSQL.sql_table("SELECT id FROM IndustryTradeSystem.dbo.Account WHERE DbName='" + SqlText(DBName) + "'", dt);
                     if (dt.Rows.Count > 0)
                     {
                         dt = DbHelperSQL.Query("SELECT SubValue FROM T_GBL_SysDataCW WHERE SubName='Versionno'  ").Tables[0];

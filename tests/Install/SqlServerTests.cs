@@ -81,6 +81,10 @@ namespace Install.Tests
                 Assert.Equal("", store.GetGJPVersionForUpdate("ZT001"));
                 Assert.Contains(server.Batches, b => b.Contains("where name='IndustryTradeSystem'"));
                 Assert.DoesNotContain(server.Batches, b => b.Contains("Account WHERE DbName"));
+
+                server.Count = 1;
+                Assert.Equal("", store.GetGJPVersionForUpdate("ZT001"));
+                Assert.Contains("ZT001: SELECT id FROM IndustryTradeSystem.dbo.Account WHERE DbName='ZT001'", server.Batches);
             }
         }
 

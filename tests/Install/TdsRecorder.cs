@@ -13,7 +13,7 @@ namespace Install.Tests
     /// speaks just enough TDS 7.4 (MS-TDS) for System.Data.SqlClient: PRELOGIN (encryption not
     /// supported), LOGIN7 (the database is kept) and SQL_BATCH, recorded as "database: text" and
     /// answered with DONE. The SERVERPROPERTY('ProductVersion') query gets one row, "15.0.2000.5"; any other
-    /// SELECT gets one int column, with one row, 0, for a COUNT(*) and no row else.
+    /// SELECT gets one int column, with one row, <see cref="Count"/>, for a COUNT(*) and no row else.
     /// </summary>
     public sealed class TdsRecorder : IDisposable
     {
@@ -42,6 +42,9 @@ namespace Install.Tests
         {
             return "server=127.0.0.1," + ((IPEndPoint)listener.LocalEndpoint).Port + ";database=" + database + ";uid=sa;pwd=x;Pooling=false";
         }
+
+        /// <summary>The value a COUNT(*) answers with.</summary>
+        public int Count { get; set; }
 
         public string[] Batches
         {
@@ -111,7 +114,7 @@ namespace Install.Tests
                             if (count)
                             {
                                 w.Write((byte)0xD1); // ROW
-                                w.Write(0);
+                                w.Write(Count);
                             }
                             Done(w, 0x10, count ? 1 : 0);
                         }
